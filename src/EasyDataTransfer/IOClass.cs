@@ -15,6 +15,31 @@ namespace EasyDataTransfer
         public long FileSize; //ファイルサイズ
         public DateTime TimeStamp; //最終更新日
         public List<WFileInfo> FileList; //ファイルリスト
+        private String fileName; //ファイル名
+        private String typeName; //種類
+        /// <summary>
+        /// ファイル名（未設定ならPathの名前部分）
+        /// </summary>
+        public String FileName
+        {
+            get { return fileName ?? Utilities.GetNamePart(Path, '/'); }
+            set { fileName = value; }
+        }
+        /// <summary>
+        /// 種類（未設定ならPathの拡張子から）
+        /// </summary>
+        public String TypeName
+        {
+            get { return typeName ?? Utilities.GetFileTypeName(Path); }
+            set { typeName = value; }
+        }
+        /// <summary>
+        /// フォルダ部分のパス（末尾の/なし）
+        /// </summary>
+        public String PathOnly
+        {
+            get { return Path.Substring(0, Path.TrimEnd('/').LastIndexOf('/')); }
+        }
         /// <summary>
         /// コンストラクタ
         /// </summary>

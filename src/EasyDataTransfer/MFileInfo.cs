@@ -188,25 +188,25 @@ namespace EasyDataTransfer
 			{
 				// Each handler logs the kind of failure and then rethrows. Because the code uses
 				// "throw ex", the stack trace restarts here.
-				LogOut.WriteLine(LogLevel.Error, "NullReferenceException");
+				LogOut.WriteLine(LogOut.LogType_Error, "NullReferenceException");
 				LogOut.FUNC_EXPOUT("MFileInfo.MFileInfo(XmlElement)");
 				throw ex;
 			}
 			catch (ArgumentOutOfRangeException ex)
 			{
-				LogOut.WriteLine(LogLevel.Error, "ArgumentOutOfRangeException");
+				LogOut.WriteLine(LogOut.LogType_Error, "ArgumentOutOfRangeException");
 				LogOut.FUNC_EXPOUT("MFileInfo.MFileInfo(XmlElement)");
 				throw ex;
 			}
 			catch (FormatException ex)
 			{
-				LogOut.WriteLine(LogLevel.Error, "FormatException");
+				LogOut.WriteLine(LogOut.LogType_Error, "FormatException");
 				LogOut.FUNC_EXPOUT("MFileInfo.MFileInfo(XmlElement)");
 				throw ex;
 			}
 			catch (Exception ex)
 			{
-				LogOut.WriteLine(LogLevel.Error, "Exception");
+				LogOut.WriteLine(LogOut.LogType_Error, "Exception");
 				LogOut.FUNC_EXPOUT("MFileInfo.MFileInfo(XmlElement)");
 				throw ex;
 			}

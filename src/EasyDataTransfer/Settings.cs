@@ -32,6 +32,27 @@ namespace EasyDataTransfer
             public List<SettingInfo> settingInfo = new List<SettingInfo>();             ///< 設定情報のリスト
             public FormWindowState widgetState;
             public Point widgetPoint = new Point(0, 0);
+            /// <summary>タブ毎の表示列設定（古い設定ファイルにはない）</summary>
+            [OptionalField]
+            public columnDispSetting[] columnDisp;
+        }
+
+        /// <summary>
+        /// 表示列の設定（名前は常に表示）
+        /// </summary>
+        [Serializable()]
+        public struct columnDispSetting
+        {
+            public bool size;
+            public bool category;
+            public bool modifyDate;
+            public bool createTime;
+            public bool title;
+            public bool artist;
+            public bool album;
+            public bool duration;
+            public bool track;
+            public bool genre;
         }
 
         public struct BackupCategory
@@ -327,6 +348,41 @@ namespace EasyDataTransfer
             LogOut.FUNC_IN("Settings.GetDragDropHelpCheck()");
             LogOut.FUNC_OUT("Settings.GetDragDropHelpCheck()");
             return settingData.DragDropHelpCheck;
+        }
+        /// <summary>
+        /// タブの表示列設定を返します
+        /// </summary>
+        public columnDispSetting GetColumnDisplaySetting(TabType tab)
+        {
+            LogOut.FUNC_IN("Settings.GetColumnDisplaySetting()");
+            columnDispSetting setting;
+            if (settingData.columnDisp == null)
+            {
+                // 未設定の場合は全列を表示
+                setting = new columnDispSetting();
+                setting.size = setting.category = setting.modifyDate = setting.createTime = setting.title = true;
+                setting.artist = setting.album = setting.duration = setting.track = setting.genre = true;
+            }
+            else
+            {
+                setting = settingData.columnDisp[(int)tab];
+            }
+            LogOut.FUNC_OUT("Settings.GetColumnDisplaySetting()");
+            return setting;
+        }
+        /// <summary>
+        /// タブの表示列設定を変更する
+        /// </summary>
+        public void SetColumnDisplaySetting(columnDispSetting setting, TabType tab)
+        {
+            LogOut.FUNC_IN("Settings.SetColumnDisplaySetting()");
+            if (settingData.columnDisp == null)
+            {
+                settingData.columnDisp = new columnDispSetting[] { GetColumnDisplaySetting(TabType.Folder), GetColumnDisplaySetting(TabType.Image),
+                                                                   GetColumnDisplaySetting(TabType.Movie), GetColumnDisplaySetting(TabType.Music) };
+            }
+            settingData.columnDisp[(int)tab] = setting;
+            LogOut.FUNC_OUT("Settings.SetColumnDisplaySetting()");
         }
         public void SetWidgetPoint(Point point)
         {

@@ -432,11 +432,11 @@ namespace EasyDataTransfer
             finally
             {
                 // The shortcut is released before the shell that created it.
-                if (shortcut != null)
+                if (shortcut != null && System.Runtime.InteropServices.Marshal.IsComObject(shortcut))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(shortcut) ;
                 }
-                if (shell != null)
+                if (shell != null && System.Runtime.InteropServices.Marshal.IsComObject(shell))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(shell) ;
                 }
@@ -462,11 +462,11 @@ namespace EasyDataTransfer
             }
             finally
             {
-                if (shortcut != null)
+                if (shortcut != null && System.Runtime.InteropServices.Marshal.IsComObject(shortcut))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(shortcut);
                 }
-                if (shell != null)
+                if (shell != null && System.Runtime.InteropServices.Marshal.IsComObject(shell))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(shell);
                 }
@@ -542,6 +542,49 @@ namespace EasyDataTransfer
             }
             LogOut.FUNC_OUT("Utilities.DeleteIllegalChar()");
             return newName.ToString();
+        }
+
+        /// <summary>
+        /// 列の位置を取得する（Abs=タブ内の絶対位置、Rel=表示中の列での位置、なければ-1）
+        /// </summary>
+        public static int getColumnIndex(ColumnPosType posType, TabType tab, ColumnType column)
+        {
+            LogOut.FUNC_IN("Utilities.getColumnIndex()");
+            // Every tab has Name, Size, Category and ModifyDate; the optional columns of the tab
+            // follow in ColumnType order.
+            System.Collections.Generic.List<ColumnType> columns = new System.Collections.Generic.List<ColumnType>(
+                new ColumnType[] { ColumnType.Name, ColumnType.Size, ColumnType.Category, ColumnType.ModifyDate });
+            if (tab == TabType.Image || tab == TabType.Movie)
+            {
+                columns.Add(ColumnType.CreateTime);
+            }
+            else if (tab == TabType.Music)
+            {
+                columns.AddRange(new ColumnType[] { ColumnType.Title, ColumnType.Artist, ColumnType.Album,
+                                                    ColumnType.Duration, ColumnType.Track, ColumnType.Genre });
+            }
+            if (posType == ColumnPosType.Rel && columns.Contains(column))
+            {
+                Settings.columnDispSetting st = Settings.GetInstance().GetColumnDisplaySetting(tab);
+                bool[] shown = { true, st.size, st.category, st.modifyDate, st.createTime, st.title,
+                                 st.artist, st.album, st.duration, st.track, st.genre };
+                columns.RemoveAll(delegate(ColumnType c) { return !shown[(int)c]; });
+            }
+            int index = columns.IndexOf(column);
+            LogOut.FUNC_OUT("Utilities.getColumnIndex() index=" + index);
+            return index;
+        }
+
+        /// <summary>
+        /// ファイルの種類名を取得する
+        /// </summary>
+        public static string GetFileTypeName(string extOrPath)
+        {
+            LogOut.FUNC_IN("Utilities.GetFileTypeName()");
+            string ext = Path.GetExtension(extOrPath);
+            string name = String.IsNullOrEmpty(ext) ? "ファイル" : ext.Substring(1).ToUpper() + " ファイル";
+            LogOut.FUNC_OUT("Utilities.GetFileTypeName()");
+            return name;
         }
 
         // Private methods ^^^^^^^^^^

@@ -212,17 +212,17 @@ namespace EasyDataTransfer{
 						}
 						bRet = true;
 					} catch(WebException ex) {
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "SendRequestAsync failed : " + ex.Message );
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Source : " + ex.Source); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "InnerException : " + ex.InnerException); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Status : " + ex.Status); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Response : " + ex.Response); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "TargetSite : " + ex.TargetSite);
+						LogOut.WriteLine( LogOut.LogType_Error, "SendRequestAsync failed : " + ex.Message );
+						LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Source : " + ex.Source); 
+						LogOut.WriteLine( LogOut.LogType_Error, "InnerException : " + ex.InnerException); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Status : " + ex.Status); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Response : " + ex.Response); 
+						LogOut.WriteLine( LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
 						if(url != null){
-							LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url : " + url);
+							LogOut.WriteLine( LogOut.LogType_Error, "url : " + url);
 						}else{
-							LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url is null");
+							LogOut.WriteLine( LogOut.LogType_Error, "url is null");
 						}
 						Queue errCBparam = new Queue();
 						int webapiResult = 0;
@@ -285,17 +285,17 @@ namespace EasyDataTransfer{
 				DownloadFileAsync(uri, fname, fparam);
 				bRet = true;
 			} catch(WebException ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "ExportAsync failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Source : " + ex.Source); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "InnerException : " + ex.InnerException); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Status : " + ex.Status); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Response : " + ex.Response); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "TargetSite : " + ex.TargetSite);
+				LogOut.WriteLine( LogOut.LogType_Error, "ExportAsync failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Source : " + ex.Source); 
+				LogOut.WriteLine( LogOut.LogType_Error, "InnerException : " + ex.InnerException); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Status : " + ex.Status); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Response : " + ex.Response); 
+				LogOut.WriteLine( LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
 				if(url != null){
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url : " + url);
+					LogOut.WriteLine( LogOut.LogType_Error, "url : " + url);
 				}else{
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url is null");
+					LogOut.WriteLine( LogOut.LogType_Error, "url is null");
 				}
 				Queue errCBparam = new Queue();
 				int webapiResult = 0;
@@ -321,12 +321,12 @@ namespace EasyDataTransfer{
 				StartCallback(errCBparam);
 				bRet = true;
 			} catch(Exception ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "ExportAsync failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "ExportAsync failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
 				if(url != null){
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url : " + url);
+					LogOut.WriteLine( LogOut.LogType_Error, "url : " + url);
 				}else{
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url is null");
+					LogOut.WriteLine( LogOut.LogType_Error, "url is null");
 				}
 				Queue errCBparam = new Queue();
 				errCBparam.Enqueue(fparam);
@@ -405,17 +405,17 @@ namespace EasyDataTransfer{
 					getRequestStreamParam);
 				bRet = true;
 			} catch(WebException ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "ImportAsync failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Source : " + ex.Source); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "InnerException : " + ex.InnerException); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Status : " + ex.Status); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Response : " + ex.Response); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "TargetSite : " + ex.TargetSite);
+				LogOut.WriteLine( LogOut.LogType_Error, "ImportAsync failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Source : " + ex.Source); 
+				LogOut.WriteLine( LogOut.LogType_Error, "InnerException : " + ex.InnerException); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Status : " + ex.Status); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Response : " + ex.Response); 
+				LogOut.WriteLine( LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
 				if(url != null){
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url : " + url);
+					LogOut.WriteLine( LogOut.LogType_Error, "url : " + url);
 				}else{
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url is null");
+					LogOut.WriteLine( LogOut.LogType_Error, "url is null");
 				}
 				Queue errCBparam = new Queue();
 				int webapiResult = 0;
@@ -441,28 +441,28 @@ namespace EasyDataTransfer{
 				StartCallback(errCBparam);
 				bRet = true;
 			} catch(FileNotFoundException ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "ImportAsync failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "ImportAsync failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
 				Queue errCBparam = new Queue();
 				errCBparam.Enqueue(fparam);
 				errCBparam.Enqueue(WebapiResultType.FileOpenFailed);
 				StartCallback(errCBparam);
 				bRet = true;
 			} catch(DirectoryNotFoundException ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "ImportAsync failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "ImportAsync failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
 				Queue errCBparam = new Queue();
 				errCBparam.Enqueue(fparam);
 				errCBparam.Enqueue(WebapiResultType.FileOpenFailed);
 				StartCallback(errCBparam);
 				bRet = true;
 			} catch(IOException ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "ImportAsync failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace);
+				LogOut.WriteLine( LogOut.LogType_Error, "ImportAsync failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace);
 				if(url != null){
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url : " + url);
+					LogOut.WriteLine( LogOut.LogType_Error, "url : " + url);
 				}else{
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url is null");
+					LogOut.WriteLine( LogOut.LogType_Error, "url is null");
 				}
 				Queue errCBparam = new Queue();
 				errCBparam.Enqueue(fparam);
@@ -484,33 +484,33 @@ namespace EasyDataTransfer{
 			Stream returnStream = null;
 			string url = Scheme + host + "/" + Path + "?";
 			url += Services[(int)ServicesList.ApiToken] + "&" +
-					Methods[(int)ServicesList.ApiToken][(int)ApiTokenMethodsList.GetToken] + "&" +
+					Methods[(int)ServicesList.ApiToken][(int)MethodsList.GetToken] + "&" +
 					ResultType;
 			try {
 				returnStream = OpenRead(new Uri(url));
 			} catch(WebException ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "GetApiTokenRequest failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Source : " + ex.Source); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "InnerException : " + ex.InnerException); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Status : " + ex.Status); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Response : " + ex.Response); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "TargetSite : " + ex.TargetSite);
+				LogOut.WriteLine( LogOut.LogType_Error, "GetApiTokenRequest failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Source : " + ex.Source); 
+				LogOut.WriteLine( LogOut.LogType_Error, "InnerException : " + ex.InnerException); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Status : " + ex.Status); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Response : " + ex.Response); 
+				LogOut.WriteLine( LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
 				if(url != null){
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url : " + url);
+					LogOut.WriteLine( LogOut.LogType_Error, "url : " + url);
 				}else{
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url is null");
+					LogOut.WriteLine( LogOut.LogType_Error, "url is null");
 				}
 				returnStream = null;
 				LogOut.FUNC_EXPOUT(MethodBase.GetCurrentMethod().Name);
 				throw;
 			} catch(Exception ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "GetApiTokenRequest failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace);
+				LogOut.WriteLine( LogOut.LogType_Error, "GetApiTokenRequest failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace);
 				if(url != null){
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url : " + url);
+					LogOut.WriteLine( LogOut.LogType_Error, "url : " + url);
 				}else{
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "url is null");
+					LogOut.WriteLine( LogOut.LogType_Error, "url is null");
 				}
 				returnStream = null;
 				LogOut.FUNC_EXPOUT(MethodBase.GetCurrentMethod().Name);
@@ -553,14 +553,14 @@ namespace EasyDataTransfer{
 						break;
 					}
 					cbParam.Enqueue(webapiResult);
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "OnDownloadFileCompleted failed : " + 
+					LogOut.WriteLine( LogOut.LogType_Error, "OnDownloadFileCompleted failed : " + 
 											e.Error.Message );
 				}
 			} else {
 				// A cancellation, including one caused by the timeout timer's CancelAsync, is
 				// reported as RequestCancelled.
 				cbParam.Enqueue(WebapiResultType.RequestCancelled);
-				LogOut.WriteLine( (int)LogLevel.eDEBUG, "OnDownloadFileCompleted cancelled : " );
+				LogOut.WriteLine( LogOut.LogType_Information, "OnDownloadFileCompleted cancelled : " );
 			}
 
 			// This field is always dereferenced here, so ExportAsync must have been given a
@@ -592,13 +592,13 @@ namespace EasyDataTransfer{
 				// it.
 				cbParam.Enqueue(returnStream);
 			} catch(WebException ex) {
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "UploadResponseCallback failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Source : " + ex.Source); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "InnerException : " + ex.InnerException); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Status : " + ex.Status); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Response : " + ex.Response); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "TargetSite : " + ex.TargetSite); 
+				LogOut.WriteLine( LogOut.LogType_Error, "UploadResponseCallback failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Source : " + ex.Source); 
+				LogOut.WriteLine( LogOut.LogType_Error, "InnerException : " + ex.InnerException); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Status : " + ex.Status); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Response : " + ex.Response); 
+				LogOut.WriteLine( LogOut.LogType_Error, "TargetSite : " + ex.TargetSite); 
 				if(ex.Status == WebExceptionStatus.RequestCanceled){
 					cbParam.Enqueue(WebapiResultType.RequestCancelled);
 				} else if(ex.Status == WebExceptionStatus.ProtocolError){
@@ -639,13 +639,13 @@ namespace EasyDataTransfer{
 							cbParam.Enqueue(WebapiResultType.OtherError);
 						}
 					} catch(WebException ex) {
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "OnOpenReadCompleted failed : " + ex.Message );
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Source : " + ex.Source); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "InnerException : " + ex.InnerException); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Status : " + ex.Status); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Response : " + ex.Response); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "TargetSite : " + ex.TargetSite);
+						LogOut.WriteLine( LogOut.LogType_Error, "OnOpenReadCompleted failed : " + ex.Message );
+						LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Source : " + ex.Source); 
+						LogOut.WriteLine( LogOut.LogType_Error, "InnerException : " + ex.InnerException); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Status : " + ex.Status); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Response : " + ex.Response); 
+						LogOut.WriteLine( LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
 						// A count of 1 means no result has been queued yet, so 0 is added and the
 						// queue always has a second item.
 						if (cbParam.Count == 1){
@@ -673,12 +673,12 @@ namespace EasyDataTransfer{
 						break;
 					}
 					cbParam.Enqueue(webapiResult);
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "OnOpenReadCompleted failed : " + 
+					LogOut.WriteLine( LogOut.LogType_Error, "OnOpenReadCompleted failed : " + 
 											e.Error.Message );
 				}
 			} else {
 				cbParam.Enqueue(WebapiResultType.RequestCancelled);
-				LogOut.WriteLine( (int)LogLevel.eDEBUG, "OnOpenReadCompleted cancelled : " );
+				LogOut.WriteLine( LogOut.LogType_Information, "OnOpenReadCompleted cancelled : " );
 			}
 
 			// The read callback is always invoked, so SendRequestAsync must have stored a non-null
@@ -709,13 +709,13 @@ namespace EasyDataTransfer{
 							cbParam.Enqueue(0);
 						}
 					} catch(WebException ex) {
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "OnUploadStringCompleted failed : " + ex.Message );
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Source : " + ex.Source); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "InnerException : " + ex.InnerException); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Status : " + ex.Status); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Response : " + ex.Response); 
-						LogOut.WriteLine( (int)LogLevel.eCRITICAL, "TargetSite : " + ex.TargetSite);
+						LogOut.WriteLine( LogOut.LogType_Error, "OnUploadStringCompleted failed : " + ex.Message );
+						LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Source : " + ex.Source); 
+						LogOut.WriteLine( LogOut.LogType_Error, "InnerException : " + ex.InnerException); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Status : " + ex.Status); 
+						LogOut.WriteLine( LogOut.LogType_Error, "Response : " + ex.Response); 
+						LogOut.WriteLine( LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
 						// A count of 1 means only the user state has been queued so far, so 0 is
 						// added to keep the result slot filled.
 						if (cbParam.Count == 1){
@@ -744,12 +744,12 @@ namespace EasyDataTransfer{
 						break;
 					}
 					cbParam.Enqueue(webapiResult);
-					LogOut.WriteLine( (int)LogLevel.eCRITICAL, "OnUploadStringCompleted failed : " + 
+					LogOut.WriteLine( LogOut.LogType_Error, "OnUploadStringCompleted failed : " + 
 											e.Error.Message );
 				}
 			} else {
 				cbParam.Enqueue(WebapiResultType.RequestCancelled);
-				LogOut.WriteLine( (int)LogLevel.eDEBUG, "OnUploadStringCompleted cancelled : " );
+				LogOut.WriteLine( LogOut.LogType_Information, "OnUploadStringCompleted cancelled : " );
 			}
 
 			// String uploads report through the same read callback as OpenRead.
@@ -879,13 +879,13 @@ namespace EasyDataTransfer{
 				response.Enqueue(httpRequest);
 				httpRequest.BeginGetResponse(new AsyncCallback(UploadResponseCallback), response);
 			} catch(WebException ex){
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "GetRequestStreamCallback failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Source : " + ex.Source); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "InnerException : " + ex.InnerException); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Status : " + ex.Status); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "Response : " + ex.Response); 
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "TargetSite : " + ex.TargetSite);
+				LogOut.WriteLine( LogOut.LogType_Error, "GetRequestStreamCallback failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Source : " + ex.Source); 
+				LogOut.WriteLine( LogOut.LogType_Error, "InnerException : " + ex.InnerException); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Status : " + ex.Status); 
+				LogOut.WriteLine( LogOut.LogType_Error, "Response : " + ex.Response); 
+				LogOut.WriteLine( LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
 				Queue errCBparam = new Queue();
 				int webapiResult = 0;
 				errCBparam.Enqueue(fparam);
@@ -908,22 +908,22 @@ namespace EasyDataTransfer{
 				errCBparam.Enqueue(webapiResult);
 				StartCallback(errCBparam);
 			} catch(System.IO.FileNotFoundException ex){
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "GetRequestStreamCallback failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "GetRequestStreamCallback failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
 				Queue errCBparam = new Queue();
 				errCBparam.Enqueue(fparam);
 				errCBparam.Enqueue(WebapiResultType.FileOpenFailed);
 				StartCallback(errCBparam);
 			} catch(System.IO.DirectoryNotFoundException ex){
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "GetRequestStreamCallback failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "GetRequestStreamCallback failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
 				Queue errCBparam = new Queue();
 				errCBparam.Enqueue(fparam);
 				errCBparam.Enqueue(WebapiResultType.FileOpenFailed);
 				StartCallback(errCBparam);
 			} catch( System.IO.IOException ex){
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "GetRequestStreamCallback failed : " + ex.Message );
-				LogOut.WriteLine( (int)LogLevel.eCRITICAL, "StackTrace : " + ex.StackTrace); 
+				LogOut.WriteLine( LogOut.LogType_Error, "GetRequestStreamCallback failed : " + ex.Message );
+				LogOut.WriteLine( LogOut.LogType_Error, "StackTrace : " + ex.StackTrace); 
 				Queue errCBparam = new Queue();
 				errCBparam.Enqueue(fparam);
 				errCBparam.Enqueue(WebapiResultType.OtherError);

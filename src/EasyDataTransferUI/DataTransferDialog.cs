@@ -134,19 +134,19 @@ namespace EasyDataTransferUI
         private bool abortFlg = false;
 
         private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.Label lbFileComplete;
+        protected System.Windows.Forms.Label lbFileComplete;
         private System.Windows.Forms.Label lbFileCompleteNum;
         private System.Windows.Forms.ProgressBar progressBar;
         private System.Windows.Forms.Button btClose;
         private System.Windows.Forms.Button btAbort;
-        private System.Windows.Forms.Label lbFileCancel;
-        private System.Windows.Forms.CheckBox cbAfterClose;
+        protected System.Windows.Forms.Label lbFileCancel;
+        protected System.Windows.Forms.CheckBox cbAfterClose;
         private System.Windows.Forms.Label lbFileCancelNum;
         private System.Windows.Forms.Button btDetail;
         private System.Windows.Forms.ListView lvUploadComp;
-        private System.Windows.Forms.Label lbListTitle;
+        protected System.Windows.Forms.Label lbListTitle;
         private System.Windows.Forms.ColumnHeader 転送済みファイル一覧;
-        private System.Windows.Forms.Label lbFileTarget;
+        protected System.Windows.Forms.Label lbFileTarget;
         private System.Windows.Forms.Label lbFileTargetNum;
 
         /// <summary>

@@ -4,6 +4,7 @@ namespace EasyDataTransferUI {
     using System.Windows.Forms;
 
     using EasyDataTransfer;
+    using Properties = EasyDataTransfer.Properties;
 
     /// <summary>
     /// ファイルの表示列設定ダイアログクラスです。
@@ -198,7 +199,7 @@ namespace EasyDataTransferUI {
             // This event also fires for the row being deselected; with nothing selected, the
             // buttons keep their last state.
             if (lvDispColumn.SelectedItems.Count <= 0) {
-                LogOut.WriteLine(LogOut.LOG_LV.ERROR, "not select item");
+                LogOut.WriteLine(LogOut.LogType_Error, "not select item");
             } else if (e.ItemIndex == Utilities.getColumnIndex(ColumnPosType.Abs, selectedTab, ColumnType.Name)) {
                 lvDispColumn.Items[e.ItemIndex].Checked = true;
                 btDisp.Enabled = false;
@@ -222,7 +223,7 @@ namespace EasyDataTransferUI {
             // Checks set during Load arrive before any row has focus, so they only log here and do
             // not move the selection.
             if (lstview.FocusedItem == null) {
-                LogOut.WriteLine(LogOut.LOG_LV.ERROR, "not focus item");
+                LogOut.WriteLine(LogOut.LogType_Error, "not focus item");
             } else {
                 // Toggling a checkbox selects that row so the Show and Hide buttons act on it.
                 e.Item.Selected = true;

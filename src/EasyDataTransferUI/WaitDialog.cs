@@ -207,7 +207,7 @@ namespace EasyDataTransferUI
                     }
                     catch (Exception e)
                     {
-                        LogOut.WriteLine(LogLevel.WARN, "WaitDialog.invokeClose() " + e.Message);
+                        LogOut.WriteLine(LogOut.LogType_Warning, "WaitDialog.invokeClose() " + e.Message);
                     }
                 }
             }
@@ -234,7 +234,7 @@ namespace EasyDataTransferUI
             DialogResult dlgres;
             Stack stack = fileListStack;
 
-            if (res == RemoteTerminal.COMPLETE && stack != null)
+            if (res == RemoteTerminal.ResultOK && stack != null)
             {
                 WFileInfo fInfo = (WFileInfo)stack.Pop();
                 int depth = (int)stack.Pop();
@@ -255,19 +255,19 @@ namespace EasyDataTransferUI
                     int reqres = rt.GetSDWFileInfoListRequest(checkInfo.Path, fileList_CB, null);
                     switch (reqres)
                     {
-                        case RemoteTerminal.REQ_SUCCESS:
+                        case RemoteTerminal.ResultOK:
                             // None keeps the dialog open: the next callback carries the walk on
                             // and closes the dialog when it ends.
                             dlgres = DialogResult.None;
                             break;
-                        case RemoteTerminal.REQ_UNSUPPORT:
+                        case RemoteTerminal.ResultError:
                         default:
                             dlgres = DialogResult.No;
                             break;
                     }
                 }
             }
-            else if (res == RemoteTerminal.CANCEL)
+            else if (res == RemoteTerminal.ResultDisconn)
             {
                 dlgres = DialogResult.Abort;
             }
@@ -298,10 +298,10 @@ namespace EasyDataTransferUI
                         int reqres = rt.GetSDWFileInfoListRequest(checkInfo.Path, fileList_CB, null);
                         switch (reqres)
                         {
-                            case RemoteTerminal.REQ_SUCCESS:
+                            case RemoteTerminal.ResultOK:
                                 dlgres = DialogResult.None;
                                 break;
-                            case RemoteTerminal.REQ_UNSUPPORT:
+                            case RemoteTerminal.ResultError:
                             default:
                                 dlgres = DialogResult.No;
                                 break;
@@ -395,7 +395,7 @@ namespace EasyDataTransferUI
 
             switch (res)
             {
-                case RemoteTerminal.COMPLETE:
+                case RemoteTerminal.ResultOK:
                     WFileInfo fInfo = null;
                     // An empty stack means every file was requested and has now completed, so the
                     // dialog closes with OK.
@@ -422,11 +422,11 @@ namespace EasyDataTransferUI
                     }
                     break;
 
-                case RemoteTerminal.CANCEL:
+                case RemoteTerminal.ResultDisconn:
                     dlgres = DialogResult.Abort;
                     break;
 
-                case RemoteTerminal.REQ_UNSUPPORT:
+                case RemoteTerminal.ResultError:
                 default:
                     dlgres = DialogResult.No;
                     break;
@@ -448,12 +448,12 @@ namespace EasyDataTransferUI
             LogOut.FUNC_IN("WaitDialog.CheckBatteryLevel_CB()");
             // IGNORE and RETRY from the battery check close the dialog right away. Any other
             // result goes on to the ID and password update.
-            if (result == RemoteTerminal.IGNORE)
+            if (result == RemoteTerminal.ResultIDPWCleared)
             {
                 DialogResult dlgres = DialogResult.Ignore;
                 invokeClose(dlgres);
             }
-            else if (result == RemoteTerminal.RETRY)
+            else if (result == RemoteTerminal.ResultInvalidIDorPass)
             {
                 DialogResult dlgres = DialogResult.Retry;
                 invokeClose(dlgres);
@@ -464,17 +464,17 @@ namespace EasyDataTransferUI
                 // Here it follows a battery check, for a device whose name is already registered.
                 int pwres = rt.UpdateIDandPassRequest(this.terminalId, this.terminalPw, UpdateIDandPassRequest_CB);
 
-                if (pwres == RemoteTerminal.REQ_UNSUPPORT)
+                if (pwres == RemoteTerminal.ResultError)
                 {
                     // These DialogResult assignments happen on the calling thread, unlike
                     // invokeClose, so they are only safe when the callback runs on the UI thread.
                     this.DialogResult = DialogResult.No;
                 }
-                else if (pwres == RemoteTerminal.CANCEL)
+                else if (pwres == RemoteTerminal.ResultDisconn)
                 {
                     this.DialogResult = DialogResult.Abort;
                 }
-                else if (pwres == RemoteTerminal.RETRY)
+                else if (pwres == RemoteTerminal.ResultInvalidIDorPass)
                 {
                     this.DialogResult = DialogResult.Retry;
                 }
@@ -494,12 +494,12 @@ namespace EasyDataTransferUI
             // After a successful update the accepted message is shown first, then the battery
             // level is read. A result other than COMPLETE or CANCEL also reads the battery and
             // does not close the dialog.
-            if (result == RemoteTerminal.COMPLETE)
+            if (result == RemoteTerminal.ResultOK)
             {
                 ShowMessage(MessageType.Info_TerminalAccept);
                 rt.GetBatteryLevel(new RemoteTerminal.GetBatteryLevelDelegate(GetBatteryLevel_CB));
             }
-            else if (result == RemoteTerminal.CANCEL)
+            else if (result == RemoteTerminal.ResultDisconn)
             {
                 DialogResult dlgres = DialogResult.Abort;
                 invokeClose(dlgres);
@@ -526,16 +526,16 @@ namespace EasyDataTransferUI
             DialogResult dlgres;
             switch (result)
             {
-                case RemoteTerminal.COMPLETE:
+                case RemoteTerminal.ResultOK:
                     dlgres = DialogResult.OK;
                     break;
-                case RemoteTerminal.CANCEL:
+                case RemoteTerminal.ResultDisconn:
                     dlgres = DialogResult.Abort;
                     break;
-                case RemoteTerminal.REQ_UNSUPPORT:
+                case RemoteTerminal.ResultError:
                     dlgres = DialogResult.No;
                     break;
-                case RemoteTerminal.RETRY:
+                case RemoteTerminal.ResultInvalidIDorPass:
                     dlgres = DialogResult.Retry;
                     break;
                 default:
@@ -553,11 +553,11 @@ namespace EasyDataTransferUI
         {
             LogOut.FUNC_IN("WaitDialog.ChangeNetBIOSName_CB()");
 
-            if (result == RemoteTerminal.COMPLETE)
+            if (result == RemoteTerminal.ResultOK)
             {
                 this.DialogResult = DialogResult.OK;
             }
-            else if (result == RemoteTerminal.CANCEL)
+            else if (result == RemoteTerminal.ResultDisconn)
             {
                 this.DialogResult = DialogResult.Abort;
             }
@@ -590,7 +590,7 @@ namespace EasyDataTransferUI
                         int res = rt.GetSDWFileInfoListRequest(fInfo.Path, fileList_CB, null);
                         // Only UNSUPPORT and BUSY close the dialog at once. Any other code leaves
                         // the dialog open to wait for fileList_CB.
-                        if (res == RemoteTerminal.REQ_UNSUPPORT || res == RemoteTerminal.REQ_BUSY)
+                        if (res == RemoteTerminal.ResultError || res == RemoteTerminal.ResultErrorPathSizeOver255)
                         {
                             this.DialogResult = DialogResult.No;
                         }
@@ -653,15 +653,15 @@ namespace EasyDataTransferUI
 
                     int pwres = rt.UpdateIDandPassRequest(this.terminalId, this.terminalPw, UpdateIDandPassRequest_CB);
 
-                    if (pwres == RemoteTerminal.REQ_UNSUPPORT)
+                    if (pwres == RemoteTerminal.ResultError)
                     {
                         this.DialogResult = DialogResult.No;
                     }
-                    else if (pwres == RemoteTerminal.CANCEL)
+                    else if (pwres == RemoteTerminal.ResultDisconn)
                     {
                         this.DialogResult = DialogResult.Abort;
                     }
-                    else if (pwres == RemoteTerminal.RETRY)
+                    else if (pwres == RemoteTerminal.ResultInvalidIDorPass)
                     {
                         this.DialogResult = DialogResult.Retry;
                     }
@@ -678,11 +678,11 @@ namespace EasyDataTransferUI
                     this.Text = EasyDataTransfer.Properties.Resources.Connecting_Text;
                     this.btAbort.Visible = false;
                     int stat = rt.UpdateHostNameRequest(this.terminalName, new RemoteTerminal.UpdateHostNameRequestComplete_CB(ChangeNetBIOSName_CB));
-                    if (stat == RemoteTerminal.REQ_UNSUPPORT)
+                    if (stat == RemoteTerminal.ResultError)
                     {
                         this.DialogResult = DialogResult.No;
                     }
-                    else if (stat == RemoteTerminal.CANCEL)
+                    else if (stat == RemoteTerminal.ResultDisconn)
                     {
                         this.DialogResult = DialogResult.Abort;
                     }
