@@ -1,0 +1,62 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EasyDataTransfer.Tests
+{
+    /// <summary>
+    /// Starts the phone stand-in on a loopback address of the tests' own, with a data folder that
+    /// holds a registered account, a picture, contacts, a battery level and a notification.
+    /// </summary>
+    public sealed class StandIn : IDisposable
+    {
+        public const string Host = "127.0.0.77";
+        public const string User = "user1";
+        public const string Password = "pass123";
+        public readonly string Data = Path.Combine(TestHome.Path, "phone");
+        private readonly Process process;
+
+        public StandIn()
+        {
+            TestHome.Use();
+            Directory.CreateDirectory(Path.Combine(Data, "sdcard", "DCIM"));
+            File.WriteAllText(Path.Combine(Data, "sdcard", "DCIM", "a.jpg"), "picture");
+            File.WriteAllLines(Path.Combine(Data, "account.txt"), new[] { User, Password });
+            File.WriteAllText(Path.Combine(Data, "contacts.vcf"), "BEGIN:VCARD\r\nVERSION:2.1\r\nN:Sato;Ichiro\r\nEND:VCARD\r\n");
+            File.WriteAllText(Path.Combine(Data, "battery.txt"), "57");
+            File.WriteAllText(Path.Combine(Data, "notifications.txt"), "com.android.mms\tHello\t2024/01/02 03:04:05 +0900\n");
+
+            string exe = Path.Combine(Path.GetDirectoryName(new Uri(typeof(StandIn).Assembly.CodeBase).LocalPath), "PhoneStandIn.exe");
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + Host + " \"" + Data + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            Assert.StartsWith("listening", process.StandardOutput.ReadLine());
+            new Thread(delegate () { while (process.StandardOutput.ReadLine() != null) { } }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited) process.Kill();
+        }
+
+        /// <summary>Waits for a callback that the program's own code calls on another thread.</summary>
+        public static T Await<T>(Action<Action<T>> start)
+        {
+            T result = default(T);
+            ManualResetEvent done = new ManualResetEvent(false);
+            // The client's WebClient calls back through the current synchronization context; the
+            // test thread waits here, so the callbacks go to the thread pool as in a plain program.
+            System.ComponentModel.AsyncOperationManager.SynchronizationContext = new SynchronizationContext();
+            start(delegate (T value) { result = value; done.Set(); });
+            Assert.True(done.WaitOne(30000), "no callback");
+            return result;
+        }
+    }
+}
