@@ -585,11 +585,13 @@ namespace EasyDataTransfer{
 			try {
 				HttpWebRequest httpRequest = (HttpWebRequest)ret.Dequeue();
 				HttpWebResponse response = (HttpWebResponse)httpRequest.EndGetResponse(ar);
-				Stream returnStream;
-				returnStream = response.GetResponseStream();
+				MemoryStream returnStream = new MemoryStream();
+				// The reply is copied and the response closed, so its connection is freed for the
+				// next request.
+				response.GetResponseStream().CopyTo(returnStream);
+				returnStream.Position = 0;
+				response.Close();
 				cbParam.Enqueue(response.StatusCode);
-				// The response stream goes to the callback owner, and nothing in this class closes
-				// it.
 				cbParam.Enqueue(returnStream);
 			} catch(WebException ex) {
 				LogOut.WriteLine( LogOut.LogType_Error, "UploadResponseCallback failed : " + ex.Message );

@@ -14,6 +14,15 @@ namespace EasyDataTransfer.Tests
         [Fact]
         public void FormsLoadTheirResources()
         {
+            // Forms are made on a thread of their own, so the Windows Forms synchronization
+            // context they install does not stay on the test thread.
+            System.Threading.Thread thread = new System.Threading.Thread(LoadForms);
+            thread.Start();
+            thread.Join();
+        }
+
+        private static void LoadForms()
+        {
             using (Widget widget = new Widget())
             using (Backup backup = new Backup())
             using (SendingDialog sending = new SendingDialog(SendingDialogType.AppLaunch, "http://example.test/"))
