@@ -80,6 +80,7 @@ namespace EasyDataTransferUI
                 SettingsDialog dialog = new SettingsDialog();
                 dialog.ShowDialog(this);
                 dialog.Dispose();
+                SaveSettings();
             }
             else
             {
@@ -113,17 +114,27 @@ namespace EasyDataTransferUI
             // The point is kept only in the Normal state, so the state is set first.
             settings.SetWidgetState(this.WindowState);
             settings.SetWidgetPoint(this.Location);
+            SaveSettings();
+            LogOut.FUNC_OUT("Widget.Widget_FormClosing()");
+        }
+
+        /// <summary>
+        /// 設定を保存する
+        /// </summary>
+        private void SaveSettings()
+        {
+            LogOut.FUNC_IN("Widget.SaveSettings()");
             try
             {
                 settings.Save();
             }
             catch (Exception ex)
             {
-                LogOut.WriteLine(LogOut.LogType_Error, "Widget.Widget_FormClosing() " + ex.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "Widget.SaveSettings() " + ex.Message);
                 ShowMessage(MessageType.Warning_SettingsSaveFailed);
             }
             Properties.Settings.Default.Save();
-            LogOut.FUNC_OUT("Widget.Widget_FormClosing()");
+            LogOut.FUNC_OUT("Widget.SaveSettings()");
         }
     }
 }
