@@ -257,13 +257,12 @@ namespace EasyDataTransferUI
             foreach (ListViewItem item in dataCollection)
             {
                 // Every listed item passed getCategory in addFileList, so the table index is valid
-                // here. The path is rebuilt from the shown name and matched to filesInfo without
-                // regard to case, because the extension on disk may differ in case.
-                fullName = this.lbBackupFolder.Text + "\\" +
-                                    item.Text + "." + this.extensionNameTable[getCategory(item.Text)];
+                // here. The file name is rebuilt from the shown name and matched to filesInfo (all in
+                // the backup folder) without regard to case, because the extension on disk may differ in case.
+                fullName = item.Text + "." + this.extensionNameTable[getCategory(item.Text)];
                 foreach (WFileInfo fsInfo in this.filesInfo)
                 {
-                    if (fsInfo.Path.ToUpper() == fullName.ToUpper())
+                    if (Path.GetFileName(fsInfo.Path).ToUpper() == fullName.ToUpper())
                     {
                         int category = getCategory( item.Text );
                         // This check skips names whose category is not one of the four known ones.
@@ -445,7 +444,7 @@ namespace EasyDataTransferUI
                     // 拡張子のないパス
                     string path = fsInfo.Path.Substring(0, ext_idx);
                     // ファイル名のみ
-                    ext_idx = path.LastIndexOf("\\") + 1;
+                    ext_idx = path.LastIndexOf(Path.DirectorySeparatorChar) + 1;
                     path = path.Substring(ext_idx, path.Length - ext_idx);
 
                     // ファイル名からカテゴリを判定

@@ -38,8 +38,9 @@ namespace EasyDataTransferUI{
 			LogOut.FUNC_IN("TerminalList.lbTerminalList_Click()");
 			if(lbTerminalList.SelectedItem != null){
 				tmpName = lbTerminalList.SelectedItem.ToString();
-				// Setting DialogResult closes a modal form, so the caller reads the choice after
-				// ShowDialog returns.
+				// Setting DialogResult closes a modal form before the mouse may leave the list, so
+				// the choice is handed to the caller here too; it reads it after ShowDialog returns.
+				selectTerminal.Add(tmpName);
 				this.DialogResult = DialogResult.OK;
 			}
 			else{

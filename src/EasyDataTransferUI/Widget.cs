@@ -38,6 +38,11 @@ namespace EasyDataTransferUI
         private bool freezeFlag;
 
         /// <summary>
+        /// 電波強度（未取得は-1）
+        /// </summary>
+        private int signalStrength = -1;
+
+        /// <summary>
         /// 端末の情報を定期的に取得するタイマー
         /// </summary>
         private System.Windows.Forms.Timer pollTimer;
@@ -316,7 +321,11 @@ namespace EasyDataTransferUI
         private void ChangeTerminal_CB(int result, int level)
         {
             LogOut.FUNC_IN("Widget.ChangeTerminal_CB()");
-            SetBatteryLevel(result, level);
+            // A failure is reported by the wait dialog's own result.
+            if (result == RemoteTerminal.ResultOK)
+            {
+                SetBatteryLevel(result, level);
+            }
             LogOut.FUNC_OUT("Widget.ChangeTerminal_CB()");
         }
 
@@ -357,7 +366,10 @@ namespace EasyDataTransferUI
                     freezeFlag = (bool)obj;
                     break;
                 case (int)SettingsDialog.InfoSTS.FirstSettings:
-                    SetBatteryLevel(((int[])obj)[0], ((int[])obj)[1]);
+                    if (((int[])obj)[0] == RemoteTerminal.ResultOK)
+                    {
+                        SetBatteryLevel(((int[])obj)[0], ((int[])obj)[1]);
+                    }
                     break;
                 case (int)SettingsDialog.InfoSTS.NotifySettingsChanged:
                 case (int)SettingsDialog.InfoSTS.TimerSettingsChanged:
@@ -389,7 +401,9 @@ namespace EasyDataTransferUI
             if (connectFlag)
             {
                 connectFlag = false;
+                signalStrength = -1;
                 lbStatus.Text = "";
+                lbNotification.Text = "";
                 CloseScreens();
                 ShowMessage(MessageType.Info_DisconnectComplete);
             }
@@ -475,15 +489,15 @@ namespace EasyDataTransferUI
         private void SetBatteryLevel(int result, int level)
         {
             LogOut.FUNC_IN("Widget.SetBatteryLevel()");
-            if (result == RemoteTerminal.ResultOK)
+            // Also called from worker threads (terminal change, first settings).
+            if (InvokeRequired)
             {
-                connectFlag = true;
-                Properties.Settings.Default.BatteryLevel = level;
-                lbStatus.Text = "電池 " + level + "%";
+                BeginInvoke(new FirstSettingsDelegate(SetBatteryLevel), result, level);
             }
-            else if (IsHandleCreated)
+            else if (CheckResult(result))
             {
-                CheckResult(result);
+                Properties.Settings.Default.BatteryLevel = level;
+                ShowStatus();
             }
             LogOut.FUNC_OUT("Widget.SetBatteryLevel()");
         }
@@ -493,9 +507,18 @@ namespace EasyDataTransferUI
             LogOut.FUNC_IN("Widget.SetSignalStrength()");
             if (CheckResult(result))
             {
-                lbStatus.Text = "電池 " + Properties.Settings.Default.BatteryLevel + "%  電波 " + strength + "/4";
+                signalStrength = strength;
+                ShowStatus();
             }
             LogOut.FUNC_OUT("Widget.SetSignalStrength()");
+        }
+
+        private void ShowStatus()
+        {
+            LogOut.FUNC_IN("Widget.ShowStatus()");
+            lbStatus.Text = "電池 " + Properties.Settings.Default.BatteryLevel + "%"
+                          + (signalStrength < 0 ? "" : "  電波 " + signalStrength + "/4");
+            LogOut.FUNC_OUT("Widget.ShowStatus()");
         }
 
         /// <summary>

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using EasyDataTransferUI;
+using Xunit;
+
+namespace EasyDataTransfer.Tests
+{
+    public class WidgetTests : IClassFixture<StandIn>
+    {
+        public WidgetTests(StandIn phone)
+        {
+        }
+
+        private static DragEventArgs Drop(string format, object data)
+        {
+            return new DragEventArgs(new DataObject(format, data), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+        }
+
+        [Fact]
+        public void DropsAreSortedIntoFilesUrlsAndSearchText()
+        {
+            DragEventArgs files = Drop(DataFormats.FileDrop, new[] { "/tmp/a.jpg" });
+            DragEventArgs url = Drop(DataFormats.Text, "http://example.test/page");
+            DragEventArgs text = Drop(DataFormats.Text, "camera app");
+
+            Assert.Null(Utilities.GetDropURL(files));
+            Assert.Equal(new[] { "/tmp/a.jpg" }, Utilities.GetDropFile(files));
+            Assert.Equal("http://example.test/page", Utilities.GetDropURL(url));
+            Assert.Null(Utilities.GetDropText(url));
+            Assert.Null(Utilities.GetDropURL(text));
+            Assert.Equal("camera app", Utilities.GetDropText(text));
+        }
+
+        [Fact]
+        public void ClosingWhileConnectedAsksAboutTheConnectionAndNoKeepsTheWindow()
+        {
+            Settings settings = Settings.GetInstance();
+            SettingInfo si = new SettingInfo();
+            si.TerminalName = StandIn.Host;
+            si.TerminalID = StandIn.User;
+            si.TerminalPW = StandIn.Password;
+            settings.UpdateTerminalInfo(si);
+            settings.SetCurrentTerminalName(StandIn.Host);
+            settings.SetDragDropHelpCheck(true);
+            List<string> asked = new List<string>();
+            bool openAfterNo = false;
+
+            Thread thread = new Thread(delegate ()
+            {
+                // Mono posts to a Windows Forms synchronization context through one control made on
+                // the first UI thread of the process, which another test may already have ended;
+                // the phone's replies go to the thread pool instead and the window invokes itself.
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+                Widget widget = new Widget();
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+                DateTime start = DateTime.Now;
+                timer.Tick += delegate
+                {
+                    Form box = null;
+                    foreach (Form f in Application.OpenForms) if (f.GetType().Name == "MessageBoxForm") box = f;
+                    if (box != null)
+                    {
+                        asked.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        // Mono's message box: answer No the first time, then Yes.
+                        string answer = asked.Count == 2 ? "No" : "Yes";
+                        foreach (Button b in (Button[])box.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box))
+                            if (b != null && b.Text == answer) b.PerformClick();
+                    }
+                    else if (asked.Count == 0 && widget.Controls[1].Text.StartsWith("電池"))
+                    {
+                        asked.Add(null);
+                        widget.BeginInvoke(new MethodInvoker(widget.Close));
+                    }
+                    else if (asked.Count == 2 && widget.Visible)
+                    {
+                        openAfterNo = widget.Visible;
+                        widget.BeginInvoke(new MethodInvoker(widget.Close));
+                    }
+                    else if (DateTime.Now - start > TimeSpan.FromSeconds(30))
+                    {
+                        widget.Dispose();
+                    }
+                };
+                timer.Start();
+                Application.Run(widget);
+                timer.Dispose();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+
+            Assert.Equal(new[] { null, Properties.Resources.AppCloseCheckConnecting_Message, Properties.Resources.AppCloseCheckConnecting_Message }, asked);
+            Assert.True(openAfterNo);
+        }
+    }
+}
