@@ -1218,6 +1218,37 @@ namespace EasyDataTransfer
         }
 
         /// <summary>
+        /// 端末のファイル名の変更要求（結果は削除と同じ形で返るのでDeleteFileRequestCompleteで受け取る）
+        /// </summary>
+        /// <param name="oldPath">変更前のパス</param>
+        /// <param name="newPath">変更後のパス</param>
+        /// <param name="rc_cb">DeleteFileRequestComplete_CB</param>
+        /// <returns>true:要求成功 false:要求失敗</returns>
+        public bool RenameFileRequest(string oldPath, string newPath, DeleteFileRequestComplete_CB rc_cb, Object requestInfo)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.RenameFileRequest()");
+
+            bool ret = false;
+
+            object[] userToken = new object[2];
+            userToken[0] = rc_cb;
+            userToken[1] = requestInfo;
+
+            try
+            {
+                ret = wm.FsRenameFile(oldPath, newPath, DeleteFileRequestComplete, userToken);
+            }
+            catch (WebException)
+            {
+                ret = false;
+            }
+
+            LogOut.FUNC_OUT("RemoteTerminal.RenameFileRequest()");
+
+            return ret;
+        }
+
+        /// <summary>
         /// WFileInfoの削除結果の受け取り
         /// </summary>
         /// <param name="param"> 先頭はコールバックを含むuserToken、その後に<リザルト><レスポンスヘッダ><レスポンスボディ>が

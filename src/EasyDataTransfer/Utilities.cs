@@ -523,6 +523,18 @@ namespace EasyDataTransfer
             return newString;
         }
 
+        /// <summary>
+        /// ファイル名として使えるか（禁止文字なし、予約名・末尾のドットや空白なし）
+        /// </summary>
+        public static bool isLegalFileName(string name)
+        {
+            LogOut.FUNC_IN("Utilities.isLegalFileName()");
+            // A single name, so the backslash is refused as well as DeleteIllegalChar's set.
+            bool legal = name.IndexOf('\\') < 0 && DeleteIllegalChar(name) == name && GetLegalFilename(name) == name;
+            LogOut.FUNC_OUT("Utilities.isLegalFileName()");
+            return legal;
+        }
+
         public static string DeleteIllegalChar(string oldName)
         {
             // Removes / : * ? " < > | but keeps the backslash, so folder paths survive. The walk

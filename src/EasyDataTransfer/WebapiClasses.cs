@@ -60,6 +60,7 @@ namespace EasyDataTransfer
         ReadFileData = 3,
         WriteFileData = 4,
         DeleteDirectory = 5,
+        RenameFile = 6,
         UpdateHostName = 0,
         GetPropertyValueAsync = 0,
         Backup = 0,

@@ -33,6 +33,7 @@ namespace EasyDataTransfer
             FS_DELETEDIRECTORY,
             FS_READFILEDATA,
             FS_WRITEFILEDATA,
+            FS_RENAMEFILE,
             TOK_GETTOKEN,
             TYPE_MAX,
         }
@@ -822,6 +823,68 @@ namespace EasyDataTransfer
                     args.Enqueue(ServerName);
                     args.Enqueue(ServicesList.Filesystem);
                     args.Enqueue(MethodsList.GetNotificationUpdateInfo);
+                    args.Enqueue(param);
+                    args.Enqueue(ri);
+
+                    if (WMCache != null)
+                    {
+                        wa.Credentials = WMCache;
+                    }
+
+                    ret = wa.SendRequestAsync(args, new WebapiOpenReadAsyncCallback(WebapiCallback));
+                    if (ret)
+                    {
+                        result = true;
+
+                        ArrayList reqDataListSync = ArrayList.Synchronized(reqDataList);
+                        reqDataListSync.Add(ri);
+                    }
+                }
+            }
+
+            LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
+            return result;
+        }
+
+        //--------------------------------------------------
+        // 206 RenameFile
+        //--------------------------------------------------
+        public bool FsRenameFile(
+            string file,
+            string newFile,
+            WebapiManagerCallback callback,
+            object userToken)
+        {
+            LogOut.FUNC_IN(System.Reflection.MethodBase.GetCurrentMethod().Name);
+
+            bool result = false;
+            Webapi wa = new Webapi();
+            Queue data = new Queue();
+            Queue args = new Queue();
+            string param = null;
+
+            if ((ServerName != null) &&
+                (file != null) &&
+                (newFile != null) &&
+                (callback != null))
+            {
+                data.Enqueue(userToken);
+                data.Enqueue(file);
+
+                RequestInfo ri;
+                ri.type = COMMAND_TYPE.FS_RENAMEFILE;
+                ri.wa = wa;
+                ri.data = data;
+                ri.cancelled = false;
+                ri.callback = callback;
+
+                bool ret = ValidateApiToken();
+                if (ret)
+                {
+                    param = "apiToken=" + apiToken + "&absolutePath=" + file + "&newAbsolutePath=" + newFile + "&resultType=xml";
+                    args.Enqueue(ServerName);
+                    args.Enqueue(ServicesList.Filesystem);
+                    args.Enqueue(MethodsList.RenameFile);
                     args.Enqueue(param);
                     args.Enqueue(ri);
 

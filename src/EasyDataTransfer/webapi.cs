@@ -48,7 +48,8 @@ namespace EasyDataTransfer{
 				"method=createDirectory",
 				"method=readFileData",
 				"method=writeFileData",
-				"method=deleteDirectory"
+				"method=deleteDirectory",
+				"method=renameFile"
 			},
 			new string[]{
 				"method=updateHostName"

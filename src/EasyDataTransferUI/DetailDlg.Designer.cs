@@ -7,6 +7,7 @@ namespace EasyDataTransferUI
         Connecting,
         ChangeTerminal,
         ChangeNetBIOSName,
+        RenameFile,
     }
 
     public enum SendingDialogType : int

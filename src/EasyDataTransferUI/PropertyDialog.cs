@@ -409,9 +409,9 @@ namespace EasyDataTransferUI
 		{
 
 			LogOut.FUNC_IN("PropertyDialog_Load()");
-			// The object passed in must match the tab: WFileInfo for File, GFileInfo for Image and
+			// The object passed in must match the tab: WFileInfo for Folder, GFileInfo for Image and
 			// Movie, and MFileInfo for Music. A mismatch throws InvalidCastException.
-			if (SelectedTab == TabType.File)
+			if (SelectedTab == TabType.Folder)
 			{
 				File = (WFileInfo)FileInfo;
 
@@ -904,9 +904,9 @@ namespace EasyDataTransferUI
 						//マスター情報を書き換え
 						//ファイル時の場合
 						//ビューのインデックスではなく、タブについて動作だから
-						if (SelectedTab == TabType.File)
+						if (SelectedTab == TabType.Folder)
 						{
-							// The path is updated only on the File tab. For the other tabs,
+							// The path is updated only on the Folder (file) tab. For the other tabs,
 							// BeforePath and BeforeNamePath keep the new location.
 							File.Path = NewPath;
 						}
@@ -922,7 +922,7 @@ namespace EasyDataTransferUI
 						{
 							//ファイルの種類を表すものを変える
 							String buff = Utilities.GetFileTypeName(NewPath);
-							if (SelectedTab == TabType.File)
+							if (SelectedTab == TabType.Folder)
 							{
 								File.FileName = BuffFileName;
 								File.TypeName = buff;

@@ -169,6 +169,19 @@ namespace EasyDataTransferUI
                     result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.SettingsSaveFailed_Message, EasyDataTransfer.Properties.Resources.SettingsSaveFailed_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     break;
 
+                case MessageType.Info_ChangeCheck:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.ChangeCheck_Message, EasyDataTransfer.Properties.Resources.ChangeCheck_Title, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+                    break;
+                case MessageType.Warning_Uninput:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.Uninput_Message, EasyDataTransfer.Properties.Resources.Uninput_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    break;
+                case MessageType.Warning_IllegalFileName:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.IllegalFileName_Message, EasyDataTransfer.Properties.Resources.IllegalFileName_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    break;
+                case MessageType.Warning_RenameFileFailed:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.RenameFileFailed_Message, EasyDataTransfer.Properties.Resources.RenameFileFailed_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    break;
+
                 // Types handled only by the overload that takes a message text land here. No box
                 // is shown and DialogResult.None is returned, which matches neither OK nor Yes/No.
                 default:
@@ -263,6 +276,9 @@ namespace EasyDataTransferUI
                     // plural suffix, with YesNo buttons.
                     result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.SingleFileTransferFailedByReadOnly_Message + message + EasyDataTransfer.Properties.Resources.PluralFileTransferFailed_Message, EasyDataTransfer.Properties.Resources.PluralFileTransferFailed_Title, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                     break;
+                case MessageType.Warning_RenameFileExists:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.RenameFileExists_Message + message, EasyDataTransfer.Properties.Resources.RenameFileExists_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    break;
                 default:
                     // The unhandled type is written to the log by name for diagnosis, and no box
                     // appears.
@@ -335,6 +351,7 @@ namespace EasyDataTransferUI
             Info_AppCloseCheck,
             Info_AppCloseCheckConnecting,
             Info_AppCloseCheckTransfer,
+            Info_ChangeCheck,
 
             Warning_SendingFailed,
             Warning_TerminalAcceptFailed,
@@ -365,12 +382,19 @@ namespace EasyDataTransferUI
             Warning_MultipleFileDeleteCheck,
             Warning_ImportCheck,
             Warning_SettingsSaveFailed,
+            Warning_Uninput,
+            Warning_IllegalFileName,
+            Warning_RenameFileFailed,
 
             /// <summary>
             /// These two are handled only by the overload that takes a message text.
             /// </summary>
             Warning_SingleDataTransferFailedByReadOnly,
             Warning_MultiDataTransferFailedByReadOnly,
+            /// <summary>
+            /// The message text is the new name.
+            /// </summary>
+            Warning_RenameFileExists,
 
 
         }

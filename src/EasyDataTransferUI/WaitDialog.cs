@@ -48,6 +48,11 @@ namespace EasyDataTransferUI
         private WaitDialogType wdType;
 
         /// <summary>
+        /// ファイル名変更の変更前と変更後のパス
+        /// </summary>
+        private string[] renamePath;
+
+        /// <summary>
         /// 初期設定用デリゲート
         /// </summary>
         private FirstSettingsDelegate fsDelegate;
@@ -163,6 +168,29 @@ namespace EasyDataTransferUI
                 res = DialogResult.OK;
             }
             LogOut.FUNC_OUT("WaitDialog.WaitForDeleteFile()");
+            return res;
+        }
+
+        /// <summary>
+        /// WaitDialogを開き、端末のファイル名を変更する
+        /// </summary>
+        /// <param name="owner">親ウインドウ</param>
+        /// <param name="oldPath">変更前のパス</param>
+        /// <param name="newPath">変更後のパス</param>
+        /// <returns>ダイアログ結果（OK:成功 No:失敗）</returns>
+        public DialogResult WaitForRenameFile(IWin32Window owner, string oldPath, string newPath)
+        {
+            LogOut.FUNC_IN("WaitDialog.WaitForRenameFile()");
+            wdType = WaitDialogType.RenameFile;
+            // The reply comes to deleteFile_CB, which closes with OK once the stack is empty.
+            fileListStack = new Stack();
+            renamePath = new string[] { oldPath, newPath };
+            DialogResult res = this.ShowDialog(owner);
+            if (res != DialogResult.OK)
+            {
+                res = DialogResult.No;
+            }
+            LogOut.FUNC_OUT("WaitDialog.WaitForRenameFile() result=" + res);
             return res;
         }
 
@@ -617,6 +645,15 @@ namespace EasyDataTransferUI
                     else
                     {
                         this.DialogResult = DialogResult.OK;
+                    }
+                    break;
+
+                case WaitDialogType.RenameFile:
+                    this.Text = EasyDataTransfer.Properties.Resources.RenameFile_Text;
+                    this.btAbort.Visible = false;
+                    if (rt.RenameFileRequest(renamePath[0], renamePath[1], deleteFile_CB, null) == false)
+                    {
+                        this.DialogResult = DialogResult.No;
                     }
                     break;
 

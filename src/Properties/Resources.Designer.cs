@@ -175,6 +175,18 @@ namespace EasyDataTransfer.Properties {
             }
         }
         
+        internal static string ChangeCheck_Message {
+            get {
+                return ResourceManager.GetString("ChangeCheck_Message", resourceCulture);
+            }
+        }
+        
+        internal static string ChangeCheck_Title {
+            get {
+                return ResourceManager.GetString("ChangeCheck_Title", resourceCulture);
+            }
+        }
+        
         internal static string ChangeNetBIOSNameFailed_Message {
             get {
                 return ResourceManager.GetString("ChangeNetBIOSNameFailed_Message", resourceCulture);
@@ -468,6 +480,18 @@ namespace EasyDataTransfer.Properties {
             }
         }
         
+        internal static string IllegalFileName_Message {
+            get {
+                return ResourceManager.GetString("IllegalFileName_Message", resourceCulture);
+            }
+        }
+        
+        internal static string IllegalFileName_Title {
+            get {
+                return ResourceManager.GetString("IllegalFileName_Title", resourceCulture);
+            }
+        }
+        
         internal static System.Drawing.Bitmap import_click {
             get {
                 object obj = ResourceManager.GetObject("import_click", resourceCulture);
@@ -673,6 +697,36 @@ namespace EasyDataTransfer.Properties {
             }
         }
         
+        internal static string RenameFile_Text {
+            get {
+                return ResourceManager.GetString("RenameFile_Text", resourceCulture);
+            }
+        }
+        
+        internal static string RenameFileExists_Message {
+            get {
+                return ResourceManager.GetString("RenameFileExists_Message", resourceCulture);
+            }
+        }
+        
+        internal static string RenameFileExists_Title {
+            get {
+                return ResourceManager.GetString("RenameFileExists_Title", resourceCulture);
+            }
+        }
+        
+        internal static string RenameFileFailed_Message {
+            get {
+                return ResourceManager.GetString("RenameFileFailed_Message", resourceCulture);
+            }
+        }
+        
+        internal static string RenameFileFailed_Title {
+            get {
+                return ResourceManager.GetString("RenameFileFailed_Title", resourceCulture);
+            }
+        }
+        
         internal static string SendingFailed_Message {
             get {
                 return ResourceManager.GetString("SendingFailed_Message", resourceCulture);
@@ -851,6 +905,18 @@ namespace EasyDataTransfer.Properties {
         internal static string TURTLE_PCMail_Text {
             get {
                 return ResourceManager.GetString("TURTLE_PCMail_Text", resourceCulture);
+            }
+        }
+        
+        internal static string Uninput_Message {
+            get {
+                return ResourceManager.GetString("Uninput_Message", resourceCulture);
+            }
+        }
+        
+        internal static string Uninput_Title {
+            get {
+                return ResourceManager.GetString("Uninput_Title", resourceCulture);
             }
         }
         

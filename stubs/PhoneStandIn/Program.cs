@@ -463,6 +463,11 @@ namespace PhoneStandIn
                     if ((File.GetAttributes(path) & FileAttributes.ReadOnly) != 0) return Xml("failed", "<code>8002</code>");
                     File.Delete(path);
                     return Xml("success", "");
+                case "renameFile":
+                    string target = Local(req.Params["newAbsolutePath"]);
+                    if (!File.Exists(path) || target == null || File.Exists(target) || Directory.Exists(target)) return Xml("failed", "");
+                    File.Move(path, target);
+                    return Xml("success", "");
                 case "deleteDirectory":
                     if (!Directory.Exists(path)) return Xml("failed", "");
                     Directory.Delete(path, true);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
+using EasyDataTransferUI;
 using Xunit;
 
 namespace EasyDataTransfer.Tests
@@ -103,6 +105,23 @@ namespace EasyDataTransfer.Tests
             Assert.Equal(RemoteTerminal.ResultOK, got[0]);
             Assert.Equal(1, ((int[])got[1])[1]);
             Assert.Equal("Hello", ((string[])got[2])[1]);
+        }
+
+        [Fact]
+        public void FileIsRenamedAndAMissingOneIsNot()
+        {
+            File.WriteAllText(Path.Combine(phone.Data, "sdcard", "old.txt"), "text");
+            DialogResult renamed = DialogResult.None, missing = DialogResult.None;
+
+            StandIn.OnUiThread(delegate ()
+            {
+                renamed = new WaitDialog().WaitForRenameFile(null, "/mnt/sdcard/old.txt", "/mnt/sdcard/new.txt");
+                missing = new WaitDialog().WaitForRenameFile(null, "/mnt/sdcard/none.txt", "/mnt/sdcard/other.txt");
+            });
+
+            Assert.Equal(DialogResult.OK, renamed);
+            Assert.True(File.Exists(Path.Combine(phone.Data, "sdcard", "new.txt")));
+            Assert.Equal(DialogResult.No, missing);
         }
 
         [Fact]

@@ -46,6 +46,25 @@ namespace EasyDataTransfer.Tests
             if (!process.HasExited) process.Kill();
         }
 
+        /// <summary>
+        /// Runs forms on a UI thread of their own. Mono posts to a Windows Forms synchronization
+        /// context through one control made on the first UI thread of the process, which an
+        /// earlier test may already have ended; the phone's replies go to the thread pool instead,
+        /// and the forms invoke themselves as they do for any worker thread.
+        /// </summary>
+        public static void OnUiThread(ThreadStart body)
+        {
+            Thread thread = new Thread(delegate ()
+            {
+                System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
+                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
+                body();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+        }
+
         /// <summary>Waits for a callback that the program's own code calls on another thread.</summary>
         public static T Await<T>(Action<Action<T>> start)
         {

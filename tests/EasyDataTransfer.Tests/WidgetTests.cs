@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using EasyDataTransferUI;
 using Xunit;
@@ -48,13 +47,8 @@ namespace EasyDataTransfer.Tests
             List<string> asked = new List<string>();
             bool openAfterNo = false;
 
-            Thread thread = new Thread(delegate ()
+            StandIn.OnUiThread(delegate ()
             {
-                // Mono posts to a Windows Forms synchronization context through one control made on
-                // the first UI thread of the process, which another test may already have ended;
-                // the phone's replies go to the thread pool instead and the window invokes itself.
-                WindowsFormsSynchronizationContext.AutoInstall = false;
-                SynchronizationContext.SetSynchronizationContext(new SynchronizationContext());
                 Widget widget = new Widget();
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
                 DateTime start = DateTime.Now;
@@ -89,9 +83,6 @@ namespace EasyDataTransfer.Tests
                 Application.Run(widget);
                 timer.Dispose();
             });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
 
             Assert.Equal(new[] { null, Properties.Resources.AppCloseCheckConnecting_Message, Properties.Resources.AppCloseCheckConnecting_Message }, asked);
             Assert.True(openAfterNo);
