@@ -1485,6 +1485,293 @@ namespace EasyDataTransfer
             LogOut.FUNC_OUT("RemoteTerminal.GetSDWFileInfoListRequestComplete()");
         }
 
+        public delegate void GetGalleryListRequestComplete_CB(int res, List<GFileInfo> galleryFileInfoList, Object requestInfo);
+
+        /// <summary>
+        /// 端末の静止画・動画一覧の取得要求
+        /// </summary>
+        /// <param name="type">GalleryType（静止画・動画）</param>
+        /// <param name="rc_cb">GetGalleryListRequestComplete_CB</param>
+        /// <returns>true:要求成功 false:要求失敗</returns>
+        public bool GetGalleryListRequest(GalleryType type, GetGalleryListRequestComplete_CB rc_cb, Object requestInfo)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.GetGalleryListRequest()");
+
+            bool ret = false;
+            ReqParamMediaFileList rp = new ReqParamMediaFileList();
+            rp.type = (int)type;
+            rp.sortType = (int)SortValue.Ascend;
+            try
+            {
+                ret = wm.GlSendRequest(MethodsList.GetMediaFileList, "type=" + rp.type + "&id=" + rp.id + "&sortType=" + rp.sortType,
+                    GetGalleryListRequestComplete, new object[] { rc_cb, requestInfo, type });
+            }
+            catch (WebException)
+            {
+                ret = false;
+            }
+
+            LogOut.FUNC_OUT("RemoteTerminal.GetGalleryListRequest()");
+            return ret;
+        }
+
+        /// <summary>
+        /// 端末の静止画・動画一覧の取得結果の受け取り（<files>の各要素がGFileInfo）
+        /// </summary>
+        private void GetGalleryListRequestComplete(Queue param)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.GetGalleryListRequestComplete()");
+
+            object[] userToken = param.Dequeue() as object[];
+            GetGalleryListRequestComplete_CB rc_cb = userToken[0] as GetGalleryListRequestComplete_CB;
+            List<GFileInfo> galleryFileInfoList = null;
+            int res;
+            try
+            {
+                XmlDocument xmlResBody;
+                res = ReadGalleryReply(param, out xmlResBody);
+                if (res == ResultOK)
+                {
+                    galleryFileInfoList = new List<GFileInfo>();
+                    foreach (XmlElement file in xmlResBody.GetElementsByTagName("files")[0])
+                    {
+                        galleryFileInfoList.Add(new GFileInfo(file, (GalleryType)userToken[2]));
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(0, e.Message);
+                res = ResultError;
+                galleryFileInfoList = null;
+            }
+            if (null != rc_cb)
+            {
+                rc_cb(res, galleryFileInfoList, userToken[1]);
+            }
+
+            LogOut.FUNC_OUT("RemoteTerminal.GetGalleryListRequestComplete()");
+        }
+
+        /// <summary>
+        /// ギャラリー要求の応答を読む（タイムアウト:ResultDisconn、successの応答:ResultOK、それ以外:ResultError）
+        /// </summary>
+        private int ReadGalleryReply(Queue param, out XmlDocument xmlResBody)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.ReadGalleryReply()");
+
+            int ret = ResultError;
+            xmlResBody = null;
+            int result = (int)param.Dequeue();
+            if (result == -2)
+            {
+                ret = ResultDisconn;
+            }
+            else if (result == 200)
+            {
+                xmlResBody = new XmlDocument();
+                xmlResBody.XmlResolver = null;
+                xmlResBody.Load((Stream)param.Dequeue());
+                if (xmlResBody.GetElementsByTagName("result")[0].InnerText == "success")
+                {
+                    ret = ResultOK;
+                }
+                else
+                {
+                    LogOut.WriteLine(0, "WebapiManager.GlSendRequest() body = " + xmlResBody.InnerXml);
+                    XmlNodeList code = xmlResBody.GetElementsByTagName("code");
+                    if (code.Count > 0 && code[0].InnerText == "20000")
+                    {
+                        // SessionIDの取得要求
+                        wm.TokGetToken();
+                    }
+                }
+            }
+            else
+            {
+                LogOut.WriteLine(0, "WebapiManager.GlSendRequest() result = " + result);
+            }
+
+            LogOut.FUNC_OUT("RemoteTerminal.ReadGalleryReply()");
+            return ret;
+        }
+
+        public delegate void DownloadGalleryFileRequestCompleteDelegate(int res, GFileInfo file, string remoteFilePath);
+
+        /// <summary>
+        /// バックアップ中の静止画・動画ファイルの読み込み要求
+        /// </summary>
+        /// <param name="file">端末のファイル</param>
+        /// <param name="localFilePath">保存先のパス</param>
+        /// <param name="backupId">BackupExスタートで得たID</param>
+        /// <param name="rc_cb">DownloadGalleryFileRequestCompleteDelegate</param>
+        /// <returns>true:要求成功 false:要求失敗</returns>
+        public bool DownloadGalleryFileRequest(GFileInfo file, string localFilePath, string backupId, DownloadGalleryFileRequestCompleteDelegate rc_cb)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.DownloadGalleryFileRequest()");
+
+            bool ret = false;
+            RequestParam rp = new RequestParam();
+            rp.type = -1;
+            rp.localFilePath = localFilePath;
+            rp.remoteFilePath = file.Path;
+            rp.userToken = new object[] { rc_cb, file };
+            try
+            {
+                ret = wm.GlDownloadFile(rp, backupId, DownloadGalleryFileRequestComplete);
+            }
+            catch (WebException)
+            {
+                ret = false;
+            }
+
+            LogOut.FUNC_OUT("RemoteTerminal.DownloadGalleryFileRequest()");
+            return ret;
+        }
+
+        /// <summary>
+        /// バックアップ中の静止画・動画ファイルの読み込み結果の受け取り
+        /// </summary>
+        private void DownloadGalleryFileRequestComplete(Queue param)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.DownloadGalleryFileRequestComplete()");
+
+            object[] userToken = param.Dequeue() as object[];
+            DownloadGalleryFileRequestCompleteDelegate rc_cb = userToken[0] as DownloadGalleryFileRequestCompleteDelegate;
+            GFileInfo file = userToken[1] as GFileInfo;
+            int result = (int)param.Dequeue();
+            int res;
+            switch (result)
+            {
+                case 200:
+                    res = ResultOK;
+                    break;
+                case -1:    //ユーザによるキャンセル
+                    LogOut.WriteLine(2, "WebapiManager.GlDownloadFile() Cancel");
+                    LogOut.FUNC_OUT("RemoteTerminal.DownloadGalleryFileRequestComplete()");
+                    return;
+                case -2:    //タイムアウト
+                    res = ResultDisconn;
+                    break;
+                case 409:   //端末側でバックアップが中断された
+                    res = ResultBackupInterrupted;
+                    break;
+                case 403:   //再認証
+                    wm.TokGetToken();
+                    res = ResultError;
+                    break;
+                default:
+                    res = ResultError;
+                    break;
+            }
+            if (res != ResultOK)
+            {
+                LogOut.WriteLine(0, "WebapiManager.GlDownloadFile() result = " + result);
+            }
+            if (null != rc_cb)
+            {
+                rc_cb(res, file, file.Path);
+            }
+
+            LogOut.FUNC_OUT("RemoteTerminal.DownloadGalleryFileRequestComplete()");
+        }
+
+        public delegate void BackupExRequestCompleteDelegate(int res, string id, Object requestInfo);
+
+        /// <summary>
+        /// 静止画・動画バックアップの開始要求（コールバックでバックアップIDを返す）
+        /// </summary>
+        /// <param name="fileCount">バックアップするファイル数</param>
+        /// <returns>ResultOK:要求成功 それ以外:要求失敗</returns>
+        public int BackupExStartRequest(int fileCount, BackupExRequestCompleteDelegate rc_cb, Object requestInfo)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.BackupExStartRequest()");
+            int ret = BackupExRequest(MethodsList.StartBackup, "count=" + fileCount, rc_cb, requestInfo);
+            LogOut.FUNC_OUT("RemoteTerminal.BackupExStartRequest()");
+            return ret;
+        }
+
+        /// <summary>
+        /// 静止画・動画バックアップの中止要求
+        /// </summary>
+        /// <param name="reason">中止要因（0:無し 1:ユーザー 2:電池残量）</param>
+        /// <returns>ResultOK:要求成功 それ以外:要求失敗</returns>
+        public int BackupExCancelRequest(string backupId, BackupExRequestCompleteDelegate rc_cb, int reason)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.BackupExCancelRequest()");
+            int ret = BackupExRequest(MethodsList.CancelBackup, "backupId=" + backupId + "&reason=" + reason, rc_cb, reason);
+            LogOut.FUNC_OUT("RemoteTerminal.BackupExCancelRequest()");
+            return ret;
+        }
+
+        /// <summary>
+        /// 静止画・動画バックアップの終了要求
+        /// </summary>
+        /// <returns>ResultOK:要求成功 それ以外:要求失敗</returns>
+        public int BackupExFinishRequest(string backupId, BackupExRequestCompleteDelegate rc_cb, Object requestInfo)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.BackupExFinishRequest()");
+            int ret = BackupExRequest(MethodsList.FinishBackup, "backupId=" + backupId, rc_cb, requestInfo);
+            LogOut.FUNC_OUT("RemoteTerminal.BackupExFinishRequest()");
+            return ret;
+        }
+
+        private int BackupExRequest(MethodsList method, string param, BackupExRequestCompleteDelegate rc_cb, Object requestInfo)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.BackupExRequest()");
+
+            int ret = ResultError;
+            try
+            {
+                if (wm.GlSendRequest(method, param, BackupExRequestComplete, new object[] { rc_cb, requestInfo }))
+                {
+                    ret = ResultOK;
+                }
+            }
+            catch (WebException)
+            {
+                ret = ResultDisconn;
+            }
+
+            LogOut.FUNC_OUT("RemoteTerminal.BackupExRequest()");
+            return ret;
+        }
+
+        /// <summary>
+        /// 静止画・動画バックアップの開始・中止・終了結果の受け取り
+        /// </summary>
+        private void BackupExRequestComplete(Queue param)
+        {
+            LogOut.FUNC_IN("RemoteTerminal.BackupExRequestComplete()");
+
+            object[] userToken = param.Dequeue() as object[];
+            BackupExRequestCompleteDelegate rc_cb = userToken[0] as BackupExRequestCompleteDelegate;
+            string id = null;
+            int res;
+            try
+            {
+                XmlDocument xmlResBody;
+                res = ReadGalleryReply(param, out xmlResBody);
+                if (res == ResultOK && xmlResBody.GetElementsByTagName("backupId").Count > 0)
+                {
+                    id = xmlResBody.GetElementsByTagName("backupId")[0].InnerText;
+                }
+            }
+            catch (Exception e)
+            {
+                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(0, e.Message);
+                res = ResultError;
+            }
+            if (null != rc_cb)
+            {
+                rc_cb(res, id, userToken[1]);
+            }
+
+            LogOut.FUNC_OUT("RemoteTerminal.BackupExRequestComplete()");
+        }
+
         public delegate void GetBatteryLevelDelegate(int result, int level);
 
         /// <summary>
@@ -2620,6 +2907,7 @@ namespace EasyDataTransfer
         public const int ResultIDPWCleared                  = 7;    // SessionID の再認証完了
         public const int ResultTooLarge                     = 8;    // 転送サイズ超過
         public const int ResultFailedByReadOnly             = 9;    // 失敗(readonly)
+        public const int ResultBackupInterrupted            = 10;   // バックアップ中断（端末側）
 
         public const string UploadFromWidget = @"UploadFromWidget";
     }

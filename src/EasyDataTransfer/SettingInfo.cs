@@ -1,6 +1,7 @@
 namespace EasyDataTransfer
 {
     using System;
+    using System.Runtime.Serialization;
     using System.Security.Cryptography;
     using System.Text;
     [Serializable()]
@@ -47,6 +48,56 @@ namespace EasyDataTransfer
         public bool NotifyPhonecall;
         public bool NotifySchedule;
         public int NotifyInterval;
+
+        /// <summary>
+        /// 静止画・動画バックアップの設定
+        /// </summary>
+        [Serializable()]
+        public struct BackupSetting
+        {
+            public bool all;            ///< 手動コピーで全データ（falseは差分）
+            public bool image;          ///< 静止画
+            public bool movie;          ///< 動画
+            public bool batteryLimit;   ///< 電池残量15%以下で中止
+            public string saveFolder;   ///< 保存先フォルダ
+        }
+
+        /// <summary>
+        /// 前回バックアップした最後のファイル（差分の起点）
+        /// </summary>
+        [Serializable()]
+        public struct LastBackup
+        {
+            public DateTime timeStamp;  ///< 撮影日時
+            public string filePath;     ///< 端末上のパス（null:前回のバックアップなし）
+        }
+
+        // No screen sets these in this version; the defaults make a manual backup work.
+        [OptionalField]
+        public BackupSetting backupSetting = DefaultBackupSetting();
+        [OptionalField]
+        public LastBackup lastBackupImage;
+        [OptionalField]
+        public LastBackup lastBackupMovie;
+
+        private static BackupSetting DefaultBackupSetting()
+        {
+            BackupSetting setting = new BackupSetting();
+            setting.image = true;
+            setting.movie = true;
+            setting.batteryLimit = true;
+            setting.saveFolder = Settings.DefaultBackupDirectory;
+            return setting;
+        }
+
+        /// <summary>
+        /// 古い設定ファイルにない項目は既定値にする
+        /// </summary>
+        [OnDeserializing]
+        private void SetBackupDefaults(StreamingContext context)
+        {
+            backupSetting = DefaultBackupSetting();
+        }
 
         private void Protect(string pass)
         {

@@ -633,7 +633,7 @@ namespace EasyDataTransfer
             return newFileName;
         }
 
-        private static string checkNameConflict(string oldFileName)
+        public static string checkNameConflict(string oldFileName)
         {
             // Adds "(n)" before the last '.', or at the end when there is none, counting up from 1
             // until no file of that name exists. A free name is returned unchanged.

@@ -41,7 +41,8 @@ namespace EasyDataTransfer
         Setting,
         DeviceStatus,
         Backup,
-        UserAccount
+        UserAccount,
+        Gallery
     }
     /// <summary>
     /// Values repeat because each number is only meaningful within one service, for example 0 is
@@ -66,6 +67,11 @@ namespace EasyDataTransfer
         Backup = 0,
         Restore = 1,
         Register = 0,
+        GetMediaFileList = 0,
+        DownloadFile = 1,
+        StartBackup = 2,
+        CancelBackup = 3,
+        FinishBackup = 4,
     }
 
     public enum BackupType : int

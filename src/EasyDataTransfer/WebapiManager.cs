@@ -34,6 +34,8 @@ namespace EasyDataTransfer
             FS_READFILEDATA,
             FS_WRITEFILEDATA,
             FS_RENAMEFILE,
+            GL_REQUEST,
+            GL_DOWNLOADFILE,
             TOK_GETTOKEN,
             TYPE_MAX,
         }
@@ -847,11 +849,28 @@ namespace EasyDataTransfer
         }
 
         //--------------------------------------------------
-        // 206 RenameFile
+        // 401 Gallery (getMediaFileList, startBackup, cancelBackup, finishBackup)
         //--------------------------------------------------
-        public bool FsRenameFile(
-            string file,
-            string newFile,
+        public bool GlSendRequest(
+            MethodsList method,
+            string param,
+            WebapiManagerCallback callback,
+            object userToken)
+        {
+            LogOut.FUNC_IN(System.Reflection.MethodBase.GetCurrentMethod().Name);
+            bool result = SendPostRequest(COMMAND_TYPE.GL_REQUEST, ServicesList.Gallery, method, param, callback, userToken);
+            LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
+            return result;
+        }
+
+        //--------------------------------------------------
+        // POST request with the API token, answered through WebapiCallback
+        //--------------------------------------------------
+        private bool SendPostRequest(
+            COMMAND_TYPE type,
+            ServicesList service,
+            MethodsList method,
+            string param,
             WebapiManagerCallback callback,
             object userToken)
         {
@@ -861,18 +880,14 @@ namespace EasyDataTransfer
             Webapi wa = new Webapi();
             Queue data = new Queue();
             Queue args = new Queue();
-            string param = null;
 
             if ((ServerName != null) &&
-                (file != null) &&
-                (newFile != null) &&
                 (callback != null))
             {
                 data.Enqueue(userToken);
-                data.Enqueue(file);
 
                 RequestInfo ri;
-                ri.type = COMMAND_TYPE.FS_RENAMEFILE;
+                ri.type = type;
                 ri.wa = wa;
                 ri.data = data;
                 ri.cancelled = false;
@@ -881,11 +896,10 @@ namespace EasyDataTransfer
                 bool ret = ValidateApiToken();
                 if (ret)
                 {
-                    param = "apiToken=" + apiToken + "&absolutePath=" + file + "&newAbsolutePath=" + newFile + "&resultType=xml";
                     args.Enqueue(ServerName);
-                    args.Enqueue(ServicesList.Filesystem);
-                    args.Enqueue(MethodsList.RenameFile);
-                    args.Enqueue(param);
+                    args.Enqueue(service);
+                    args.Enqueue(method);
+                    args.Enqueue("apiToken=" + apiToken + "&" + param + "&resultType=xml");
                     args.Enqueue(ri);
 
                     if (WMCache != null)
@@ -902,6 +916,80 @@ namespace EasyDataTransfer
                         reqDataListSync.Add(ri);
                     }
                 }
+            }
+
+            LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
+            return result;
+        }
+
+        //--------------------------------------------------
+        // 402 Gallery downloadFile (one file of a backup session, read like ReadFileData)
+        //--------------------------------------------------
+        public bool GlDownloadFile(RequestParam reqParam, string backupId, WebapiManagerCallback callback)
+        {
+            LogOut.FUNC_IN(System.Reflection.MethodBase.GetCurrentMethod().Name);
+
+            bool result = false;
+            Webapi wa = new Webapi();
+            Queue files = new Queue();
+
+            if ((ServerName != null) &&
+                (reqParam.remoteFilePath != null) &&
+                (reqParam.localFilePath != null) &&
+                (callback != null))
+            {
+                files.Enqueue(reqParam);
+
+                RequestInfo ri;
+                ri.type = COMMAND_TYPE.GL_DOWNLOADFILE;
+                ri.wa = wa;
+                ri.data = files;
+                ri.cancelled = false;
+                ri.callback = callback;
+
+                if (WMCache != null)
+                {
+                    wa.Credentials = WMCache;
+                }
+
+                Queue args = new Queue();
+                args.Enqueue(ServerName);
+                args.Enqueue(ServicesList.Gallery);
+                args.Enqueue(MethodsList.DownloadFile);
+                args.Enqueue("absolutePath=" + reqParam.remoteFilePath + "&backupId=" + backupId + "&resultType=binary");
+                args.Enqueue(reqParam.localFilePath);
+                args.Enqueue(ri);
+
+                // BkBackupCallback reports the status and, with no file left in the queue, ends.
+                if (wa.ExportAsync(args, new WebapiDownloadFileCallback(BkBackupCallback)))
+                {
+                    result = true;
+
+                    ArrayList reqDataListSync = ArrayList.Synchronized(reqDataList);
+                    reqDataListSync.Add(ri);
+                }
+            }
+
+            LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
+            return result;
+        }
+
+        //--------------------------------------------------
+        // 206 RenameFile
+        //--------------------------------------------------
+        public bool FsRenameFile(
+            string file,
+            string newFile,
+            WebapiManagerCallback callback,
+            object userToken)
+        {
+            LogOut.FUNC_IN(System.Reflection.MethodBase.GetCurrentMethod().Name);
+
+            bool result = false;
+            if ((file != null) && (newFile != null))
+            {
+                result = SendPostRequest(COMMAND_TYPE.FS_RENAMEFILE, ServicesList.Filesystem, MethodsList.RenameFile,
+                    "absolutePath=" + file + "&newAbsolutePath=" + newFile, callback, userToken);
             }
 
             LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -1188,6 +1276,7 @@ namespace EasyDataTransfer
                         case COMMAND_TYPE.FS_LISTFILES:
                         case COMMAND_TYPE.FS_READFILEDATA:
                         case COMMAND_TYPE.FS_WRITEFILEDATA:
+                        case COMMAND_TYPE.GL_DOWNLOADFILE:
                             // RequestInfo is a struct, so the modified copy has to be written back
                             // into the list. Without that, the completion callbacks would never
                             // see the cancelled flag.

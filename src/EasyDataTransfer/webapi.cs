@@ -26,7 +26,8 @@ namespace EasyDataTransfer{
 			"service=hostsetting",
 			"service=devicestatus",
 			"service=backup",
-			"service=userAccount"
+			"service=userAccount",
+			"service=gallery"
 		};
 		private static string[][] Methods = {
 			new string[]{
@@ -63,6 +64,13 @@ namespace EasyDataTransfer{
 			},
 			new string[]{
 				"method=register"
+			},
+			new string[]{
+				"method=getMediaFileList",
+				"method=downloadFile",
+				"method=startBackup",
+				"method=cancelBackup",
+				"method=finishBackup"
 			}
 		};
 		private static string ResultType = "resultType=xml";
@@ -180,6 +188,7 @@ namespace EasyDataTransfer{
 				case ServicesList.Setting:
 				case ServicesList.DeviceStatus:
 				case ServicesList.UserAccount:
+				case ServicesList.Gallery:
 					// The POST target has no query string. Service, method and result type travel
 					// in the form-encoded body.
 					url = Scheme + host + "/" + Path;

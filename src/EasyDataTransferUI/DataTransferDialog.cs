@@ -45,15 +45,15 @@ namespace EasyDataTransferUI
         private delegate void InvokeSetvObjectRequestComplete(int res, string localFilePath);
 
         //! ローカル端末オブジェクト
-        private LocalTerminal lt = null;
+        protected LocalTerminal lt = null;
         //! リモート端末オブジェクト
-        private RemoteTerminal rt = null;
+        protected RemoteTerminal rt = null;
 
         //! バックアップする/リストアするファイルの情報リスト
         private List<VObjectFileInfo> localvObjectFileInfoList = null;
 
         //! ファイル転送実行中ダイアログ表示形態
-        private DataTransferKind dataTransferKind;
+        protected DataTransferKind dataTransferKind;
 
         //! 転送する個数
         private int categoryNum;
@@ -65,9 +65,9 @@ namespace EasyDataTransferUI
         //! ダウンロードする際に保存するPCフォルダパス
         private string localFolderPath = null;
         //! ダウンロード予定のファイル数
-        private int downloadRequestNum = 0;
+        protected int downloadRequestNum = 0;
         //! ファイル一覧情報取得要求中の件数を取得する
-        private Queue getSDWFileInfoListRequestNum = null;
+        protected Queue getSDWFileInfoListRequestNum = null;
         //! ローカルに既に存在するダウンロードファイルを一時フォルダに退避したうえでの、SD→PCへのファイル転送処理要求にて設定する引数スタック
         private Queue loadSDFileRequestArg = null;
 
@@ -131,30 +131,42 @@ namespace EasyDataTransferUI
         private List<WFileInfo> localOtherFileInfoList = null;
 
         //! 転送中止ボタンが押されたかどうか
-        private bool abortFlg = false;
+        protected bool abortFlg = false;
+
+        //! 中止が確認され、次の完了通知か待ちタイマーで中止するかどうか
+        protected bool abortWaitFlg = false;
+
+        //! 中止確認後、完了通知を待たずに中止するまでのタイマー（派生クラスのみ）
+        protected System.Timers.Timer abortWaitTimer = null;
 
         private System.ComponentModel.IContainer components = null;
         protected System.Windows.Forms.Label lbFileComplete;
-        private System.Windows.Forms.Label lbFileCompleteNum;
-        private System.Windows.Forms.ProgressBar progressBar;
-        private System.Windows.Forms.Button btClose;
-        private System.Windows.Forms.Button btAbort;
+        protected System.Windows.Forms.Label lbFileCompleteNum;
+        protected System.Windows.Forms.ProgressBar progressBar;
+        protected System.Windows.Forms.Button btClose;
+        protected System.Windows.Forms.Button btAbort;
         protected System.Windows.Forms.Label lbFileCancel;
         protected System.Windows.Forms.CheckBox cbAfterClose;
-        private System.Windows.Forms.Label lbFileCancelNum;
-        private System.Windows.Forms.Button btDetail;
-        private System.Windows.Forms.ListView lvUploadComp;
+        protected System.Windows.Forms.Label lbFileCancelNum;
+        protected System.Windows.Forms.Button btDetail;
+        protected System.Windows.Forms.ListView lvUploadComp;
+        protected System.Windows.Forms.ListView lvTransferFail;
+        protected System.Windows.Forms.Label lbListFailerTitle;
         protected System.Windows.Forms.Label lbListTitle;
         private System.Windows.Forms.ColumnHeader 転送済みファイル一覧;
         protected System.Windows.Forms.Label lbFileTarget;
-        private System.Windows.Forms.Label lbFileTargetNum;
+        protected System.Windows.Forms.Label lbFileTargetNum;
 
         /// <summary>
         /// デフォルトコンストラクタ
         /// </summary>
-        //! DataTransferDialog初期化処理
-        private DataTransferDialog()
+        //! DataTransferDialog初期化処理（派生クラス用：中止は確認後、次の完了通知か待ちタイマーで行う）
+        protected DataTransferDialog()
         {
+            abortWaitTimer = new System.Timers.Timer(10000);
+            abortWaitTimer.AutoReset = false;
+            abortWaitTimer.SynchronizingObject = this;
+            abortWaitTimer.Elapsed += new System.Timers.ElapsedEventHandler(abortWaitTimer_Elapsed);
         }
 
         /// <summary>
@@ -2046,6 +2058,14 @@ namespace EasyDataTransferUI
             // more prompts.
             this.btAbort.Enabled = false;
 
+            // A subclass with the wait timer asks at once; its next completion, or the timer,
+            // then cancels.
+            if (this.abortWaitTimer != null && AbortProcess())
+            {
+                this.abortWaitFlg = true;
+                this.abortWaitTimer.Start();
+            }
+
             LogOut.FUNC_OUT("DataTransferDialog.btAbort_Click()");
         }
 
@@ -2056,7 +2076,7 @@ namespace EasyDataTransferUI
         /// <param name="sender"></param>
         /// <param name="e"></param>
         //! 閉じるボタン押下時のイベント ハンドラ
-        private void btClose_Click(object sender, EventArgs e)
+        protected virtual void btClose_Click(object sender, EventArgs e)
         {
             LogOut.FUNC_IN("DataTransferDialog.btClose_Click()");
 
@@ -2077,7 +2097,7 @@ namespace EasyDataTransferUI
         /// <param name="sender"></param>
         /// <param name="e"></param>
         //! 詳細ボタン押下時のイベント ハンドラ
-        private void btDetail_Click(object sender, EventArgs e)
+        protected virtual void btDetail_Click(object sender, EventArgs e)
         {
             LogOut.FUNC_IN("DataTransferDialog.btDetail_Click()");
 
@@ -2120,7 +2140,7 @@ namespace EasyDataTransferUI
         /// <param name="sender"></param>
         /// <param name="e"></param>
         //! ダイアログ初期化処理
-        private void DataTransferDialog_Load(object sender, EventArgs e)
+        protected virtual void DataTransferDialog_Load(object sender, EventArgs e)
         {
             LogOut.FUNC_IN("DataTransferDialog.DataTransferDialog_Load()");
 
@@ -2152,7 +2172,7 @@ namespace EasyDataTransferUI
         /// <param name="sender"></param>
         /// <param name="e"></param>
         //! ダイアログ表示処理
-        private void DataTransferDialog_Shown(object sender, EventArgs e)
+        protected virtual void DataTransferDialog_Shown(object sender, EventArgs e)
         {
             LogOut.FUNC_IN("DataTransferDialog.DataTransferDialog_Shown()");
 
@@ -2399,7 +2419,7 @@ namespace EasyDataTransferUI
         /// <param name="sender"></param>
         /// <param name="e"></param>
         //! ダイアログクローズ処理
-        private void DataTransferDialog_FormClosing(object sender, FormClosingEventArgs e)
+        protected virtual void DataTransferDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
             LogOut.FUNC_IN("DataTransferDialog.DataTransferDialog_FormClosing()");
 
@@ -2730,7 +2750,7 @@ namespace EasyDataTransferUI
 
 
         //! SDカードファイル転送処理メソッド
-        private void LoadSDRequest()
+        protected virtual void LoadSDRequest()
         {
             LogOut.FUNC_IN("DataTransferDialog.LoadSDRequest()");
 
@@ -3034,7 +3054,7 @@ namespace EasyDataTransferUI
 
 
         //! SDカードファイル転送処理要求
-        private void StartLoadSDRequest()
+        protected virtual void StartLoadSDRequest()
         {
             LogOut.FUNC_IN("DataTransferDialog.StartLoadSDRequest()");
 
@@ -3051,7 +3071,7 @@ namespace EasyDataTransferUI
         /// </summary>
         /// <returns>転送中止確認完了フラグ(true=転送中止／false=転送継続)</returns>
         //! 転送中止事象発生処理
-        private bool AbortProcess()
+        protected virtual bool AbortProcess()
         {
             LogOut.FUNC_IN("DataTransferDialog.AbortProcess()");
 
@@ -3115,6 +3135,17 @@ namespace EasyDataTransferUI
 
 
         /// <summary>
+        /// 中止確認後の待ち時間が過ぎたときの処理（派生クラスで中止する）
+        /// </summary>
+        protected virtual void abortWaitTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            LogOut.FUNC_IN("DataTransferDialog.abortWaitTimer_Elapsed()");
+            this.abortWaitTimer.Stop();
+            LogOut.FUNC_OUT("DataTransferDialog.abortWaitTimer_Elapsed()");
+        }
+
+
+        /// <summary>
         /// 使用中のリソースをすべてクリーンアップします。
         /// </summary>
         /// <param name="disposing">マネージ リソースが破棄される場合 true、破棄されない場合は false です。</param>
@@ -3131,7 +3162,7 @@ namespace EasyDataTransferUI
         /// <summary>
         /// デザイナ サポートに必要なメソッドです。
         /// </summary>
-        private void InitializeComponent()
+        protected void InitializeComponent()
         {
             this.lbFileComplete = new System.Windows.Forms.Label();
             this.lbFileCompleteNum = new System.Windows.Forms.Label();
@@ -3147,6 +3178,8 @@ namespace EasyDataTransferUI
             this.lbListTitle = new System.Windows.Forms.Label();
             this.lbFileTarget = new System.Windows.Forms.Label();
             this.lbFileTargetNum = new System.Windows.Forms.Label();
+            this.lvTransferFail = new System.Windows.Forms.ListView();
+            this.lbListFailerTitle = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // lbFileComplete
@@ -3284,6 +3317,24 @@ namespace EasyDataTransferUI
             this.lbFileTargetNum.TabIndex = 9;
             this.lbFileTargetNum.Text = "0";
             // 
+            // lvTransferFail (shown only by subclasses)
+            // 
+            this.lvTransferFail.Columns.Add("", 260);
+            this.lvTransferFail.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
+            this.lvTransferFail.Location = new System.Drawing.Point(11, 377);
+            this.lvTransferFail.Name = "lvTransferFail";
+            this.lvTransferFail.Size = new System.Drawing.Size(283, 100);
+            this.lvTransferFail.View = System.Windows.Forms.View.Details;
+            this.lvTransferFail.Visible = false;
+            // 
+            // lbListFailerTitle
+            // 
+            this.lbListFailerTitle.AutoSize = true;
+            this.lbListFailerTitle.Location = new System.Drawing.Point(11, 362);
+            this.lbListFailerTitle.Name = "lbListFailerTitle";
+            this.lbListFailerTitle.Text = "転送失敗ファイル一覧";
+            this.lbListFailerTitle.Visible = false;
+            // 
             // DataTransferDialog
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
@@ -3292,6 +3343,8 @@ namespace EasyDataTransferUI
             this.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.ClientSize = new System.Drawing.Size(306, 371);
             this.ControlBox = false;
+            this.Controls.Add(this.lbListFailerTitle);
+            this.Controls.Add(this.lvTransferFail);
             this.Controls.Add(this.lbFileTargetNum);
             this.Controls.Add(this.lbFileTarget);
             this.Controls.Add(this.lbListTitle);

@@ -378,7 +378,7 @@ namespace EasyDataTransferUI {
 		/// </summary>
 		/// <param name="sender">イベントを発生させたオブジェクト。</param>
 		/// <param name="e">イベントデータ</param>
-		private void DataTransferDialog_FormClosing(object sender, FormClosingEventArgs e) {
+		protected override void DataTransferDialog_FormClosing(object sender, FormClosingEventArgs e) {
 			LogOut.FUNC_IN("DataTransferDialogForBackup.DataTransferDialog_FormClosing()");
 			EasyDataTransfer.Properties.Settings.Default.DataTransferDialogCloseFlag = cbAfterClose.Checked;
 			// Closing always sends a download cancel to the phone, even after the backup has
@@ -421,7 +421,7 @@ namespace EasyDataTransferUI {
 				    foreach (GFileInfo work in workFileInfo) {
 					    String remoteFilePath = workFolderPath + "\\" + Utilities.GetNamePart(work.Path, '/');
 						// ファイル名競合処理
-						remoteFilePath = Utilities.checkNameConflict2(remoteFilePath);
+						remoteFilePath = Utilities.checkNameConflict(remoteFilePath);
 						// 作成予定のファイルが存在する場合削除する
 						try { 
 							File.Delete(remoteFilePath);

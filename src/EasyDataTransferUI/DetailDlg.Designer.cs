@@ -8,6 +8,7 @@ namespace EasyDataTransferUI
         ChangeTerminal,
         ChangeNetBIOSName,
         RenameFile,
+        GetGalleryList,
     }
 
     public enum SendingDialogType : int

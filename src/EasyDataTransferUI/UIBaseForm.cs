@@ -178,6 +178,18 @@ namespace EasyDataTransferUI
                 case MessageType.Warning_IllegalFileName:
                     result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.IllegalFileName_Message, EasyDataTransfer.Properties.Resources.IllegalFileName_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     break;
+                case MessageType.Warning_BackupBatteryInterrupt:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.BackupBatteryInterrupt_Message, EasyDataTransfer.Properties.Resources.BackupBatteryInterrupt_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    break;
+                case MessageType.Warning_BackupExInterrupt:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.BackupExInterrupt_Message, EasyDataTransfer.Properties.Resources.BackupExInterrupt_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    break;
+                case MessageType.Warning_BackupExStartFailed:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.BackupExStartFailed_Message, EasyDataTransfer.Properties.Resources.BackupExStartFailed_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    break;
+                case MessageType.Warning_BackupExMakeFolderFailed:
+                    result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.BackupExMakeFolderFailed_Message, EasyDataTransfer.Properties.Resources.BackupExMakeFolderFailed_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    break;
                 case MessageType.Warning_RenameFileFailed:
                     result = MessageBox.Show(this, EasyDataTransfer.Properties.Resources.RenameFileFailed_Message, EasyDataTransfer.Properties.Resources.RenameFileFailed_Title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     break;
@@ -385,6 +397,10 @@ namespace EasyDataTransferUI
             Warning_Uninput,
             Warning_IllegalFileName,
             Warning_RenameFileFailed,
+            Warning_BackupBatteryInterrupt,
+            Warning_BackupExInterrupt,
+            Warning_BackupExStartFailed,
+            Warning_BackupExMakeFolderFailed,
 
             /// <summary>
             /// These two are handled only by the overload that takes a message text.

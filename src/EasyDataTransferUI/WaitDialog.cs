@@ -53,6 +53,12 @@ namespace EasyDataTransferUI
         private string[] renamePath;
 
         /// <summary>
+        /// 取得するギャラリーの種類と取得した一覧
+        /// </summary>
+        private GalleryType galleryType;
+        private List<GFileInfo> galleryList;
+
+        /// <summary>
         /// 初期設定用デリゲート
         /// </summary>
         private FirstSettingsDelegate fsDelegate;
@@ -169,6 +175,37 @@ namespace EasyDataTransferUI
             }
             LogOut.FUNC_OUT("WaitDialog.WaitForDeleteFile()");
             return res;
+        }
+
+        /// <summary>
+        /// WaitDialogを開き、端末の静止画・動画一覧を取得する
+        /// </summary>
+        /// <param name="owner">親ウインドウ</param>
+        /// <param name="type">FileType.Image / FileType.Movie</param>
+        /// <param name="list">取得した一覧（OK以外はnull）</param>
+        /// <returns>ダイアログ結果（OK:成功 Cancel:ユーザーの中止 それ以外:失敗）</returns>
+        public DialogResult WaitForGalleryList(IWin32Window owner, FileType type, out List<GFileInfo> list)
+        {
+            LogOut.FUNC_IN("WaitDialog.WaitForGalleryList()");
+            wdType = WaitDialogType.GetGalleryList;
+            galleryType = (type == FileType.Image) ? GalleryType.Image : GalleryType.Movie;
+            galleryList = null;
+            DialogResult res = this.ShowDialog(owner);
+            list = (res == DialogResult.OK) ? galleryList : null;
+            LogOut.FUNC_OUT("WaitDialog.WaitForGalleryList() result=" + res);
+            return res;
+        }
+
+        /// <summary>
+        /// ギャラリー一覧取得コールバック
+        /// </summary>
+        private void galleryList_CB(int res, List<GFileInfo> list, Object requestInfo)
+        {
+            LogOut.FUNC_IN("WaitDialog.galleryList_CB() res=" + res);
+            galleryList = list;
+            this.invokeClose(res == RemoteTerminal.ResultOK ? DialogResult.OK
+                             : res == RemoteTerminal.ResultDisconn ? DialogResult.Abort : DialogResult.No);
+            LogOut.FUNC_OUT("WaitDialog.galleryList_CB()");
         }
 
         /// <summary>
@@ -648,6 +685,15 @@ namespace EasyDataTransferUI
                     }
                     break;
 
+                case WaitDialogType.GetGalleryList:
+                    this.Text = EasyDataTransfer.Properties.Resources.GetFileList_Text;
+                    this.btAbort.Visible = true;
+                    if (!rt.GetGalleryListRequest(galleryType, galleryList_CB, null))
+                    {
+                        this.DialogResult = DialogResult.No;
+                    }
+                    break;
+
                 case WaitDialogType.RenameFile:
                     this.Text = EasyDataTransfer.Properties.Resources.RenameFile_Text;
                     this.btAbort.Visible = false;
@@ -743,6 +789,7 @@ namespace EasyDataTransferUI
             {
                 case WaitDialogType.GetFileList:
                 case WaitDialogType.DeleteFile:
+                case WaitDialogType.GetGalleryList:
                     // Abort asks for confirmation first. Answering Yes sets Cancel, which closes
                     // the dialog, but nothing in the click handler stops a request that is still
                     // pending.

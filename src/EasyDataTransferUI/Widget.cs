@@ -29,6 +29,7 @@ namespace EasyDataTransferUI
         private SDCard sdCard;
         private Backup backup;
         private SettingsDialog settingsDialog;
+        private BackupMultimedia backupMultimedia;
 
         /// <summary>
         /// 転送中フラグ、接続中フラグ、情報更新停止フラグ
@@ -55,6 +56,7 @@ namespace EasyDataTransferUI
         private System.Windows.Forms.Button btTerminal;
         private System.Windows.Forms.Button btPortal;
         private System.Windows.Forms.Button btVersion;
+        private System.Windows.Forms.Button btBackupMultimedia;
         private System.Windows.Forms.PictureBox pbSettings;
 
         /// <summary>
@@ -103,6 +105,7 @@ namespace EasyDataTransferUI
             this.btTerminal = NewButton("端末切替", 8, 128, new EventHandler(this.btTerminal_Click));
             this.btPortal = NewButton("ポータル", 122, 128, new EventHandler(this.btPortal_Click));
             this.btVersion = NewButton("バージョン情報", 8, 156, new EventHandler(this.btVersion_Click));
+            this.btBackupMultimedia = NewButton("画像・動画コピー", 122, 156, new EventHandler(this.btBackupMultimedia_Click));
             this.pollTimer = new System.Windows.Forms.Timer();
             this.pollTimer.Tick += new EventHandler(this.pollTimer_Tick);
             this.AllowDrop = true;
@@ -275,6 +278,21 @@ namespace EasyDataTransferUI
             LogOut.FUNC_OUT("Widget.btBackup_Click()");
         }
 
+        private void btBackupMultimedia_Click(object sender, EventArgs e)
+        {
+            LogOut.FUNC_IN("Widget.btBackupMultimedia_Click()");
+            // Like Backup, it reads the current terminal without a check; one copy at a time.
+            if (settings.GetCurrentTerminalInfo() != null && (backupMultimedia == null || backupMultimedia.IsDisposed))
+            {
+                backupMultimedia = new BackupMultimedia();
+                backupMultimedia.SetOmakaseCopyCallback(new BackupMultimedia.OmakaseCopyCallbackDelegate(this.screen_CB));
+                backupMultimedia.ShowDialog(this);
+                backupMultimedia.Dispose();
+                SaveSettings();
+            }
+            LogOut.FUNC_OUT("Widget.btBackupMultimedia_Click()");
+        }
+
         private void btTerminal_Click(object sender, EventArgs e)
         {
             LogOut.FUNC_IN("Widget.btTerminal_Click()");
@@ -348,7 +366,7 @@ namespace EasyDataTransferUI
         }
 
         /// <summary>
-        /// 設定画面(100-107)、バックアップ画面(200-201)、SDカード画面(300-301)からの通知
+        /// 設定画面(100-107)、バックアップ画面(200-201)、SDカード画面(300-301)、画像・動画コピー(400-402)からの通知
         /// </summary>
         private void screen_CB(int info_sts, object obj)
         {
@@ -382,10 +400,13 @@ namespace EasyDataTransferUI
                 case (int)SettingsDialog.InfoSTS.Disconnected:
                 case (int)Backup.InfoSTS.Disconnected:
                 case (int)SDCard.InfoSTS.Disconnected:
+                case (int)BackupMultimedia.InfoSTS.Disconnected:
                     Disconnected();
                     break;
                 case (int)Backup.InfoSTS.TransferStartStop:
                 case (int)SDCard.InfoSTS.TransferStartStop:
+                case (int)BackupMultimedia.InfoSTS.OmakaseCopyStartStop:
+                case (int)BackupMultimedia.InfoSTS.TransferStartStop:
                     transferFlag = (bool)obj;
                     break;
             }
@@ -416,6 +437,10 @@ namespace EasyDataTransferUI
             if (sdCard != null && !sdCard.IsDisposed) sdCard.DisconnClose();
             if (backup != null && !backup.IsDisposed) backup.DisconnClose();
             if (settingsDialog != null && !settingsDialog.IsDisposed) settingsDialog.DisconnClose();
+            if (backupMultimedia != null && !backupMultimedia.IsDisposed && backupMultimedia.dlog != null && !backupMultimedia.dlog.IsDisposed)
+            {
+                backupMultimedia.dlog.StartBackupExCancelRequest(DataTransferDialogForBackup.BackupCancelReason.None);
+            }
             LogOut.FUNC_OUT("Widget.CloseScreens()");
         }
 
@@ -440,7 +465,8 @@ namespace EasyDataTransferUI
         private void pollTimer_Tick(object sender, EventArgs e)
         {
             LogOut.FUNC_IN("Widget.pollTimer_Tick()");
-            if (!freezeFlag && !transferFlag)
+            // Polling goes on during transfers: an image backup stops on the battery level it reads.
+            if (!freezeFlag)
             {
                 Poll(false);
             }

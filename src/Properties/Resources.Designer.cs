@@ -127,6 +127,18 @@ namespace EasyDataTransfer.Properties {
             }
         }
         
+        internal static string BackupBatteryInterrupt_Message {
+            get {
+                return ResourceManager.GetString("BackupBatteryInterrupt_Message", resourceCulture);
+            }
+        }
+        
+        internal static string BackupBatteryInterrupt_Title {
+            get {
+                return ResourceManager.GetString("BackupBatteryInterrupt_Title", resourceCulture);
+            }
+        }
+        
         internal static string BackupDiff_Text {
             get {
                 return ResourceManager.GetString("BackupDiff_Text", resourceCulture);
@@ -142,6 +154,42 @@ namespace EasyDataTransfer.Properties {
         internal static string BackupDiffFile_Text {
             get {
                 return ResourceManager.GetString("BackupDiffFile_Text", resourceCulture);
+            }
+        }
+        
+        internal static string BackupExInterrupt_Message {
+            get {
+                return ResourceManager.GetString("BackupExInterrupt_Message", resourceCulture);
+            }
+        }
+        
+        internal static string BackupExInterrupt_Title {
+            get {
+                return ResourceManager.GetString("BackupExInterrupt_Title", resourceCulture);
+            }
+        }
+        
+        internal static string BackupExMakeFolderFailed_Message {
+            get {
+                return ResourceManager.GetString("BackupExMakeFolderFailed_Message", resourceCulture);
+            }
+        }
+        
+        internal static string BackupExMakeFolderFailed_Title {
+            get {
+                return ResourceManager.GetString("BackupExMakeFolderFailed_Title", resourceCulture);
+            }
+        }
+        
+        internal static string BackupExStartFailed_Message {
+            get {
+                return ResourceManager.GetString("BackupExStartFailed_Message", resourceCulture);
+            }
+        }
+        
+        internal static string BackupExStartFailed_Title {
+            get {
+                return ResourceManager.GetString("BackupExStartFailed_Title", resourceCulture);
             }
         }
         

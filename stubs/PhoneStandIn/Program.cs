@@ -8,6 +8,7 @@
 //   notifications.txt    one notification a line: package <TAB> text [<TAB> yyyy/MM/dd HH:mm:ss +zz00]
 //   launcher.log, market.log   what applauncher and market received
 //   hostname.txt         the name set by hostsetting.updateHostName
+//   backup.log           the image backups cancelled or finished (gallery service)
 // Usage: mono PhoneStandIn.exe <loopback address> <data folder> [--battery N] [--signal N]
 using System;
 using System.Collections.Generic;
@@ -276,6 +277,7 @@ namespace PhoneStandIn
                 return cleared;
             }
             bool needsToken = service == "hostsetting" || service == "userAccount" || service == "backup" ||
+                              (service == "gallery" && method != "downloadFile") ||
                               (service == "filesystem" && method != "listFiles" && method != "readFileData");
             if (needsToken && req.Params["apiToken"] != token)
             {
@@ -315,6 +317,7 @@ namespace PhoneStandIn
                     return Restore(req.Params["objectType"], req.File);
                 default:
                     if (service == "filesystem") return FileSystem(method, req);
+                    if (service == "gallery") return Gallery(method, req);
                     return Xml("failed", "<code>1</code>");
             }
         }
@@ -415,6 +418,54 @@ namespace PhoneStandIn
             if (name == null) return Xml("failed", "");
             File.WriteAllBytes(Path.Combine(data, name), content);
             return Xml("success", "");
+        }
+
+        // ---------------------------------------------------------------- gallery and image backup
+
+        private static readonly string[] ImageExtensions = { ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
+        private static readonly string[] MovieExtensions = { ".mp4", ".3gp", ".avi", ".mov", ".wmv" };
+        private readonly Dictionary<string, bool> backups = new Dictionary<string, bool>();
+
+        private Reply Gallery(string method, Request req)
+        {
+            lock (backups)
+            {
+                switch (method)
+                {
+                    case "getMediaFileList":
+                        // type 3 = images, 2 = movies; the capture time is the file's write time.
+                        string[] extensions = req.Params["type"] == "3" ? ImageExtensions : MovieExtensions;
+                        string root = Path.Combine(data, "sdcard");
+                        StringBuilder sb = new StringBuilder("<files>");
+                        int id = 0;
+                        foreach (string file in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
+                        {
+                            string ext = Path.GetExtension(file).ToLowerInvariant();
+                            if (Array.IndexOf(extensions, ext) < 0) continue;
+                            string when = File.GetLastWriteTime(file).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                            sb.Append("<file><id>" + (++id) + "</id><name>" + SecurityElement(SdRoot + file.Substring(root.Length).Replace('\\', '/')) +
+                                      "</name><size>" + new FileInfo(file).Length + "</size><modified>" + when + "</modified><date>" + when +
+                                      "</date><mimeType>" + (req.Params["type"] == "3" ? "image/" : "video/") + ext.Substring(1) + "</mimeType><isDrm>0</isDrm></file>");
+                        }
+                        return Xml("success", sb.Append("</files>").ToString());
+                    case "startBackup":
+                        string backupId = NewToken();
+                        backups[backupId] = true;
+                        return Xml("success", "<backupId>" + backupId + "</backupId>");
+                    case "downloadFile":
+                        // A file is read only within a running backup session; 409 = the session ended.
+                        if (req.Params["backupId"] == null || !backups.ContainsKey(req.Params["backupId"])) return new Reply { Status = 409 };
+                        string path = Local(req.Params["absolutePath"]);
+                        if (path == null || !File.Exists(path)) return new Reply { Status = 404 };
+                        return new Reply { ContentType = "application/octet-stream", Body = File.ReadAllBytes(path) };
+                    case "cancelBackup":
+                    case "finishBackup":
+                        File.AppendAllText(Path.Combine(data, "backup.log"), method + " " + req.Params["reason"] + "\n");
+                        return Xml(req.Params["backupId"] != null && backups.Remove(req.Params["backupId"]) ? "success" : "failed", "");
+                    default:
+                        return Xml("failed", "");
+                }
+            }
         }
 
         // ---------------------------------------------------------------- file system

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 
@@ -63,6 +64,23 @@ namespace EasyDataTransfer.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             thread.Join();
+        }
+
+        /// <summary>
+        /// Answers the open message box (Mono's own form) with the button of that text, and returns
+        /// the box's message, or null when no box is open.
+        /// </summary>
+        public static string AnswerMessageBox(string answer)
+        {
+            foreach (System.Windows.Forms.Form box in System.Windows.Forms.Application.OpenForms)
+            {
+                if (box.GetType().Name != "MessageBoxForm") continue;
+                BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                foreach (System.Windows.Forms.Button b in (System.Windows.Forms.Button[])box.GetType().GetField("buttons", flags).GetValue(box))
+                    if (b != null && b.Text == answer) b.PerformClick();
+                return (string)box.GetType().GetField("msgbox_text", flags).GetValue(box);
+            }
+            return null;
         }
 
         /// <summary>Waits for a callback that the program's own code calls on another thread.</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Windows.Forms;
 using EasyDataTransferUI;
 using Xunit;
@@ -54,15 +53,11 @@ namespace EasyDataTransfer.Tests
                 DateTime start = DateTime.Now;
                 timer.Tick += delegate
                 {
-                    Form box = null;
-                    foreach (Form f in Application.OpenForms) if (f.GetType().Name == "MessageBoxForm") box = f;
-                    if (box != null)
+                    // Answer No the first time, then Yes.
+                    string text = StandIn.AnswerMessageBox(asked.Count == 1 ? "No" : "Yes");
+                    if (text != null)
                     {
-                        asked.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                        // Mono's message box: answer No the first time, then Yes.
-                        string answer = asked.Count == 2 ? "No" : "Yes";
-                        foreach (Button b in (Button[])box.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box))
-                            if (b != null && b.Text == answer) b.PerformClick();
+                        asked.Add(text);
                     }
                     else if (asked.Count == 0 && widget.Controls[1].Text.StartsWith("電池"))
                     {
