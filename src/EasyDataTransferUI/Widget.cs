@@ -476,7 +476,7 @@ namespace EasyDataTransferUI
         private void Poll(bool force)
         {
             LogOut.FUNC_IN("Widget.Poll()");
-            rt.GetBatteryLevel(delegate(int result, int level) { BeginInvoke(new FirstSettingsDelegate(SetBatteryLevel), result, level); });
+            rt.GetBatteryLevel(new RemoteTerminal.GetBatteryLevelDelegate(SetBatteryLevel));
             rt.GetSignalStrength(delegate(int result, int strength) { BeginInvoke(new FirstSettingsDelegate(SetSignalStrength), result, strength); });
             rt.GetNotification(delegate(int result, int[] counts, string[] msg, DateTime[] when) {
                 BeginInvoke(new RemoteTerminal.GetNotificationDelegate(ShowNotification), result, counts, msg, when); }, force);

@@ -49,7 +49,7 @@ namespace EasyDataTransfer.Tests
         }
 
         /// <summary>Opens the confirmation as the main window does and answers Yes.</summary>
-        private static void RunBackup(Action<System.Windows.Forms.Timer> watch)
+        private static void RunBackup(Action watch)
         {
             StandIn.OnUiThread(delegate ()
             {
@@ -57,7 +57,7 @@ namespace EasyDataTransfer.Tests
                 using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 20 })
                 {
                     confirm.Shown += delegate { ((Button)confirm.Controls.Find("buttonYES", true)[0]).PerformClick(); };
-                    timer.Tick += delegate { watch(timer); };
+                    timer.Tick += delegate { watch(); };
                     timer.Start();
                     confirm.ShowDialog();
                 }
@@ -95,7 +95,7 @@ namespace EasyDataTransfer.Tests
             List<string> asked = new List<string>();
             bool pressed = false;
 
-            RunBackup(delegate (System.Windows.Forms.Timer timer)
+            RunBackup(delegate ()
             {
                 string text = StandIn.AnswerMessageBox(asked.Count == 0 ? "Yes" : "OK");
                 if (text != null) asked.Add(text);
