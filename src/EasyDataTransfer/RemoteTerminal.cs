@@ -2805,7 +2805,8 @@ namespace EasyDataTransfer
         {
             LogOut.FUNC_IN("RemoteTerminal.AppLaunch()");
 
-            bool url = urlText.StartsWith(@"http://", StringComparison.CurrentCultureIgnoreCase);
+            bool url = urlText.StartsWith(@"http://", StringComparison.CurrentCultureIgnoreCase) ||
+                       urlText.StartsWith(@"https://", StringComparison.CurrentCultureIgnoreCase);
 
             if (false == wm.AplLaunchApplication(url, urlText, AplLaunchApplication_Complete, callback))
             {

@@ -126,6 +126,13 @@ namespace EasyDataTransfer
             Password = pass;
 
             string url = "http://" + name;
+            bool result = true;
+
+            // Resetting getTime to DateTime.MinValue together with a zero lifetime forces a token
+            // fetch on the next validation, so no token of an earlier pairing is sent.
+            apiToken = null;
+            getTime = new DateTime();
+            expired = 0;
 
             if ((id != null) && (pass != null))
             {
@@ -136,17 +143,13 @@ namespace EasyDataTransfer
                     // Digest credentials are registered for the server's root URL only, and the
                     // Webapi requests pick them up through CredentialCache.
                     WMCache.Add(new Uri(url), "Digest", WMCredential);
-
-                    // Resetting getTime to DateTime.MinValue together with a zero lifetime forces
-                    // a token fetch on the next validation.
-                    apiToken = null;
-                    getTime = new DateTime();
-                    expired = 0;
                 }
                 catch (Exception ex)
                 {
                     LogOut.WriteLine(0, "Pairing failed : " + ex.Message);
                     LogOut.WriteLine(0, "StackTrace : " + ex.StackTrace);
+                    // A name that makes no valid URL cannot be paired with.
+                    result = false;
                 }
             }
             else
@@ -156,8 +159,7 @@ namespace EasyDataTransfer
             }
 
             LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
-            // always true
-            return true;
+            return result;
         }
 
         //--------------------------------------------------
@@ -195,9 +197,9 @@ namespace EasyDataTransfer
                 // nothing is sent.
                 if (ValidateApiToken())
                 {
-                    // The host name goes into the query without URL encoding, unlike the password,
-                    // filter and app URI in the other requests.
-                    param = "hostName=" + name + "&apiToken=" + apiToken + "&resultType=xml";
+                    // The host name is URL-encoded, like the password, filter and app URI in the
+                    // other requests.
+                    param = "hostName=" + HttpUtility.UrlEncode(name) + "&apiToken=" + apiToken + "&resultType=xml";
                     args.Enqueue(ServerName);
                     args.Enqueue(ServicesList.Setting);
                     args.Enqueue(MethodsList.GetToken);
@@ -262,7 +264,7 @@ namespace EasyDataTransfer
 
                 if (ValidateApiToken())
                 {
-                    param = "id=" + id + "&password=" + HttpUtility.UrlEncode(pass) 
+                    param = "id=" + HttpUtility.UrlEncode(id) + "&password=" + HttpUtility.UrlEncode(pass) 
                             + "&apiToken=" + apiToken + "&resultType=xml";
                     args.Enqueue(ServerName);
                     args.Enqueue(ServicesList.UserAccount);
@@ -491,7 +493,7 @@ namespace EasyDataTransfer
                 ri.cancelled = false;
                 ri.callback = callback;
 
-                param = "fromWhen=" + from + "&resultType=xml";
+                param = "fromWhen=" + HttpUtility.UrlEncode(from) + "&resultType=xml";
                 args.Enqueue(ServerName);
                 args.Enqueue(ServicesList.Notification);
                 args.Enqueue(MethodsList.GetNotificationUpdateInfo);
@@ -763,7 +765,7 @@ namespace EasyDataTransfer
                 ri.cancelled = false;
                 ri.callback = callback;
 
-                param = "absolutePath=" + path + "&listType=0" + "&resultType=xml";
+                param = "absolutePath=" + HttpUtility.UrlEncode(path) + "&listType=0" + "&resultType=xml";
                 args.Enqueue(ServerName);
                 args.Enqueue(ServicesList.Filesystem);
                 args.Enqueue(MethodsList.GetToken);
@@ -821,7 +823,7 @@ namespace EasyDataTransfer
                 bool ret = ValidateApiToken();
                 if (ret)
                 {
-                    param = "apiToken=" + apiToken + "&absolutePath=" + file + "&resultType=xml";
+                    param = "apiToken=" + apiToken + "&absolutePath=" + HttpUtility.UrlEncode(file) + "&resultType=xml";
                     args.Enqueue(ServerName);
                     args.Enqueue(ServicesList.Filesystem);
                     args.Enqueue(MethodsList.GetNotificationUpdateInfo);
@@ -956,7 +958,7 @@ namespace EasyDataTransfer
                 args.Enqueue(ServerName);
                 args.Enqueue(ServicesList.Gallery);
                 args.Enqueue(MethodsList.DownloadFile);
-                args.Enqueue("absolutePath=" + reqParam.remoteFilePath + "&backupId=" + backupId + "&resultType=binary");
+                args.Enqueue("absolutePath=" + HttpUtility.UrlEncode(reqParam.remoteFilePath) + "&backupId=" + backupId + "&resultType=binary");
                 args.Enqueue(reqParam.localFilePath);
                 args.Enqueue(ri);
 
@@ -989,7 +991,7 @@ namespace EasyDataTransfer
             if ((file != null) && (newFile != null))
             {
                 result = SendPostRequest(COMMAND_TYPE.FS_RENAMEFILE, ServicesList.Filesystem, MethodsList.RenameFile,
-                    "absolutePath=" + file + "&newAbsolutePath=" + newFile, callback, userToken);
+                    "absolutePath=" + HttpUtility.UrlEncode(file) + "&newAbsolutePath=" + HttpUtility.UrlEncode(newFile), callback, userToken);
             }
 
             LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -1029,7 +1031,7 @@ namespace EasyDataTransfer
                 bool ret = ValidateApiToken();
                 if (ret)
                 {
-                    param = "apiToken=" + apiToken + "&absolutePath=" + dir + "&resultType=xml";
+                    param = "apiToken=" + apiToken + "&absolutePath=" + HttpUtility.UrlEncode(dir) + "&resultType=xml";
                     args.Enqueue(ServerName);
                     args.Enqueue(ServicesList.Filesystem);
                     args.Enqueue(MethodsList.DeleteDirectory);
@@ -1089,7 +1091,7 @@ namespace EasyDataTransfer
                 bool ret = ValidateApiToken();
                 if (ret)
                 {
-                    param = "apiToken=" + apiToken + "&absolutePath=" + path + "&resultType=xml";
+                    param = "apiToken=" + apiToken + "&absolutePath=" + HttpUtility.UrlEncode(path) + "&resultType=xml";
                     args.Enqueue(ServerName);
                     args.Enqueue(ServicesList.Filesystem);
                     args.Enqueue(MethodsList.CreateDirectory);
@@ -1148,7 +1150,7 @@ namespace EasyDataTransfer
                 if (reqParam.type == -1 && reqParam.remoteFilePath != null && reqParam.localFilePath != null)
                 {
                     outFile = reqParam.localFilePath;
-                    param = "absolutePath=" + reqParam.remoteFilePath + "&resultType=binary";
+                    param = "absolutePath=" + HttpUtility.UrlEncode(reqParam.remoteFilePath) + "&resultType=binary";
 
                     if ((param != null) && (outFile != null))
                     {
@@ -1262,34 +1264,39 @@ namespace EasyDataTransfer
             {
                 object elem;
                 RequestInfo ri;
-                for (int i = 0; i < reqDataListSync.Count; i++)
+                // The list is locked while it is walked, since callbacks on other threads add
+                // and remove entries meanwhile.
+                lock (reqDataListSync.SyncRoot)
                 {
-                    elem = reqDataListSync[i];
-                    ri = (RequestInfo)(elem);
-
-                    // Only downloads, uploads, backup and restore, and listing can be cancelled.
-                    // The other commands are short requests that are allowed to finish.
-                    switch (ri.type)
+                    for (int i = 0; i < reqDataListSync.Count; i++)
                     {
-                        case COMMAND_TYPE.BK_BACKUP:
-                        case COMMAND_TYPE.BK_RESTORE:
-                        case COMMAND_TYPE.FS_LISTFILES:
-                        case COMMAND_TYPE.FS_READFILEDATA:
-                        case COMMAND_TYPE.FS_WRITEFILEDATA:
-                        case COMMAND_TYPE.GL_DOWNLOADFILE:
-                            // RequestInfo is a struct, so the modified copy has to be written back
-                            // into the list. Without that, the completion callbacks would never
-                            // see the cancelled flag.
-                            ri.cancelled = true;
-                            if (ri.wa.IsBusy)
-                            {
-                                ri.wa.CancelAsync();
-                            }
-                            // The write-back is done by index, which is why this loop uses for
-                            // instead of foreach. Assigning to an element during a foreach over an
-                            // ArrayList would invalidate the enumerator.
-                            reqDataListSync[i] = ri;
-                            break;
+                        elem = reqDataListSync[i];
+                        ri = (RequestInfo)(elem);
+
+                        // Only downloads, uploads, backup and restore, and listing can be cancelled.
+                        // The other commands are short requests that are allowed to finish.
+                        switch (ri.type)
+                        {
+                            case COMMAND_TYPE.BK_BACKUP:
+                            case COMMAND_TYPE.BK_RESTORE:
+                            case COMMAND_TYPE.FS_LISTFILES:
+                            case COMMAND_TYPE.FS_READFILEDATA:
+                            case COMMAND_TYPE.FS_WRITEFILEDATA:
+                            case COMMAND_TYPE.GL_DOWNLOADFILE:
+                                // RequestInfo is a struct, so the modified copy has to be written back
+                                // into the list. Without that, the completion callbacks would never
+                                // see the cancelled flag.
+                                ri.cancelled = true;
+                                if (ri.wa.IsBusy)
+                                {
+                                    ri.wa.CancelAsync();
+                                }
+                                // The write-back is done by index, which is why this loop uses for
+                                // instead of foreach. Assigning to an element during a foreach over an
+                                // ArrayList would invalidate the enumerator.
+                                reqDataListSync[i] = ri;
+                                break;
+                        }
                     }
                 }
             }
@@ -1564,24 +1571,29 @@ namespace EasyDataTransfer
             callback(internalQueue);
 
             reqDataListSync = ArrayList.Synchronized(reqDataList);
-            foreach (Object elem in reqDataListSync)
+            // The list is locked while it is walked, since callbacks on other threads add
+            // and remove entries meanwhile.
+            lock (reqDataListSync.SyncRoot)
             {
-                RequestInfo listRi = (RequestInfo)elem;
-                // The matching entry is found by type, callback and the same queue object. The
-                // flags in the copy carried by the request are stale, so the cancelled flag has to
-                // be read from the list entry that CancelRequest updated.
-                if ((ri.type == listRi.type)
-                    && (ri.callback == listRi.callback)
-                    && (ri.data.Equals(listRi.data)))
+                foreach (Object elem in reqDataListSync)
                 {
-                    reqDataListSync.Remove(elem);
-
-                    if (listRi.cancelled)
+                    RequestInfo listRi = (RequestInfo)elem;
+                    // The matching entry is found by type, callback and the same queue object. The
+                    // flags in the copy carried by the request are stale, so the cancelled flag has to
+                    // be read from the list entry that CancelRequest updated.
+                    if ((ri.type == listRi.type)
+                        && (ri.callback == listRi.callback)
+                        && (ri.data.Equals(listRi.data)))
                     {
-                        forceExit = true;
-                    }
+                        reqDataListSync.Remove(elem);
 
-                    break;
+                        if (listRi.cancelled)
+                        {
+                            forceExit = true;
+                        }
+
+                        break;
+                    }
                 }
             }
 
@@ -1688,20 +1700,25 @@ namespace EasyDataTransfer
             callback(internalQueue);
 
             reqDataListSync = ArrayList.Synchronized(reqDataList);
-            foreach (Object elem in reqDataListSync)
+            // The list is locked while it is walked, since callbacks on other threads add
+            // and remove entries meanwhile.
+            lock (reqDataListSync.SyncRoot)
             {
-                RequestInfo listRi = (RequestInfo)elem;
-                if ((ri.type == listRi.type)
-                    && (ri.callback == listRi.callback)
-                    && (ri.data.Equals(listRi.data)))
+                foreach (Object elem in reqDataListSync)
                 {
-                    reqDataListSync.Remove(elem);
-
-                    if (listRi.cancelled)
+                    RequestInfo listRi = (RequestInfo)elem;
+                    if ((ri.type == listRi.type)
+                        && (ri.callback == listRi.callback)
+                        && (ri.data.Equals(listRi.data)))
                     {
-                        forceExit = true;
+                        reqDataListSync.Remove(elem);
+
+                        if (listRi.cancelled)
+                        {
+                            forceExit = true;
+                        }
+                        break;
                     }
-                    break;
                 }
             }
             // This follows the same chaining rules as BkBackupCallback. A type of -1 goes to
@@ -1967,6 +1984,11 @@ namespace EasyDataTransfer
                 {
                     CheckApiTokenResult(st);
                 }
+                // Nobody else reads the token reply, so it is closed here.
+                if (st != null)
+                {
+                    st.Close();
+                }
                 // The parameterless TokGetToken sets no callback, so its refresh happens silently.
                 if (ri.callback != null)
                 {
@@ -1979,16 +2001,21 @@ namespace EasyDataTransfer
             }
 
             reqDataListSync = ArrayList.Synchronized(reqDataList);
-            foreach (Object elem in reqDataListSync)
+            // The list is locked while it is walked, since callbacks on other threads add
+            // and remove entries meanwhile.
+            lock (reqDataListSync.SyncRoot)
             {
-                RequestInfo listRi = (RequestInfo)elem;
-                // Matching by the Webapi instance as well as by value finds the entry even when
-                // the struct copies differ, for example after CancelRequest has set cancelled on
-                // the stored copy.
-                if (listRi.Equals(ri) || listRi.wa.Equals(ri.wa))
+                foreach (Object elem in reqDataListSync)
                 {
-                    reqDataListSync.Remove(elem);
-                    break;
+                    RequestInfo listRi = (RequestInfo)elem;
+                    // Matching by the Webapi instance as well as by value finds the entry even when
+                    // the struct copies differ, for example after CancelRequest has set cancelled on
+                    // the stored copy.
+                    if (listRi.Equals(ri) || listRi.wa.Equals(ri.wa))
+                    {
+                        reqDataListSync.Remove(elem);
+                        break;
+                    }
                 }
             }
 

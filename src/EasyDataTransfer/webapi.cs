@@ -173,6 +173,8 @@ namespace EasyDataTransfer{
 			// callback is ever raised.
 			if(cb != null && reqParam.Count == 5){
 				OpReadComp_CB = cb;
+				DlFileComp_CB = null;
+				UlFileComp_CB = null;
 				host = (string)reqParam.Dequeue();
 				sl = (ServicesList)reqParam.Dequeue();
 				ml = (MethodsList)reqParam.Dequeue();
@@ -210,16 +212,17 @@ namespace EasyDataTransfer{
 					try {
 						Uri uri = new Uri(url);
 						webRequest = GetWebRequest(uri);
-						HttpWebRequest httpRequest = (HttpWebRequest)webRequest;
-						httpRequest.ContentType="application/x-www-form-urlencoded";
-						httpRequest.Method="POST";
-						UploadStringAsync(uri, "POST", postData, param);
+						// UploadStringAsync makes a request of its own, so the content type goes
+						// into the client's headers, which are copied onto that request.
+						Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
 						// The timeout timer is started only when the service is not Filesystem and
 						// the method index is not 0. The other requests rely only on the request's
-						// own Timeout.
+						// own Timeout. It is started before the send, so a reply that completes at
+						// once stops it instead of leaving it to fire later.
 						if( sl != ServicesList.Filesystem && (int)ml != 0 ){
 							StartTimer();
 						}
+						UploadStringAsync(uri, "POST", postData, param);
 						bRet = true;
 					} catch(WebException ex) {
 						LogOut.WriteLine( LogOut.LogType_Error, "SendRequestAsync failed : " + ex.Message );
@@ -286,6 +289,7 @@ namespace EasyDataTransfer{
 			object fparam = data.Dequeue();
 			url = Scheme + host + "/" + Path + "?";
 			DlFileComp_CB = cb;
+			UlFileComp_CB = null;
 			try {
 				// The export request is a GET with service, method and result type in the query
 				// string.
@@ -378,6 +382,7 @@ namespace EasyDataTransfer{
 			// fields in a query string.
 			url = Scheme + host + "/" + Path + "/";
 			UlFileComp_CB = cb;
+			DlFileComp_CB = null;
 			try {
 				Uri uri = new Uri(url);
 				webRequest = GetWebRequest(uri);
@@ -826,8 +831,8 @@ namespace EasyDataTransfer{
 		private void ThreadFunc(object obj){
 			LogOut.FUNC_IN(MethodBase.GetCurrentMethod().Name);
 			// The callback is picked by the first field that is non-null, in this order: download,
-			// upload, read. Each entry point sets its own field and nothing here clears it, so
-			// whichever field is set first takes every error routed through StartCallback.
+			// upload, read. Each entry point sets its own field and clears the download and upload
+			// ones it does not use, so an error goes to the caller of the latest request.
 			Queue cbParam = (Queue)obj;
 			if(DlFileComp_CB != null){
 				DlFileComp_CB(cbParam);

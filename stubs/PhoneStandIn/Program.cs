@@ -9,6 +9,8 @@
 //   launcher.log, market.log   what applauncher and market received
 //   hostname.txt         the name set by hostsetting.updateHostName
 //   backup.log           the image backups cancelled or finished (gallery service)
+// A POST body is read as a form only when it is sent as application/x-www-form-urlencoded, as a
+// CGI form parser does.
 // Usage: mono PhoneStandIn.exe <loopback address> <data folder> [--battery N] [--signal N]
 using System;
 using System.Collections.Generic;
@@ -152,7 +154,7 @@ namespace PhoneStandIn
             {
                 ReadMultipart(req, body.ToArray(), type.Substring(type.IndexOf("boundary=") + 9).Trim('"'));
             }
-            else if (body.Length > 0)
+            else if (type != null && type.StartsWith("application/x-www-form-urlencoded"))
             {
                 req.Params.Add(HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body.ToArray()), Encoding.UTF8));
             }

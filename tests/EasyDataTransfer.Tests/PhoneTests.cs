@@ -125,6 +125,40 @@ namespace EasyDataTransfer.Tests
         }
 
         [Fact]
+        public void NamesWithSpacesAmpersandsAndHashesArriveWhole()
+        {
+            string folder = Path.Combine(phone.Data, "sdcard", "A b&c#d");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "x &y #1.txt"), "odd name");
+            string back = Path.Combine(TestHome.Path, "odd");
+            Directory.CreateDirectory(back);
+
+            List<WFileInfo> list = StandIn.Await<List<WFileInfo>>(done => rt.GetSDWFileInfoListRequest("/mnt/sdcard/A b&c#d", (r, files, info) => done(files), null));
+            WFileInfo file = Assert.Single(list);
+            WFileInfo got = StandIn.Await<WFileInfo>(done => rt.LoadSDFileRequest(new List<WFileInfo> { file }, back, (r, f, remote) => done(f)));
+            int deleted = StandIn.Await<int>(done => rt.DeleteFileRequest(file, (r, info) => done(r), null));
+
+            Assert.Equal("/mnt/sdcard/A b&c#d/x &y #1.txt", file.Path);
+            Assert.Equal("odd name", File.ReadAllText(got.Path));
+            Assert.Equal(RemoteTerminal.ResultOK, deleted);
+            Assert.False(File.Exists(Path.Combine(folder, "x &y #1.txt")));
+        }
+
+        [Fact]
+        public void PhoneWithoutAccountGetsItsOwnTokenAfterAPairedOne()
+        {
+            StandIn.Await<int>(done => rt.UpdateHostNameRequest("first", r => done(r)));
+            using (StandIn second = new StandIn("127.0.0.78", "phone2", false))
+            {
+                rt.PairingRequest("127.0.0.78", null, null);
+                int res = StandIn.Await<int>(done => rt.UpdateHostNameRequest("second", r => done(r)));
+
+                Assert.Equal(RemoteTerminal.ResultOK, res);
+                Assert.Equal("second", File.ReadAllText(Path.Combine(second.Data, "hostname.txt")));
+            }
+        }
+
+        [Fact]
         public void HostNameIsChanged()
         {
             int res = StandIn.Await<int>(done => rt.UpdateHostNameRequest("my-phone", r => done(r)));

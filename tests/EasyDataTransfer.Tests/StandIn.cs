@@ -19,21 +19,27 @@ namespace EasyDataTransfer.Tests
         public const string Host = "127.0.0.77";
         public const string User = "user1";
         public const string Password = "pass123";
-        public readonly string Data = Path.Combine(TestHome.Path, "phone");
+        public readonly string Data;
         private readonly Process process;
 
-        public StandIn()
+        public StandIn() : this(Host, "phone", true)
+        {
+        }
+
+        /// <summary>A phone at another address, with or without a registered account.</summary>
+        internal StandIn(string host, string folder, bool account)
         {
             TestHome.Use();
+            Data = Path.Combine(TestHome.Path, folder);
             Directory.CreateDirectory(Path.Combine(Data, "sdcard", "DCIM"));
             File.WriteAllText(Path.Combine(Data, "sdcard", "DCIM", "a.jpg"), "picture");
-            File.WriteAllLines(Path.Combine(Data, "account.txt"), new[] { User, Password });
+            if (account) File.WriteAllLines(Path.Combine(Data, "account.txt"), new[] { User, Password });
             File.WriteAllText(Path.Combine(Data, "contacts.vcf"), "BEGIN:VCARD\r\nVERSION:2.1\r\nN:Sato;Ichiro\r\nEND:VCARD\r\n");
             File.WriteAllText(Path.Combine(Data, "battery.txt"), "57");
             File.WriteAllText(Path.Combine(Data, "notifications.txt"), "com.android.mms\tHello\t2024/01/02 03:04:05 +0900\n");
 
             string exe = Path.Combine(Path.GetDirectoryName(new Uri(typeof(StandIn).Assembly.CodeBase).LocalPath), "PhoneStandIn.exe");
-            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + Host + " \"" + Data + "\"")
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + host + " \"" + Data + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
