@@ -9,7 +9,12 @@ namespace EasyDataTransfer
         /// <summary>
         /// DoubleBufferedの値を作成・取得します。
         /// </summary>
-        protected override bool DoubleBuffered { get; set; }
+        protected override bool DoubleBuffered
+        {
+            // The base property sets the control styles that do the double buffering.
+            get { return base.DoubleBuffered; }
+            set { base.DoubleBuffered = value; }
+        }
 
         /// <summary>
         /// ダブルバッファリングの状態を設定します。

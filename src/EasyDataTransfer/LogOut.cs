@@ -78,8 +78,9 @@ namespace EasyDataTransfer
         {
             if (sw != null)
             {
-                // Only drops the reference without flushing or closing; any output still buffered
-                // is not written by this method.
+                // Console goes back to standard output before the log file is flushed and closed.
+                Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+                sw.Close();
                 sw = null;
             }
         }

@@ -426,14 +426,17 @@ namespace EasyDataTransfer
                             "IS11CA " + Application.ProductName,
                             "IS11CA PC Link Tool.bin");
             // A missing file leaves the in-memory data unchanged. Unlike GetInstance, read or type
-            // errors propagate to the caller, and the stream stays open if Deserialize throws.
+            // errors propagate to the caller; the stream is closed either way.
             if (File.Exists(path)) {
                 //ファイルからSettings.SettingDataのインスタンスを取得
                 BinaryFormatter formatter = new BinaryFormatter();
                 formatter.Binder = new SettingsBinder();
                 FileStream fs = new FileStream(path, FileMode.Open);
-                this.settingData = (SettingData)formatter.Deserialize(fs);
-                fs.Close();
+                try {
+                    this.settingData = (SettingData)formatter.Deserialize(fs);
+                } finally {
+                    fs.Close();
+                }
             }
             LogOut.FUNC_OUT("Settings.Load()");
         }
@@ -462,12 +465,17 @@ namespace EasyDataTransfer
             //Settings.dataは常に保存する
             //ファイルにシリアライズ
             BinaryFormatter formatter = new BinaryFormatter();
-            // FileMode.Create truncates any existing file. A failure partway through can leave a
-            // partial file, which GetInstance then treats as unreadable and replaces with
-            // defaults.
+            // The data is serialized in memory first, so a failure there leaves the file as it
+            // was; FileMode.Create truncates it only once there is something to write. The
+            // stream is closed even when the write fails.
+            MemoryStream ms = new MemoryStream();
+            formatter.Serialize(ms, settingData);
             FileStream fs = new FileStream(path2, FileMode.Create);
-            formatter.Serialize(fs, settingData);
-            fs.Close();
+            try {
+                ms.WriteTo(fs);
+            } finally {
+                fs.Close();
+            }
 
             LogOut.FUNC_OUT("Settings.Save()");
         }

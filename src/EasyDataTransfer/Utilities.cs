@@ -603,7 +603,8 @@ namespace EasyDataTransfer
         private static string deleteDotSpace(string oldFileName, int location)
         {
             // Strips trailing dots and spaces from each backslash-separated segment from location
-            // on, recursing once per segment. For example, "a. \b.." gives "a\b".
+            // on, recursing once per segment. For example, "a. \b.." gives "a\b", and a segment
+            // of dots and spaces alone becomes empty.
             LogOut.FUNC_IN("Utilities.deleteDotSpace()");
             string newFileName = oldFileName;
             string tempFileName;
@@ -611,7 +612,7 @@ namespace EasyDataTransfer
             int cnt;
             if (sep == -1)
             {
-                for (cnt = newFileName.Length - 1; newFileName[cnt] == '.' || newFileName[cnt] == ' '; cnt--)
+                for (cnt = newFileName.Length - 1; cnt >= 0 && (newFileName[cnt] == '.' || newFileName[cnt] == ' '); cnt--)
                 {
                     // NOP
                 }
@@ -622,7 +623,7 @@ namespace EasyDataTransfer
             }
             else
             {
-                for (cnt = sep - 1; newFileName[cnt] == '.' || newFileName[cnt] == ' '; cnt--)
+                for (cnt = sep - 1; cnt >= location && (newFileName[cnt] == '.' || newFileName[cnt] == ' '); cnt--)
                 {
                     // NOP
                 }
@@ -635,11 +636,16 @@ namespace EasyDataTransfer
 
         public static string checkNameConflict(string oldFileName)
         {
-            // Adds "(n)" before the last '.', or at the end when there is none, counting up from 1
-            // until no file of that name exists. A free name is returned unchanged.
+            // Adds "(n)" before the last '.' of the file name, or at the end when it has none,
+            // counting up from 1 until no file of that name exists. A free name is returned
+            // unchanged. A dot in a folder name is no extension.
             LogOut.FUNC_IN("Utilities.checkNameConflict()");
             ulong tempCounter = 1;
             int extensionPosition = oldFileName.LastIndexOf(".") ;
+            if (extensionPosition < oldFileName.LastIndexOfAny(new char[] { '\\', '/' }))
+            {
+                extensionPosition = -1;
+            }
             string checkStr = oldFileName;
             if(extensionPosition == -1)
             {
@@ -675,7 +681,7 @@ namespace EasyDataTransfer
             int counter = 1;
             string counterString = "(" + counter + ")";
             //Change location to a position that doesn't include '\'
-            if(path[location] == '\\')
+            if(location < path.Length && path[location] == '\\')
             {
                 location++;
             }

@@ -194,16 +194,16 @@ namespace EasyDataTransfer
 			uint swMask = (uint)ServerType.SV_TYPE_ALL;
 
 			string domainName = "WORKGROUP";
-			// The domain parameter takes UTF-16 text, hence Encoding.Unicode. Computers in another
-			// workgroup or domain are not listed.
-			byte[] byDomaiName = Encoding.Unicode.GetBytes( domainName );
+			// The domain parameter takes null-terminated UTF-16 text, hence Encoding.Unicode and the
+			// added "\0". Computers in another workgroup or domain are not listed.
+			byte[] byDomaiName = Encoding.Unicode.GetBytes( domainName + "\0" );
 			// resume_handle(次のエントリ)=0，ハンドルは０で初期化しないとエラー
 			uint resume = 0;
 			
 			// 戻りが0以外ならエラー
 			int st = NetServerEnum( st_server, ui_level, out enumBuff, ui_enum_size, out readCnt, out totalCnt, swMask, byDomaiName, ref resume );
-			// On success the buffer belongs to the API's allocator and must be freed with
-			// NetApiBufferFree, not by the marshaller.
+			// The buffer belongs to the API's allocator and must be freed with NetApiBufferFree,
+			// not by the marshaller.
 			if( st == 0 )
 			{
 				Type type = typeof( SERVER_INFO_101 );
@@ -215,14 +215,18 @@ namespace EasyDataTransfer
 				
 					// Item i starts at base + i * itemSize, so with a 24-byte item the entry at i
 					// = 2 begins 48 bytes in.
-					IntPtr ItemPtr = (IntPtr)( enumBuff.ToInt32() + i * itemSize );  // ポインタの指すItemを移動する
+					IntPtr ItemPtr = (IntPtr)( enumBuff.ToInt64() + i * itemSize );  // ポインタの指すItemを移動する
 					SERVER_INFO_101 info = (SERVER_INFO_101)Marshal.PtrToStructure( ItemPtr, type );
 				
 					si.Name = Marshal.PtrToStringUni( info.sv101_name );
 					si.Comment = Marshal.PtrToStringUni( info.sv101_comment );
+					infos.Add( si );
 				}
-				// The buffer is freed only after every string has been copied out with
-				// PtrToStringUni.
+			}
+			// The buffer is freed only after every string has been copied out with
+			// PtrToStringUni, and also when a failing call has still allocated one.
+			if( enumBuff != IntPtr.Zero )
+			{
 				NetApiBufferFree( enumBuff );
 			}
 			LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);

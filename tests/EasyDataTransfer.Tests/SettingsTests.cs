@@ -35,6 +35,19 @@ namespace EasyDataTransfer.Tests
         }
 
         [Fact]
+        public void CorruptFileFailsToLoadAndIsThenSavedOver()
+        {
+            Settings settings = Settings.GetInstance();
+            settings.Save();
+            string file = System.IO.Directory.GetFiles(TestHome.Path, "*.bin", System.IO.SearchOption.AllDirectories)[0];
+            System.IO.File.WriteAllText(file, "not settings");
+
+            Assert.ThrowsAny<System.Exception>(() => settings.Load());
+            settings.Save();
+            settings.Load();
+        }
+
+        [Fact]
         public void WidgetPointIsKeptOnlyInNormalState()
         {
             Settings settings = Settings.GetInstance();
