@@ -332,7 +332,7 @@ namespace EasyDataTransferUI
                                 case ".mid":
                                 case ".xmf":
                                 case ".mxmf":
-                                case ".rttt":
+                                case ".rtttl":
                                 case ".rtx":
                                 case ".ota":
                                 case ".imy":
@@ -2795,9 +2795,8 @@ namespace EasyDataTransferUI
             }
 
             ArrayList tmp_fileList = new ArrayList();
-            // The loop does not drain the queue. It sends at most one file request and ends at the
-            // break at 2873, and later files run when that request's completion calls
-            // StartLoadSDRequest again.
+            // The loop does not drain the queue. It sends at most one file request and then ends,
+            // and later files run when that request's completion calls StartLoadSDRequest again.
             while (tmp_loadSDFileRequestArg.Count > 0)
             {
                 // イベントハンドラ呼出よりファイル情報が保持されている場合はダウンロード処理を行う
@@ -3045,7 +3044,12 @@ namespace EasyDataTransferUI
                         tmp_loadSDFileRequestArg.Enqueue(tmp_localFolderPath);
                     }
 
-                    break;
+                    // A batch whose files were all declined sent no request, so no completion
+                    // would continue the transfer: the loop goes on to the next batch.
+                    if (tmp_requestFileList.Count > 0)
+                    {
+                        break;
+                    }
                 }
             }
 

@@ -115,6 +115,7 @@ namespace EasyDataTransferUI
             WaitDialog wd = new WaitDialog(WaitDialogType.ChangeNetBIOSName, null);
             wd.SetTerminalInfo(tbNetBIOSName.Text, si.TerminalID, si.TerminalPW);
             DialogResult res = wd.ShowDialog(this);
+            wd.Dispose();
             if (res == DialogResult.OK)
             {
                 si.TerminalName = tbNetBIOSName.Text;

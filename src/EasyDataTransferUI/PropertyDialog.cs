@@ -904,11 +904,19 @@ namespace EasyDataTransferUI
 						//マスター情報を書き換え
 						//ファイル時の場合
 						//ビューのインデックスではなく、タブについて動作だから
+						// The shown object takes the new path, since Load reads it again when the
+						// extension changed.
 						if (SelectedTab == TabType.Folder)
 						{
-							// The path is updated only on the Folder (file) tab. For the other tabs,
-							// BeforePath and BeforeNamePath keep the new location.
 							File.Path = NewPath;
+						}
+						else if (SelectedTab == TabType.Image || SelectedTab == TabType.Movie)
+						{
+							Gallery.Path = NewPath;
+						}
+						else if (SelectedTab == TabType.Music)
+						{
+							Music.Path = NewPath;
 						}
 
 

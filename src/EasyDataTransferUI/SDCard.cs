@@ -77,6 +77,7 @@ namespace EasyDataTransferUI
 					// notice is skipped.
 					callSDCardCallback(InfoSTS.TransferStartStop, true);
 					DialogResult result = dtDialog.ShowDialog(this);
+					dtDialog.Dispose();
 					callSDCardCallback(InfoSTS.TransferStartStop, false);
 					if (result == DialogResult.Abort)
 					{
@@ -125,6 +126,7 @@ namespace EasyDataTransferUI
 					DataTransferDialog dtDialog = new DataTransferDialog(files, uploadPath, DataTransferDialog.DataTransferKind.uploadSD);
 					callSDCardCallback(InfoSTS.TransferStartStop, true);
 					DialogResult result = dtDialog.ShowDialog(this);
+					dtDialog.Dispose();
 					callSDCardCallback(InfoSTS.TransferStartStop, false);
 					if (result == DialogResult.Abort)
 					{
@@ -306,11 +308,12 @@ namespace EasyDataTransferUI
 		}
 		/// <summary>
 		/// The first reason wins. An existing OK or Abort result is kept, so a later disconnect
-		/// never overwrites it.
+		/// never overwrites it. A drop still waiting for its download is cancelled.
 		/// </summary>
 		public void DisconnClose()
 		{
 			LogOut.FUNC_IN("SDCard.DisconnClose()");
+			this.itemDragDataObject = null;
 			if (this.DialogResult == DialogResult.None)
 			{
 				this.DialogResult = DialogResult.Abort;
@@ -533,6 +536,11 @@ namespace EasyDataTransferUI
 					catch (Exception ex)
 					{
                         LogOut.WriteLine(0, "SDCard.lvSDCardFiles_QueryContinueDrag() " + ex.Message);
+						// Files of an earlier drag would be handed over with the new ones.
+						e.Action = DragAction.Cancel;
+						this.itemDragDataObject = null;
+						LogOut.FUNC_OUT("SDCard.lvSDCardFiles_QueryContinueDrag()");
+						return;
 					}
 				}
 				else if (File.Exists(downloadPath))

@@ -21,6 +21,13 @@ namespace EasyDataTransferUI
             if( disposing && (components != null) ) {
                 components.Dispose();
             }
+            if( disposing ) {
+                // The timer is not in components, and the bitmap is made in code.
+                sendTimer.Dispose();
+                if( sendingBmp != null ) {
+                    sendingBmp.Dispose();
+                }
+            }
             base.Dispose( disposing );
         }
 
@@ -107,6 +114,9 @@ namespace EasyDataTransferUI
 
             // The next Paint draws this image. Red pixels become transparent so the form's
             // TransparencyKey shape shows through.
+            if (sendingBmp != null) {
+                sendingBmp.Dispose();
+            }
             sendingBmp = new Bitmap(EasyDataTransfer.Properties.Resources.popup_sending_2);
             sendingBmp.MakeTransparent(Color.Red);
             pbProgressBar.Visible = false;

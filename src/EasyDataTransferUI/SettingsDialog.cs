@@ -645,6 +645,7 @@ namespace EasyDataTransferUI
 
 				// 待ちダイアログを表示
 				DialogResult result = wDialog.ShowDialog(this);
+				wDialog.Dispose();
 
 				// 通信結果に応じて戻り値処理
 				if (result == DialogResult.OK)
@@ -1254,7 +1255,10 @@ namespace EasyDataTransferUI
 				// 設定ファイルクラスの取得
 				s = Settings.GetInstance();
 			}
-			catch (Exception) { }
+			catch (Exception ex)
+			{
+				LogOut.WriteLine(0, "SettingsDialog.SettingsDialog_Load() " + ex.Message);
+			}
 
 			// 端末情報の取得
 			si = s.GetCurrentTerminalInfo();
@@ -1294,8 +1298,12 @@ namespace EasyDataTransferUI
 					firstSettingsFlag = true;
 					btNetBIOSNameChange.Enabled = false;
 					// Selecting a listed name raises SelectedIndexChanged, which fills the fields
-					// for it.
+					// for it. A name not in the list is typed into the box instead.
 					cmbTerminalName.SelectedItem = terminalName;
+					if (cmbTerminalName.SelectedItem == null)
+					{
+						cmbTerminalName.Text = terminalName;
+					}
 				}
 
 				// 通知状態の初期化

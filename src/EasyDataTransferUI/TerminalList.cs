@@ -36,7 +36,9 @@ namespace EasyDataTransferUI{
 		/// <param name="e"></param>
 		private void lbTerminalList_Click(object sender, EventArgs e){
 			LogOut.FUNC_IN("TerminalList.lbTerminalList_Click()");
-			if(lbTerminalList.SelectedItem != null){
+			// The greyed placeholder shown when no device is set names no device.
+			if(lbTerminalList.SelectedItem != null &&
+			   lbTerminalList.SelectedItem.ToString() != EasyDataTransfer.Properties.Resources.TerminalNothing_Text){
 				tmpName = lbTerminalList.SelectedItem.ToString();
 				// Setting DialogResult closes a modal form before the mouse may leave the list, so
 				// the choice is handed to the caller here too; it reads it after ShowDialog returns.

@@ -463,8 +463,9 @@ namespace EasyDataTransferUI
                 case RemoteTerminal.ResultOK:
                     WFileInfo fInfo = null;
                     // An empty stack means every file was requested and has now completed, so the
-                    // dialog closes with OK.
-                    if (fileListStack.Count > 0)
+                    // dialog closes with OK. After the user has cancelled, no further file is
+                    // requested.
+                    if (fileListStack.Count > 0 && this.DialogResult != DialogResult.Cancel)
                     {
                         fInfo = fileListStack.Pop() as WFileInfo;
                     }

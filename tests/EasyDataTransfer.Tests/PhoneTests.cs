@@ -98,6 +98,42 @@ namespace EasyDataTransfer.Tests
         }
 
         [Fact]
+        public void DeclinedFilesAreSkippedAndTheNextFolderStillDownloaded()
+        {
+            Directory.CreateDirectory(Path.Combine(phone.Data, "sdcard", "Sub"));
+            File.WriteAllText(Path.Combine(phone.Data, "sdcard", "Sub", "s.txt"), "in a folder");
+            string local = Path.Combine(TestHome.Path, "declined");
+            Directory.CreateDirectory(local);
+            File.WriteAllText(Path.Combine(local, "a.jpg"), "kept");
+            List<WFileInfo> files = new List<WFileInfo> {
+                new WFileInfo { Path = "/mnt/sdcard/DCIM/a.jpg" },
+                new WFileInfo { Path = "/mnt/sdcard/Sub", FolderFlag = true } };
+            Properties.Settings.Default.DataTransferDialogCloseFlag = true;
+            DialogResult result = DialogResult.None;
+
+            StandIn.OnUiThread(delegate ()
+            {
+                DataTransferDialog dialog = new DataTransferDialog(files, local, DataTransferDialog.DataTransferKind.downloadSD);
+                DateTime start = DateTime.Now;
+                Timer timer = new Timer { Interval = 50 };
+                timer.Tick += delegate
+                {
+                    // Declines overwriting a.jpg; a transfer that stalls is given up after a while.
+                    if (StandIn.AnswerMessageBox("No") == null && DateTime.Now - start > TimeSpan.FromSeconds(15))
+                        dialog.DialogResult = DialogResult.Cancel;
+                };
+                timer.Start();
+                result = dialog.ShowDialog();
+                timer.Dispose();
+                dialog.Dispose();
+            });
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(local, "a.jpg")));
+            Assert.Equal("in a folder", File.ReadAllText(Path.Combine(local, "Sub", "s.txt")));
+        }
+
+        [Fact]
         public void NotificationsAreRead()
         {
             object[] got = StandIn.Await<object[]>(done => rt.GetNotification((r, counts, msg, when) => done(new object[] { r, counts, msg }), true));
