@@ -119,8 +119,10 @@ namespace EasyDataTransfer.Tests
         [Fact]
         public void GalleryFileIsRenamedTwiceAcrossAnExtensionChange()
         {
-            File.WriteAllText(Path.Combine(phone.Data, "sdcard", "DCIM", "p.jpg"), "picture");
-            GFileInfo picture = new GFileInfo { Path = "/mnt/sdcard/DCIM/p.jpg" };
+            // Not a picture, so that the other tests' image listings stay as they are.
+            Directory.CreateDirectory(Path.Combine(phone.Data, "sdcard", "Ren"));
+            File.WriteAllText(Path.Combine(phone.Data, "sdcard", "Ren", "p.txt"), "text");
+            GFileInfo picture = new GFileInfo { Path = "/mnt/sdcard/Ren/p.txt" };
             List<string> asked = new List<string>();
 
             StandIn.OnUiThread(delegate ()
@@ -128,7 +130,7 @@ namespace EasyDataTransfer.Tests
                 ListView view = new ListView();
                 view.Items.Add(new ListViewItem { Tag = picture });
                 PropertyDialog dialog = new PropertyDialog(picture, TabType.Image, view.Items);
-                string[] names = { "p.png", "q.png" }, buttons = { "btAdapt", "btOK" };
+                string[] names = { "p.log", "q.log" }, buttons = { "btAdapt", "btOK" };
                 int step = 0;
                 bool busy = false;
                 Timer timer = new Timer { Interval = 20 };
@@ -162,7 +164,7 @@ namespace EasyDataTransfer.Tests
             });
 
             Assert.Equal(new[] { Properties.Resources.ChangeCheck_Message }, asked);
-            Assert.True(File.Exists(Path.Combine(phone.Data, "sdcard", "DCIM", "q.png")));
+            Assert.True(File.Exists(Path.Combine(phone.Data, "sdcard", "Ren", "q.log")));
         }
     }
 }
