@@ -32,7 +32,7 @@ namespace EasyDataTransfer.Tests
             string folder = Path.Combine(phone.Data, "sdcard", "Del");
             Directory.CreateDirectory(folder);
             List<WFileInfo> files = new List<WFileInfo>();
-            for (int i = 0; i < 300; i++)
+            for (int i = 0; i < 2000; i++)
             {
                 File.WriteAllText(Path.Combine(folder, i + ".txt"), "");
                 files.Add(new WFileInfo { Path = "/mnt/sdcard/Del/" + i + ".txt" });
@@ -60,7 +60,7 @@ namespace EasyDataTransfer.Tests
             Thread.Sleep(1000);
 
             Assert.Equal(DialogResult.Cancel, result);
-            Assert.InRange(left, 1, 299);
+            Assert.InRange(left, 1, 1999);
             Assert.Equal(left, Directory.GetFiles(folder).Length);
         }
 
