@@ -212,7 +212,10 @@ namespace EasyDataTransfer{
 					try {
 						Uri uri = new Uri(url);
 						webRequest = GetWebRequest(uri);
-						// UploadStringAsync makes a request of its own, so the content type goes
+						HttpWebRequest httpRequest = (HttpWebRequest)webRequest;
+						httpRequest.ContentType="application/x-www-form-urlencoded";
+						httpRequest.Method="POST";
+						// UploadStringAsync makes a request of its own, so the content type also goes
 						// into the client's headers, which are copied onto that request.
 						Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
 						// The timeout timer is started only when the service is not Filesystem and
