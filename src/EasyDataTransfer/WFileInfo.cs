@@ -1,314 +1,127 @@
-using System;
-using System.Collections.Generic;
-using System.Collections;
-
 namespace EasyDataTransfer
 {
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Xml;
     /// <summary>
-    /// ファイル一覧ソート用
+    /// 端末からPCに転送したファイルのファイルリスト
     /// </summary>
-    public class WFileInfoComparer : IComparer<WFileInfo>
+    public class WFileInfo
     {
+        public String Path; //ファイルパス
+        public Boolean FolderFlag; //ディレクトリフラグ
+        public Boolean LocalFlag; //ローカルディレクトリフラグ
+        public long FileSize; //ファイルサイズ
+        public DateTime TimeStamp; //最終更新日
+        public List<WFileInfo> FileList; //ファイルリスト
+        private String fileName; //ファイル名
+        private String typeName; //種類
         /// <summary>
-        /// A relative column index. It is matched against Utilities.getColumnIndex for the current
-        /// tab, so the same number can mean different columns on different tabs. A number matching
-        /// no column falls through to the name comparison.
+        /// ファイル名（未設定ならPathの名前部分）
         /// </summary>
-        private int targetColumn;
-        private TabType selectedTab;
+        public String FileName
+        {
+            get { return fileName ?? Utilities.GetNamePart(Path, '/'); }
+            set { fileName = value; }
+        }
         /// <summary>
-        /// The result is multiplied by this value, so 1 sorts ascending and -1 descending. The
-        /// constructor always overwrites the default. A value of 0 would make every pair equal.
+        /// 種類（未設定ならPathの拡張子から）
         /// </summary>
-        private int setSortOrder = -1;
+        public String TypeName
+        {
+            get { return typeName ?? Utilities.GetFileTypeName(Path); }
+            set { typeName = value; }
+        }
+        /// <summary>
+        /// フォルダ部分のパス（末尾の/なし）
+        /// </summary>
+        public String PathOnly
+        {
+            get { return Path.Substring(0, Path.TrimEnd('/').LastIndexOf('/')); }
+        }
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        /// <param name="columnNum">カラム位置</param>
-        /// <param name="sortOrder">並び順</param>
-        /// <param name="tab">現在表示しているタブ</param>
-        public WFileInfoComparer(int columnNum, int sortOrder, TabType tab)
+        public WFileInfo()
         {
-            this.targetColumn = columnNum;
-            this.setSortOrder = sortOrder;
-            this.selectedTab = tab;
+            LogOut.FUNC_IN("WFileInfo.WFileInfo()");
+            LogOut.FUNC_OUT("WFileInfo.WFileInfo()");
         }
-
         /// <summary>
-        /// IComparable に実装されている比較インターフェースです。
+        /// コンストラクタ(XmlElementを受け取る用)
         /// </summary>
-        /// <param name="x">比較するファイル情報１</param>
-        /// <param name="y">比較するファイル情報２</param>
-        /// <returns>比較した結果</returns>
-        public int Compare(WFileInfo x, WFileInfo y)
+        /// <param name="element">XmlElementオブジェクト</param>
+        public WFileInfo(XmlElement element)
         {
-            int sortOrder = 0;
-
-            // Folders are grouped ahead of files before the direction is applied. Because of the
-            // final multiplication, folders come first for ascending order and last for descending
-            // order.
-            if (x.FolderFlag && !y.FolderFlag)
+            LogOut.FUNC_IN("WFileInfo.WFileInfo(XmlElement)");
+            String strObjName = null;
+            // The "modified" text is read by fixed positions: year at 0-3, then two-digit month,
+            // day, hour, minute and second at offsets 5, 8, 11, 14 and 17, so it must be at least
+            // 19 characters, e.g. "2014-03-07 09:05:30". The separator characters are never
+            // checked.
+            strObjName = element.GetElementsByTagName("modified")[0].InnerText;
+            // Any missing tag, short string or non-numeric field ends construction with the
+            // exception rethrown to the caller; no partially filled object is returned.
+            try
             {
-                sortOrder = -1;
+                int year = Convert.ToInt32(strObjName.Substring(0, 4));
+                int month = Convert.ToInt32(strObjName.Substring(5, 2));
+                int day = Convert.ToInt32(strObjName.Substring(8, 2));
+                int hour = Convert.ToInt32(strObjName.Substring(11, 2));
+                int minute = Convert.ToInt32(strObjName.Substring(14, 2));
+                int second = Convert.ToInt32(strObjName.Substring(17, 2));
+                this.TimeStamp = new DateTime(year, month, day, hour, minute, second);
+                this.Path = element.GetElementsByTagName("absolutePath")[0].InnerText;
+                strObjName = element.GetElementsByTagName("isDirectory")[0].InnerText;
+                // Only the exact lowercase text "true" marks a directory; "True" or "1" give a
+                // file.
+                if (strObjName == "true")
+                {
+                    this.FolderFlag = true;
+                }
+                else
+                {
+                    this.FolderFlag = false;
+                }
+                // The size must parse as a 64-bit integer; an empty element throws
+                // FormatException.
+                this.FileSize = Convert.ToInt64(element.GetElementsByTagName("filesize")[0].InnerText);
             }
-            else if (!x.FolderFlag && y.FolderFlag)
+            catch (NullReferenceException e)
             {
-                sortOrder = 1;
+                LogOut.WriteLine(2, "NullReferenceException");
+                LogOut.FUNC_EXPOUT("WFileInfo.WFileInfo(XmlElement)");
+                // Rethrowing with "throw e" resets the stack trace to this line.
+                throw e;
             }
-            else
+            catch (ArgumentOutOfRangeException e)
             {
-                if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Name))
-                {
-                    // 名前
-                    sortOrder = string.Compare(x.FileName, y.FileName);
-                }
-                else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Category))
-                {
-                    // カテゴリ
-                    sortOrder = string.Compare(x.TypeName, y.TypeName);
-                }
-                else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Size))
-                {
-                    // サイズ
-                    if (x.FileSize < y.FileSize)
-                    {
-                        sortOrder = -1;
-                    }
-                    else if (x.FileSize > y.FileSize)
-                    {
-                        sortOrder = 1;
-                    }
-                }
-                else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.ModifyDate))
-                {
-                    // 日付
-                    sortOrder = DateTime.Compare(x.TimeStamp, y.TimeStamp);
-                }
-
-                // 項目内で順位が付けられない場合は、名前で順位付ける
-                if ((this.targetColumn != Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Name))
-                    && (sortOrder == 0))
-                {
-                    // Ties on any column other than the name are broken by name. Ties on the name
-                    // column are left at 0.
-                    sortOrder = string.Compare(x.FileName, y.FileName);
-                }
+                LogOut.WriteLine(2, "ArgumentOutOfRangeException");
+                LogOut.FUNC_EXPOUT("WFileInfo.WFileInfo(XmlElement)");
+                throw e;
+            }
+            catch (FormatException e)
+            {
+                LogOut.WriteLine(2, "FormatException");
+                LogOut.FUNC_EXPOUT("WFileInfo.WFileInfo(XmlElement)");
+                throw e;
+            }
+            catch (Exception e)
+            {
+                LogOut.WriteLine(2, "Exception");
+                LogOut.FUNC_EXPOUT("WFileInfo.WFileInfo(XmlElement)");
+                throw e;
             }
 
-            // For example, a size comparison of -1 with setSortOrder -1 returns 1, so the larger
-            // file is listed first.
-            return sortOrder * this.setSortOrder;
+            // Entries built from device XML are never local and start with no child list.
+            this.LocalFlag = false;
+            this.FileList = null;
+            LogOut.FUNC_OUT("WFileInfo.WFileInfo(XmlElement)");
         }
     }
 
-    /// <summary>
-    /// ギャラリー一覧ソート用
-    /// </summary>
-    public class GFileInfoComparer : IComparer<GFileInfo>
-    {
-        private int targetColumn;
-        private int setSortOrder = -1;
-        private TabType selectedTab = TabType.Image;
-        /// <summary>
-        /// コンストラクタ
-        /// </summary>
-        /// <param name="columnNum">カラム位置</param>
-        /// <param name="sortOrder">並び順</param>
-        /// <param name="tab">現在表示しているタブ</param>
-        public GFileInfoComparer(int columnNum, int sortOrder, TabType tab)
-        {
-            this.targetColumn = columnNum;
-            this.setSortOrder = sortOrder;
-            this.selectedTab = tab;
-        }
-
-        /// <summary>
-        /// IComparable に実装されている比較インターフェースです。
-        /// </summary>
-        /// <param name="x">比較するファイル情報１</param>
-        /// <param name="y">比較するファイル情報２</param>
-        /// <returns>比較した結果</returns>
-        public int Compare(GFileInfo x, GFileInfo y)
-        {
-            int sortOrder = 0;
-
-            // Unlike WFileInfoComparer, there is no grouping of folders here. All entries are
-            // ordered only by the chosen column.
-            if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Name))
-            {
-                // 名前
-                sortOrder = string.Compare(x.FileName, y.FileName);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Category))
-            {
-                // カテゴリ
-                sortOrder = string.Compare(x.TypeName, y.TypeName);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Size))
-            {
-                // サイズ
-                if (x.FileSize < y.FileSize)
-                {
-                    sortOrder = -1;
-                }
-                else if (x.FileSize > y.FileSize)
-                {
-                    sortOrder = 1;
-                }
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.ModifyDate))
-            {
-                // 日付
-                sortOrder = DateTime.Compare(x.TimeStamp, y.TimeStamp);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.CreateTime))
-            {
-                // ビデオ&音楽の日付
-                sortOrder = DateTime.Compare(x.CreateTime, y.CreateTime);
-            }
-
-            // 項目内で順位が付けられない場合は、名前で順位付ける
-            if ((this.targetColumn != Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Name))
-                && (sortOrder == 0))
-            {
-                sortOrder = string.Compare(x.FileName, y.FileName);
-            }
-
-            return sortOrder * this.setSortOrder;
-        }
-    }
-
-    /// <summary>
-    /// データフォルダ一覧ソート用
-    /// </summary>
-    public class MFileInfoComparer : IComparer<MFileInfo>
-    {
-        private int targetColumn;
-        private int setSortOrder = -1;
-        private TabType selectedTab = TabType.Image;
-        /// <summary>
-        /// コンストラクタ
-        /// 
-        /// </summary>
-        /// <param name="columnNum">カラム位置</param>
-        /// <param name="sortOrder">並び順</param>
-        /// <param name="tab">現在表示しているタブ</param>
-        public MFileInfoComparer(int columnNum, int sortOrder, TabType tab)
-        {
-            this.targetColumn = columnNum;
-            this.setSortOrder = sortOrder;
-            this.selectedTab = tab;
-        }
-
-        /// <summary>
-        /// IComparable に実装されている比較インターフェースです。
-        /// </summary>
-        /// <param name="x">比較するファイル情報１</param>
-        /// <param name="y">比較するファイル情報２</param>
-        /// <returns>比較した結果</returns>
-        public int Compare(MFileInfo x, MFileInfo y)
-        {
-            int sortOrder = 0;
-
-            // Title, artist, album, track and genre are compared as strings, culture-sensitive,
-            // with null before any text. Track "10" therefore sorts before "9".
-            if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Name))
-            {
-                // 名前
-                sortOrder = string.Compare(x.FileName, y.FileName);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Category))
-            {
-                // カテゴリ
-                sortOrder = string.Compare(x.TypeName, y.TypeName);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Size))
-            {
-                // サイズ
-                if (x.FileSize < y.FileSize)
-                {
-                    sortOrder = -1;
-                }
-                else if (x.FileSize > y.FileSize)
-                {
-                    sortOrder = 1;
-                }
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.ModifyDate))
-            {
-                // 日付
-                sortOrder = DateTime.Compare(x.TimeStamp, y.TimeStamp);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Title))
-            {
-                // タイトル
-                sortOrder = string.Compare(x.Title, y.Title);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Artist))
-            {
-                // アーティスト
-                sortOrder = string.Compare(x.Artist, y.Artist);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Album))
-            {
-                // アルバム
-                sortOrder = string.Compare(x.Album, y.Album);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Duration))
-            {
-                // 再生時間
-                if (x.Duration < y.Duration)
-                {
-                    // The durations are compared here instead of subtracted, so the result stays
-                    // -1, 0 or 1 whatever the durations are.
-                    sortOrder = -1;
-                }
-                else if (x.Duration > y.Duration)
-                {
-                    sortOrder = 1;
-                }
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Track))
-            {
-                // トラック数
-                sortOrder = string.Compare(x.Track, y.Track);
-            }
-            else if (this.targetColumn == Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Genre))
-            {
-                // ジャンル
-                sortOrder = string.Compare(x.Genre, y.Genre);
-            }
-
-            // 項目内で順位が付けられない場合は、名前で順位付ける
-            if ((this.targetColumn != Utilities.getColumnIndex(ColumnPosType.Rel, this.selectedTab, ColumnType.Name))
-                && (sortOrder == 0))
-            {
-                sortOrder = string.Compare(x.FileName, y.FileName);
-            }
-            return sortOrder * this.setSortOrder;
-        }
-    }
-
-    /// <summary>
-    /// バックアップ一覧画面ソート用
-    /// </summary>
-    public class BackupListComparer : IComparer<GFileInfo>
-    {
-        /// <summary>
-        /// IComparerに実装されている比較インターフェースです。
-        /// </summary>
-        /// <param name="x">比較するGFileInfo１</param>
-        /// <param name="y">比較するGFileInfo２</param>
-        public int Compare(GFileInfo x, GFileInfo y)
-        {
-            // Backups are always ordered oldest creation time first, with no direction factor.
-            // Equal times are ordered by path, so the order is stable between runs.
-            int compResult = DateTime.Compare(x.CreateTime, y.CreateTime);
-            if (compResult == 0)
-            {
-                compResult = string.Compare(x.Path, y.Path);
-            }
-            return compResult;
-        }
+    public class VObjectFileInfo : WFileInfo {
+        public BackupType bt;
     }
 }
