@@ -153,7 +153,7 @@ namespace EasyDataTransfer
             }
             catch (NullReferenceException e)
             {
-                LogOut.WriteLine(2, "NullReferenceException");
+                LogOut.WriteLine(LogOut.LogType_Information, "NullReferenceException");
                 LogOut.FUNC_EXPOUT("GFileInfo.GFileInfo(XmlElement)");
                 // Each failure is logged and rethrown, so no partly filled object reaches the
                 // caller.
@@ -161,19 +161,19 @@ namespace EasyDataTransfer
             }
             catch (ArgumentOutOfRangeException e)
             {
-                LogOut.WriteLine(2, "ArgumentOutOfRangeException");
+                LogOut.WriteLine(LogOut.LogType_Information, "ArgumentOutOfRangeException");
                 LogOut.FUNC_EXPOUT("GFileInfo.GFileInfo(XmlElement)");
                 throw e;
             }
             catch (FormatException e)
             {
-                LogOut.WriteLine(2, "FormatException");
+                LogOut.WriteLine(LogOut.LogType_Information, "FormatException");
                 LogOut.FUNC_EXPOUT("GFileInfo.GFileInfo(XmlElement)");
                 throw e;
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(2, "Exception");
+                LogOut.WriteLine(LogOut.LogType_Information, "Exception");
                 LogOut.FUNC_EXPOUT("GFileInfo.GFileInfo(XmlElement)");
                 throw e;
             }

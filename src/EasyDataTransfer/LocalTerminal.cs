@@ -83,27 +83,27 @@ namespace EasyDataTransfer
                     fileListBuf.Add(bufFile);
                 }
             } catch (UnauthorizedAccessException) {        //ディレクトリごとの権限がない場合
-                LogOut.WriteLine(2, "UnauthorizedAccessException");
+                LogOut.WriteLine(LogOut.LogType_Information, "UnauthorizedAccessException");
                 LogOut.FUNC_OUT("LocalTerminal.GetFileList()");
                 return null;
             } catch (SecurityException) {
-                LogOut.WriteLine(2, "SecurityException");
+                LogOut.WriteLine(LogOut.LogType_Information, "SecurityException");
                 LogOut.FUNC_OUT("LocalTerminal.GetFileList()");
                 return null;
             } catch(DirectoryNotFoundException){             //ディレクトリが見つからない場合
-                LogOut.WriteLine(2, "DirectoryNotFoundException");
+                LogOut.WriteLine(LogOut.LogType_Information, "DirectoryNotFoundException");
                 LogOut.FUNC_OUT("LocalTerminal.GetFileList()");
                 return null;
             } catch (IOException) {
-                LogOut.WriteLine(2, "IOException");
+                LogOut.WriteLine(LogOut.LogType_Information, "IOException");
                 LogOut.FUNC_OUT("LocalTerminal.GetFileList()");
                 return null;
             } catch (ArgumentNullException) {
-                LogOut.WriteLine(2, "ArgumentNullException");
+                LogOut.WriteLine(LogOut.LogType_Information, "ArgumentNullException");
                 LogOut.FUNC_OUT("LocalTerminal.GetFileList()");
                 return null;
             } catch (Exception) {
-                LogOut.WriteLine(2, "Exception");
+                LogOut.WriteLine(LogOut.LogType_Information, "Exception");
                 LogOut.FUNC_OUT("LocalTerminal.GetFileList()");
                 return null;
             }
@@ -118,7 +118,7 @@ namespace EasyDataTransfer
                 string homePath = "http://"+termName+"/";
                 Process.Start(homePath);
             } catch (Exception e) {
-                LogOut.WriteLine(0, "LocalTerminal.DisplayPotal() "+e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "LocalTerminal.DisplayPotal() "+e.Message);
                 LogOut.FUNC_OUT("LocalTerminal.DisplayPotal() false");
                 return false;
             }

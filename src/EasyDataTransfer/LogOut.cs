@@ -11,7 +11,7 @@ namespace EasyDataTransfer
         public const int LogType_Information = 2;
         public const int LogType_Trace = 3;
 
-        private static int level = 0;
+        private static int level = LogType_Error;
         static StreamWriter sw;
         private static string logOutPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\NCMC\IS11CA PC Link Tool"; //log出力フォルダ
 
@@ -87,7 +87,7 @@ namespace EasyDataTransfer
 
         public static void WriteLine(int type, string message)
         {
-            // Messages above the current level are dropped; the default level 0 keeps only errors,
+            // Messages above the current level are dropped; the default level keeps only errors,
             // and LL3.txt raises it so trace calls are written too.
             if (type > level)
             {

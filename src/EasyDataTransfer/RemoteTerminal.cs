@@ -67,7 +67,7 @@ namespace EasyDataTransfer
             ret = wm.Pairing(name, id, pass);
             if (false == ret)
             {
-                LogOut.WriteLine(0, "WebapiManager.Pairing() false");
+                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.Pairing() false");
             }
 
             LogOut.FUNC_OUT("RemoteTerminal.PairingRequest()");
@@ -98,7 +98,7 @@ namespace EasyDataTransfer
                 bRet = wm.SetUpdateHostName(name, UpdateHostNameRequestComplete, rc_cb);
                 if (false == bRet)
                 {
-                    LogOut.WriteLine(0, "WebapiManager.SetUpdateHostName() false");
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() false");
                     ret = ResultError;
                 }
                 else
@@ -116,12 +116,12 @@ namespace EasyDataTransfer
                     (we.Status == WebExceptionStatus.ConnectionClosed) ||
                     (we.Status == WebExceptionStatus.NameResolutionFailure))
                 {
-                    LogOut.WriteLine(0, "WebapiManager.SetUpdateHostName() " + we.Status.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() " + we.Status.ToString());
                     ret = ResultDisconn;
                 }
                 else
                 {
-                    LogOut.WriteLine(0, "WebapiManager.SetUpdateHostName() false");
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() false");
                     ret = ResultError;
                 }
             }
@@ -155,7 +155,7 @@ namespace EasyDataTransfer
                     // like a lost connection rather than a refusal.
                     case -2:    // タイムアウト
 
-                        LogOut.WriteLine(0, "WebapiManager.SetUpdateHostName() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn);
@@ -183,7 +183,7 @@ namespace EasyDataTransfer
                                 break;
 
                             case "failed":
-                                LogOut.WriteLine(0, "WebapiManager.SetUpdateHostName() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() body = " + xmlResBody.InnerXml);
                                 // Code 20000 starts a new session token request. The current call
                                 // still reports ResultError, so the caller must retry after the
                                 // token is renewed.
@@ -199,7 +199,7 @@ namespace EasyDataTransfer
                                 break;
 
                             default:
-                                LogOut.WriteLine(0, "WebapiManager.SetUpdateHostName() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() body = " + xmlResBody.InnerXml);
                                 if (null != rc_cb)
                                 {
                                     rc_cb(ResultError);
@@ -210,7 +210,7 @@ namespace EasyDataTransfer
                         break;
 
                     default:    // タイムアウト以外の通信エラー
-                        LogOut.WriteLine(0, "WebapiManager.SetUpdateHostName() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultError);
@@ -221,8 +221,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError);
@@ -255,7 +255,7 @@ namespace EasyDataTransfer
                 bRet = wm.UacRegister(id, pass, UpdateIDandPassRequestComplete, rc_cb);
                 if (false == bRet)
                 {
-                    LogOut.WriteLine(0, "WebapiManager.UacRegister() false");
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() false");
                     ret = ResultError;
                 }
                 else
@@ -271,12 +271,12 @@ namespace EasyDataTransfer
                     // an HTTP response.
                     if (((HttpWebResponse)we.Response).StatusCode == HttpStatusCode.Unauthorized)
                     {
-                        LogOut.WriteLine(0, "WebapiManager.UacRegister() ResultInvalidIDorPass");
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() ResultInvalidIDorPass");
                         ret = ResultInvalidIDorPass;
                     }
                     else
                     {
-                        LogOut.WriteLine(0, "WebapiManager.UacRegister() false");
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() false");
                         ret = ResultError;
                     }
                 }
@@ -285,12 +285,12 @@ namespace EasyDataTransfer
                         (we.Status == WebExceptionStatus.ConnectionClosed) ||
                         (we.Status == WebExceptionStatus.NameResolutionFailure))
                 {
-                    LogOut.WriteLine(0, "WebapiManager.UacRegister() ConnectFailure");
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() ConnectFailure");
                     ret = ResultDisconn;
                 }
                 else
                 {
-                    LogOut.WriteLine(0, "WebapiManager.UacRegister() false");
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() false");
                     ret = ResultError;
                 }
             }
@@ -319,7 +319,7 @@ namespace EasyDataTransfer
                 {
                     case -2:    // タイムアウト
 
-                        LogOut.WriteLine(0, "WebapiManager.UacRegister() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn);
@@ -342,7 +342,7 @@ namespace EasyDataTransfer
                                 break;
 
                             case "failed":
-                                LogOut.WriteLine(0, "WebapiManager.UacRegister() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() body = " + xmlResBody.InnerXml);
 
                                 int rc = ResultError;
 
@@ -375,7 +375,7 @@ namespace EasyDataTransfer
                                 break;
 
                             default:
-                                LogOut.WriteLine(0, "WebapiManager.UacRegister() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() body = " + xmlResBody.InnerXml);
                                 if (null != rc_cb)
                                 {
                                     rc_cb(ResultError);
@@ -388,7 +388,7 @@ namespace EasyDataTransfer
                     // An HTTP 500 reply to UacRegister is also reported as ResultOK. Only this
                     // handler treats 500 this way.
                     case 500:
-                        LogOut.WriteLine(0, "WebapiManager.UacRegister() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultOK);
@@ -396,7 +396,7 @@ namespace EasyDataTransfer
                         break;
 
                     default:    // タイムアウト以外の通信エラー
-                        LogOut.WriteLine(0, "WebapiManager.UacRegister() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultError);
@@ -407,8 +407,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError);
@@ -460,7 +460,7 @@ namespace EasyDataTransfer
 
             if (false == ret)
             {
-                LogOut.WriteLine(0, "WebapiManager.BkBackup() false");
+                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkBackup() false");
             }
 
             LogOut.FUNC_OUT("RemoteTerminal.GetvObjectRequest()");
@@ -502,7 +502,7 @@ namespace EasyDataTransfer
                     // A 403 starts a token request and fails this item. Items that come after it
                     // in the same batch are handled by their own callbacks.
                     case 403:  //再認証
-                        LogOut.WriteLine(0, "WebapiManager.BkBackup() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkBackup() result = " + result);
                         // SessionIDの取得要求
                         wm.TokGetToken();
                         if (null != rc_cb)
@@ -512,7 +512,7 @@ namespace EasyDataTransfer
                         break;
 
                     case -2:   //タイムアウトの場合
-                        LogOut.WriteLine(0, "WebapiManager.BkBackup() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkBackup() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn, vObjectFileInfo);
@@ -522,11 +522,11 @@ namespace EasyDataTransfer
                     // A user cancel (-1) deliberately calls no callback. The caller already knows
                     // it cancelled, and an error per item would be noise.
                     case -1: //ユーザによるキャンセル
-                        LogOut.WriteLine(2, "WebapiManager.BkBackup() Cancel");
+                        LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.BkBackup() Cancel");
                         break;
 
                     default:
-                        LogOut.WriteLine(0, "WebapiManager.BkBackup() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkBackup() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultError, vObjectFileInfo);
@@ -536,8 +536,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError, vObjectFileInfo);
@@ -601,7 +601,7 @@ namespace EasyDataTransfer
 
             if (false == ret)
             {
-                LogOut.WriteLine(0, "WebapiManager.BkRestore() false");
+                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkRestore() false");
             }
 
             LogOut.FUNC_OUT("RemoteTerminal.SetvObjectRequest()");
@@ -642,7 +642,7 @@ namespace EasyDataTransfer
                                 break;
 
                             case "failed":
-                                LogOut.WriteLine(0, "WebapiManager.BkRestore() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkRestore() body = " + xmlResBody.InnerXml);
                                 if (xmlResBody.GetElementsByTagName("code")[0].InnerText == "20000")
                                 {
                                     // SessionIDの取得要求
@@ -656,7 +656,7 @@ namespace EasyDataTransfer
                                 break;
 
                             default:
-                                LogOut.WriteLine(0, "WebapiManager.BkRestore() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkRestore() body = " + xmlResBody.InnerXml);
                                 if (null != rc_cb)
                                 {
                                     rc_cb(ResultError, localFilePath);
@@ -666,7 +666,7 @@ namespace EasyDataTransfer
                         break;
 
                     case -2: //タイムアウトの場合
-                        LogOut.WriteLine(0, "WebapiManager.BkRestore() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkRestore() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn, localFilePath);
@@ -674,11 +674,11 @@ namespace EasyDataTransfer
                         break;
 
                     case -1: //ユーザによるキャンセル
-                        LogOut.WriteLine(2, "WebapiManager.BkRestore() Cancel");
+                        LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.BkRestore() Cancel");
                         break;
                         
                     default:
-                        LogOut.WriteLine(0, "WebapiManager.BkRestore() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkRestore() result = " + result);
                         if (null != rc_cb)
                         {
                             // HTTP 413 gets its own code, ResultTooLarge, so the UI can say the
@@ -693,8 +693,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError, localFilePath);
@@ -751,7 +751,7 @@ namespace EasyDataTransfer
             ret = wm.FsReadFileData(localServDataList, LoadSDFileRequestComplete);
             if (false == ret)
             {
-                LogOut.WriteLine(0, "WebapiManager.FsReadFileData() false");
+                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsReadFileData() false");
             }
             LogOut.FUNC_OUT("RemoteTerminal.LoadSDFileRequest()");
 
@@ -796,7 +796,7 @@ namespace EasyDataTransfer
                         break;
 
                     case 403:  //再認証
-                        LogOut.WriteLine(0, "WebapiManager.FsReadFileData() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsReadFileData() result = " + result);
                         // SessionIDの取得要求
                         wm.TokGetToken();
                         if (null != rc_cb)
@@ -806,7 +806,7 @@ namespace EasyDataTransfer
                         break;
 
                     case -2:   //タイムアウトの場合
-                        LogOut.WriteLine(0, "WebapiManager.FsReadFileData() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsReadFileData() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn, localFileInfo, remoteFilePath);
@@ -814,11 +814,11 @@ namespace EasyDataTransfer
                         break;
 
                     case -1: //ユーザによるキャンセル
-                        LogOut.WriteLine(2, "WebapiManager.FsReadFileData() Cancel");
+                        LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.FsReadFileData() Cancel");
                         break;
 
                     default:
-                        LogOut.WriteLine(0, "WebapiManager.FsReadFileData() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsReadFileData() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultError, localFileInfo, remoteFilePath);
@@ -828,8 +828,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError, localFileInfo, remoteFilePath);
@@ -887,8 +887,8 @@ namespace EasyDataTransfer
                     // ResultErrorPathSizeOver255 without contacting the device.
                     if (byteNum > 266)
                     {
-                        LogOut.WriteLine(0, "userToken[2] too long userToken[2] = " + (string)userToken[2]);
-                        LogOut.WriteLine(0, "userToken[2] too long byteNum = " + byteNum);
+                        LogOut.WriteLine(LogOut.LogType_Error, "userToken[2] too long userToken[2] = " + (string)userToken[2]);
+                        LogOut.WriteLine(LogOut.LogType_Error, "userToken[2] too long byteNum = " + byteNum);
                         ret = ResultErrorPathSizeOver255;
                         break;
                     }
@@ -899,7 +899,7 @@ namespace EasyDataTransfer
                     }
                     catch (WebException e)
                     {
-                        LogOut.WriteLine(0, "WebapiManager.FsCreateDirectory() WebException " + e.Status.ToString());
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsCreateDirectory() WebException " + e.Status.ToString());
                         if ((e.Status == WebExceptionStatus.ConnectFailure) || (e.Status == WebExceptionStatus.ReceiveFailure)
                             || (e.Status == WebExceptionStatus.ConnectionClosed) || (e.Status == WebExceptionStatus.NameResolutionFailure))
                         {
@@ -914,7 +914,7 @@ namespace EasyDataTransfer
 
                     if (false == bRet)
                     {
-                        LogOut.WriteLine(0, "WebapiManager.FsCreateDirectory() false");
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsCreateDirectory() false");
                         ret = ResultError;
                         break;
                     }
@@ -934,8 +934,8 @@ namespace EasyDataTransfer
                     int byteNum = System.Text.Encoding.GetEncoding("Shift_JIS").GetByteCount(rp.remoteFilePath);
                     if (byteNum > 266)
                     {
-                        LogOut.WriteLine(0, "rp.remoteFilePath too long rp.remoteFilePath = " + rp.remoteFilePath);
-                        LogOut.WriteLine(0, "rp.remoteFilePath too long byteNum = " + byteNum);
+                        LogOut.WriteLine(LogOut.LogType_Error, "rp.remoteFilePath too long rp.remoteFilePath = " + rp.remoteFilePath);
+                        LogOut.WriteLine(LogOut.LogType_Error, "rp.remoteFilePath too long byteNum = " + byteNum);
                         ret = ResultErrorPathSizeOver255;
                         break;
                     }
@@ -953,13 +953,13 @@ namespace EasyDataTransfer
                     bool bRet = wm.FsWriteFileData(localServDataList, SaveSDFileRequestComplete);
                     if (false == bRet)
                     {
-                        LogOut.WriteLine(0, "WebapiManager.FsWriteFileData() false");
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsWriteFileData() false");
                         ret = ResultError;
                     }
                 }
                 catch (WebException e)
                 {
-                    LogOut.WriteLine(0, "WebapiManager.FsWriteFileData() WebException " + e.Status.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsWriteFileData() WebException " + e.Status.ToString());
                     if ((e.Status == WebExceptionStatus.ConnectFailure) || (e.Status == WebExceptionStatus.ReceiveFailure)
                         || (e.Status == WebExceptionStatus.ConnectionClosed) || (e.Status == WebExceptionStatus.NameResolutionFailure))
                     {
@@ -998,7 +998,7 @@ namespace EasyDataTransfer
                 {
                     case -2:    // タイムアウト
 
-                        LogOut.WriteLine(0, "WebapiManager.FsCreateDirectory() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsCreateDirectory() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn, localFileInfo, remoteFilePath);
@@ -1020,7 +1020,7 @@ namespace EasyDataTransfer
                                 break;
 
                             case "failed":
-                                LogOut.WriteLine(0, "WebapiManager.FsCreateDirectory() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsCreateDirectory() body = " + xmlResBody.InnerXml);
                                 if (xmlResBody.GetElementsByTagName("code")[0].InnerText == "20000")
                                 {
                                     // SessionIDの取得要求
@@ -1034,7 +1034,7 @@ namespace EasyDataTransfer
                                 break;
 
                             default:
-                                LogOut.WriteLine(0, "WebapiManager.FsCreateDirectory() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsCreateDirectory() body = " + xmlResBody.InnerXml);
                                 if (null != rc_cb)
                                 {
                                     rc_cb(ResultError, localFileInfo, remoteFilePath);
@@ -1045,7 +1045,7 @@ namespace EasyDataTransfer
                         break;
 
                     default:    // タイムアウト以外の通信エラー
-                        LogOut.WriteLine(0, "WebapiManager.FsCreateDirectory() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsCreateDirectory() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultError, localFileInfo, remoteFilePath);
@@ -1055,8 +1055,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError, localFileInfo, remoteFilePath);
@@ -1101,7 +1101,7 @@ namespace EasyDataTransfer
                                 break;
 
                             case "failed":
-                                LogOut.WriteLine(0, "WebapiManager.FsWriteFileData() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsWriteFileData() body = " + xmlResBody.InnerXml);
                                 if (xmlResBody.GetElementsByTagName("code")[0].InnerText == "20000")
                                 {
                                     // SessionIDの取得要求
@@ -1114,7 +1114,7 @@ namespace EasyDataTransfer
                                 break;
 
                             default:
-                                LogOut.WriteLine(0, "WebapiManager.FsWriteFileData() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsWriteFileData() body = " + xmlResBody.InnerXml);
                                 if (null != rc_cb)
                                 {
                                     rc_cb(ResultError, localFileInfo, remoteFilePath);
@@ -1125,7 +1125,7 @@ namespace EasyDataTransfer
                         break;
 
                     case -2:    // タイムアウト
-                        LogOut.WriteLine(0, "WebapiManager.FsWriteFileData() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsWriteFileData() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn, localFileInfo, remoteFilePath);
@@ -1133,11 +1133,11 @@ namespace EasyDataTransfer
                         break;
 
                     case -1: //ユーザによるキャンセル
-                        LogOut.WriteLine(2, "WebapiManager.FsWriteFileData() Cancel");
+                        LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.FsWriteFileData() Cancel");
                         break;
 
                     default:
-                        LogOut.WriteLine(0, "WebapiManager.FsWriteFileData() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsWriteFileData() result = " + result);
                         if (null != rc_cb)
                         {
                             if (result == 413) //EntityTooLarge
@@ -1150,8 +1150,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError, localFileInfo, remoteFilePath);
@@ -1209,7 +1209,7 @@ namespace EasyDataTransfer
 
             if (false == ret)
             {
-                LogOut.WriteLine(0, "WebapiManager.FsDeleteFile() false");
+                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsDeleteFile() false");
             }
 
             LogOut.FUNC_OUT("RemoteTerminal.DeleteFileRequest()");
@@ -1268,7 +1268,7 @@ namespace EasyDataTransfer
                 switch (result)
                 {
                     case -2:    // タイムアウト
-                        LogOut.WriteLine(0, "WebapiManager.FsDeleteFile() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsDeleteFile() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn, requestInfo);
@@ -1290,7 +1290,7 @@ namespace EasyDataTransfer
                                 break;
 
                             case "failed":
-                                LogOut.WriteLine(0, "WebapiManager.FsDeleteFile() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsDeleteFile() body = " + xmlResBody.InnerXml);
                                 int rc = ResultError;
                                 // Failure code 8002 is reported as ResultFailedByReadOnly so the
                                 // UI can show a read-only message. Any other code stays
@@ -1311,7 +1311,7 @@ namespace EasyDataTransfer
                                 break;
 
                             default:
-                                LogOut.WriteLine(0, "WebapiManager.FsDeleteFile() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsDeleteFile() body = " + xmlResBody.InnerXml);
                                 if (null != rc_cb)
                                 {
                                     rc_cb(ResultError, requestInfo);
@@ -1322,7 +1322,7 @@ namespace EasyDataTransfer
                         break;
 
                     default:    // タイムアウト以外の通信エラー
-                        LogOut.WriteLine(0, "WebapiManager.FsDeleteFile() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsDeleteFile() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultError, requestInfo);
@@ -1332,8 +1332,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError, requestInfo);
@@ -1360,8 +1360,8 @@ namespace EasyDataTransfer
             int byteNum = System.Text.Encoding.GetEncoding("Shift_JIS").GetByteCount(folderPath);
             if (byteNum > 266)
             {
-                LogOut.WriteLine(0, "folderPath too long folderPath = " + folderPath);
-                LogOut.WriteLine(0, "folderPath too long byteNum = " + byteNum);
+                LogOut.WriteLine(LogOut.LogType_Error, "folderPath too long folderPath = " + folderPath);
+                LogOut.WriteLine(LogOut.LogType_Error, "folderPath too long byteNum = " + byteNum);
                 ret = ResultErrorPathSizeOver255;
             }
             else
@@ -1376,7 +1376,7 @@ namespace EasyDataTransfer
                 }
                 else
                 {
-                    LogOut.WriteLine(0, "WebapiManager.FsListFiles() false");
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsListFiles() false");
                     ret = ResultError;
                 }
             }
@@ -1409,7 +1409,7 @@ namespace EasyDataTransfer
                     // On every error path the callback gets null for both the list and
                     // requestInfo. Only the success path passes requestInfo back.
                     case -2:
-                        LogOut.WriteLine(0, "WebapiManager.FsListFiles() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsListFiles() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultDisconn, null, null);
@@ -1424,7 +1424,7 @@ namespace EasyDataTransfer
                         switch (xmlResBody.GetElementsByTagName("result")[0].InnerText)
                         {
                             case "failed":
-                                LogOut.WriteLine(0, "WebapiManager.FsListFiles() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsListFiles() body = " + xmlResBody.InnerXml);
                                 if (null != rc_cb)
                                 {
                                     rc_cb(ResultError, null, null);
@@ -1453,7 +1453,7 @@ namespace EasyDataTransfer
                                 break;
 
                             default:
-                                LogOut.WriteLine(0, "WebapiManager.FsListFiles() body = " + xmlResBody.InnerXml);
+                                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsListFiles() body = " + xmlResBody.InnerXml);
                                 if (null != rc_cb)
                                 {
                                     rc_cb(ResultError, null, null);
@@ -1464,7 +1464,7 @@ namespace EasyDataTransfer
                         break;
 
                     default:
-                        LogOut.WriteLine(0, "WebapiManager.FsListFiles() result = " + result);
+                        LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsListFiles() result = " + result);
                         if (null != rc_cb)
                         {
                             rc_cb(ResultError, null, null);
@@ -1474,8 +1474,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 if (null != rc_cb)
                 {
                     rc_cb(ResultError, null, null);
@@ -1541,8 +1541,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 res = ResultError;
                 galleryFileInfoList = null;
             }
@@ -1579,7 +1579,7 @@ namespace EasyDataTransfer
                 }
                 else
                 {
-                    LogOut.WriteLine(0, "WebapiManager.GlSendRequest() body = " + xmlResBody.InnerXml);
+                    LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.GlSendRequest() body = " + xmlResBody.InnerXml);
                     XmlNodeList code = xmlResBody.GetElementsByTagName("code");
                     if (code.Count > 0 && code[0].InnerText == "20000")
                     {
@@ -1590,7 +1590,7 @@ namespace EasyDataTransfer
             }
             else
             {
-                LogOut.WriteLine(0, "WebapiManager.GlSendRequest() result = " + result);
+                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.GlSendRequest() result = " + result);
             }
 
             LogOut.FUNC_OUT("RemoteTerminal.ReadGalleryReply()");
@@ -1648,7 +1648,7 @@ namespace EasyDataTransfer
                     res = ResultOK;
                     break;
                 case -1:    //ユーザによるキャンセル
-                    LogOut.WriteLine(2, "WebapiManager.GlDownloadFile() Cancel");
+                    LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.GlDownloadFile() Cancel");
                     LogOut.FUNC_OUT("RemoteTerminal.DownloadGalleryFileRequestComplete()");
                     return;
                 case -2:    //タイムアウト
@@ -1667,7 +1667,7 @@ namespace EasyDataTransfer
             }
             if (res != ResultOK)
             {
-                LogOut.WriteLine(0, "WebapiManager.GlDownloadFile() result = " + result);
+                LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.GlDownloadFile() result = " + result);
             }
             if (null != rc_cb)
             {
@@ -1760,8 +1760,8 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "例外が発生しました。（" + e.GetType() + "）");
-                LogOut.WriteLine(0, e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + e.GetType() + "）");
+                LogOut.WriteLine(LogOut.LogType_Error, e.Message);
                 res = ResultError;
             }
             if (null != rc_cb)
@@ -1821,7 +1821,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -1833,11 +1833,11 @@ namespace EasyDataTransfer
                 if (result == -2)
                 {
                     ret = ResultDisconn;
-                    LogOut.WriteLine(1, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
                 }
                 else if (result == 501)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
                     bool bRet;
                     lock (outOfAuthenticationLock)
                     {
@@ -1861,7 +1861,7 @@ namespace EasyDataTransfer
                 }
                 else if (result == 401)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
                 else if ((result == 200) && (responseBody != null))
@@ -1889,16 +1889,16 @@ namespace EasyDataTransfer
                                 }
                             }
                         }
-                        LogOut.WriteLine(2, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() answer=" + ret.ToString());
+                        LogOut.WriteLine(LogOut.LogType_Information, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() answer=" + ret.ToString());
                     }
                     catch (Exception e)
                     {
-                        LogOut.WriteLine(0, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() " + e.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() " + e.Message);
                     }
                 }
                 else
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
                 }
                 callback(ret, batteryLevel);
             }
@@ -1928,7 +1928,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.TokGetToken_BatteryLevel_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.TokGetToken_BatteryLevel_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -1990,7 +1990,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -2000,11 +2000,11 @@ namespace EasyDataTransfer
                 if (result == -2)
                 {
                     ret = ResultDisconn;
-                    LogOut.WriteLine(1, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
                 }
                 else if (result == 501)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
                     bool bRet;
                     lock (outOfAuthenticationLock)
                     {
@@ -2023,7 +2023,7 @@ namespace EasyDataTransfer
                 }
                 else if (result == 401)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
                 else if ((result == 200) && (responseBody != null))
@@ -2050,16 +2050,16 @@ namespace EasyDataTransfer
                                 }
                             }
                         }
-                        LogOut.WriteLine(2, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() answer=" + ret.ToString());
+                        LogOut.WriteLine(LogOut.LogType_Information, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() answer=" + ret.ToString());
                     }
                     catch (Exception e)
                     {
-                        LogOut.WriteLine(0, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() " + e.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() " + e.Message);
                     }
                 }
                 else
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
                 }
                 callback(ret, signalStrength);
             }
@@ -2084,7 +2084,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.TokGetToken_SignalStrength_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.TokGetToken_SignalStrength_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -2228,7 +2228,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.checkNotifUpdate_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.checkNotifUpdate_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -2237,11 +2237,11 @@ namespace EasyDataTransfer
                 if (result == -2)
                 {
                     ret = ResultDisconn;
-                    LogOut.WriteLine(1, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
                 }
                 else if (result == 501)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
                     bool bRet;
                     lock (outOfAuthenticationLock)
                     {
@@ -2265,7 +2265,7 @@ namespace EasyDataTransfer
                 }
                 else if (result == 401)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
                 else if ((result == 200) && (responseBody != null))
@@ -2292,16 +2292,16 @@ namespace EasyDataTransfer
                                 }
                             }
                         }
-                        LogOut.WriteLine(2, "RemoteTerminal.checkNotifUpdate_Complete() answer=" + ret.ToString());
+                        LogOut.WriteLine(LogOut.LogType_Information, "RemoteTerminal.checkNotifUpdate_Complete() answer=" + ret.ToString());
                     }
                     catch (Exception e)
                     {
-                        LogOut.WriteLine(0, "RemoteTerminal.checkNotifUpdate_Complete() " + e.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.checkNotifUpdate_Complete() " + e.Message);
                     }
                 }
                 else
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
                 }
 
                 // Any result other than "no update" makes the cache stale. A "no update" without a
@@ -2362,7 +2362,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.getNotifTime_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.getNotifTime_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -2371,11 +2371,11 @@ namespace EasyDataTransfer
                 if (result == -2)
                 {
                     ret = ResultDisconn;
-                    LogOut.WriteLine(1, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
                 }
                 else if (result == 501)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
                     bool bRet;
                     lock (outOfAuthenticationLock)
                     {
@@ -2394,7 +2394,7 @@ namespace EasyDataTransfer
                 }
                 else if (result == 401)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
                 else if ((result == 200) && (responseBody != null))
@@ -2418,16 +2418,16 @@ namespace EasyDataTransfer
                                 ret = ResultOK;
                             }
                         }
-                        LogOut.WriteLine(2, "RemoteTerminal.getNotifTime_Complete() answer=" + ret.ToString());
+                        LogOut.WriteLine(LogOut.LogType_Information, "RemoteTerminal.getNotifTime_Complete() answer=" + ret.ToString());
                     }
                     catch (Exception e)
                     {
-                        LogOut.WriteLine(0, "RemoteTerminal.getNotifTime_Complete() " + e.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.getNotifTime_Complete() " + e.Message);
                     }
                 }
                 else
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
                 }
 
                 if (ret == ResultOK)
@@ -2472,7 +2472,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.NfGetNotifications_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.NfGetNotifications_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -2484,11 +2484,11 @@ namespace EasyDataTransfer
                 if (result == -2)
                 {
                     ret = ResultDisconn;
-                    LogOut.WriteLine(1, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
                 }
                 else if (result == 501)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
                     bool bRet;
                     lock (outOfAuthenticationLock)
                     {
@@ -2507,7 +2507,7 @@ namespace EasyDataTransfer
                 }
                 else if (result == 401)
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
                 else if ((result == 200) && (responseBody != null))
@@ -2643,7 +2643,7 @@ namespace EasyDataTransfer
                                             }
                                             catch (Exception e)
                                             {
-                                                LogOut.WriteLine(0, "RemoteTerminal.NfGetNotifications_Complete() " + e.Message);
+                                                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.NfGetNotifications_Complete() " + e.Message);
                                             }
                                         }
                                     }
@@ -2652,16 +2652,16 @@ namespace EasyDataTransfer
                                 ret = ResultOK;
                             }
                         }
-                        LogOut.WriteLine(2, "RemoteTerminal.NfGetNotifications_Complete() answer=" + ret.ToString());
+                        LogOut.WriteLine(LogOut.LogType_Information, "RemoteTerminal.NfGetNotifications_Complete() answer=" + ret.ToString());
                     }
                     catch (Exception e)
                     {
-                        LogOut.WriteLine(0, "RemoteTerminal.NfGetNotifications_Complete() " + e.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.NfGetNotifications_Complete() " + e.Message);
                     }
                 }
                 else
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
                 }
 
                 if (ret == ResultOK)
@@ -2700,7 +2700,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.TokGetToken_Notification_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.TokGetToken_Notification_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -2758,7 +2758,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.MktFindApp_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.MktFindApp_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -2767,7 +2767,7 @@ namespace EasyDataTransfer
                 if (result == -2)
                 {
                     ret = ResultDisconn;
-                    LogOut.WriteLine(1, "RemoteTerminal.MktFindApp_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.MktFindApp_Complete() result=" + result.ToString());
                 }
                 else if ((result == 200) && (responseBody != null))
                 {
@@ -2782,16 +2782,16 @@ namespace EasyDataTransfer
                         {
                             ret = ResultOK;
                         }
-                        LogOut.WriteLine(2, "RemoteTerminal.MktFindApp_Complete() answer=" + ret.ToString());
+                        LogOut.WriteLine(LogOut.LogType_Information, "RemoteTerminal.MktFindApp_Complete() answer=" + ret.ToString());
                     }
                     catch (Exception e)
                     {
-                        LogOut.WriteLine(0, "RemoteTerminal.MktFindApp_Complete() " + e.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.MktFindApp_Complete() " + e.Message);
                     }
                 }
                 else
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.MktFindApp_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.MktFindApp_Complete() result=" + result.ToString());
                 }
 
                 callback(ret);
@@ -2837,7 +2837,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "RemoteTerminal.AplLaunchApplication_Complete() " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.AplLaunchApplication_Complete() " + e.Message);
             }
 
             if (callback != null)
@@ -2846,7 +2846,7 @@ namespace EasyDataTransfer
                 if (result == -2)
                 {
                     ret = ResultDisconn;
-                    LogOut.WriteLine(1, "RemoteTerminal.AplLaunchApplication_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.AplLaunchApplication_Complete() result=" + result.ToString());
                 }
                 else if ((result == 200) && (responseBody != null))
                 {
@@ -2861,16 +2861,16 @@ namespace EasyDataTransfer
                         {
                             ret = ResultOK;
                         }
-                        LogOut.WriteLine(2, "RemoteTerminal.AplLaunchApplication_Complete() answer=" + ret.ToString());
+                        LogOut.WriteLine(LogOut.LogType_Information, "RemoteTerminal.AplLaunchApplication_Complete() answer=" + ret.ToString());
                     }
                     catch (Exception e)
                     {
-                        LogOut.WriteLine(0, "RemoteTerminal.AplLaunchApplication_Complete() " + e.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.AplLaunchApplication_Complete() " + e.Message);
                     }
                 }
                 else
                 {
-                    LogOut.WriteLine(1, "RemoteTerminal.AplLaunchApplication_Complete() result=" + result.ToString());
+                    LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.AplLaunchApplication_Complete() result=" + result.ToString());
                 }
                 callback(ret);
             }

@@ -112,7 +112,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "Encrypt Password error : " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "Encrypt Password error : " + e.Message);
                 // On failure the stored value becomes empty, so the password is lost silently.
                 terminalPW = "";
             }
@@ -133,7 +133,7 @@ namespace EasyDataTransfer
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(0, "Decrypt Password error : " + e.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "Decrypt Password error : " + e.Message);
                 pass = "";
             }
             LogOut.FUNC_OUT("SettingInfo.Unprotect()");

@@ -167,7 +167,7 @@ namespace EasyDataTransfer
                         settings.settingData = (SettingData)formatter.Deserialize(fs);
                         fs.Close();
                     } catch (Exception ex) {
-                        LogOut.WriteLine(0, "Settings.GetInstanse(): "+ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "Settings.GetInstanse(): "+ex.Message);
                         // Any read failure, including a truncated file, falls back to defaults, so
                         // settingData is never null after GetInstance.
                         settings.settingData = new SettingData();

@@ -83,7 +83,7 @@ namespace EasyDataTransfer
             }
             catch (Exception ex)
             {
-                LogOut.WriteLine(0, "TerminalAcceptFailedDialog.llHelpSiteLink_LinkClicked() " + ex.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "TerminalAcceptFailedDialog.llHelpSiteLink_LinkClicked() " + ex.Message);
             }
             LogOut.FUNC_OUT("TerminalAcceptFailedDialog.llHelpSiteLink_LinkClicked()");
         }

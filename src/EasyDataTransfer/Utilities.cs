@@ -106,7 +106,7 @@ namespace EasyDataTransfer
                 (url = getDropURLFile(e)) != null ||
                 (url = getDropURLText(e)) != null)
             {
-                LogOut.WriteLine(2, "Utilities.GetDropURL() url=" + url);
+                LogOut.WriteLine(LogOut.LogType_Information, "Utilities.GetDropURL() url=" + url);
             }
             LogOut.FUNC_OUT("Utilities.GetDropURL()");
             return url;
@@ -123,7 +123,7 @@ namespace EasyDataTransfer
             if ((name = e.Data.GetData(DataFormats.FileDrop) as string[]) != null ||
                 (name = getDropFileText(e)) != null)
             {
-                LogOut.WriteLine(2, "Utilities.GetDropFile() strAry[0]=" + name[0]);
+                LogOut.WriteLine(LogOut.LogType_Information, "Utilities.GetDropFile() strAry[0]=" + name[0]);
             }
             LogOut.FUNC_OUT("Utilities.GetDropFile()");
             return name;
@@ -168,7 +168,7 @@ namespace EasyDataTransfer
                     }
                     catch (Exception ex)
                     {
-                        LogOut.WriteLine(0, "Utilities.getDropURLW() " + ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "Utilities.getDropURLW() " + ex.Message);
                         url = null;
                     }
                 }
@@ -202,7 +202,7 @@ namespace EasyDataTransfer
                     }
                     catch (Exception ex)
                     {
-                        LogOut.WriteLine(0, "Utilities.getDropURL() " + ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "Utilities.getDropURL() " + ex.Message);
                         url = null;
                     }
                 }
@@ -256,7 +256,7 @@ namespace EasyDataTransfer
                 }
                 catch (Exception ex) 
                 {
-                    LogOut.WriteLine(2, "Utilities.getDropURLFile() " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Information, "Utilities.getDropURLFile() " + ex.Message);
                     url = null;
                 }
             }

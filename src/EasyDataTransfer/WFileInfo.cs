@@ -90,26 +90,26 @@ namespace EasyDataTransfer
             }
             catch (NullReferenceException e)
             {
-                LogOut.WriteLine(2, "NullReferenceException");
+                LogOut.WriteLine(LogOut.LogType_Information, "NullReferenceException");
                 LogOut.FUNC_EXPOUT("WFileInfo.WFileInfo(XmlElement)");
                 // Rethrowing with "throw e" resets the stack trace to this line.
                 throw e;
             }
             catch (ArgumentOutOfRangeException e)
             {
-                LogOut.WriteLine(2, "ArgumentOutOfRangeException");
+                LogOut.WriteLine(LogOut.LogType_Information, "ArgumentOutOfRangeException");
                 LogOut.FUNC_EXPOUT("WFileInfo.WFileInfo(XmlElement)");
                 throw e;
             }
             catch (FormatException e)
             {
-                LogOut.WriteLine(2, "FormatException");
+                LogOut.WriteLine(LogOut.LogType_Information, "FormatException");
                 LogOut.FUNC_EXPOUT("WFileInfo.WFileInfo(XmlElement)");
                 throw e;
             }
             catch (Exception e)
             {
-                LogOut.WriteLine(2, "Exception");
+                LogOut.WriteLine(LogOut.LogType_Information, "Exception");
                 LogOut.FUNC_EXPOUT("WFileInfo.WFileInfo(XmlElement)");
                 throw e;
             }

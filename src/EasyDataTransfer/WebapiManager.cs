@@ -146,8 +146,8 @@ namespace EasyDataTransfer
                 }
                 catch (Exception ex)
                 {
-                    LogOut.WriteLine(0, "Pairing failed : " + ex.Message);
-                    LogOut.WriteLine(0, "StackTrace : " + ex.StackTrace);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Pairing failed : " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "StackTrace : " + ex.StackTrace);
                     // A name that makes no valid URL cannot be paired with.
                     result = false;
                 }
@@ -1443,13 +1443,13 @@ namespace EasyDataTransfer
                 }
                 catch (WebException ex)
                 {
-                    LogOut.WriteLine(0, "GetApiToken failed :" + ex.Message);
-                    LogOut.WriteLine(0, "StackTrace : " + ex.StackTrace);
-                    LogOut.WriteLine(0, "Source : " + ex.Source);
-                    LogOut.WriteLine(0, "InnerException : " + ex.InnerException);
-                    LogOut.WriteLine(0, "Status : " + ex.Status);
-                    LogOut.WriteLine(0, "Response : " + ex.Response);
-                    LogOut.WriteLine(0, "TargetSite : " + ex.TargetSite);
+                    LogOut.WriteLine(LogOut.LogType_Error, "GetApiToken failed :" + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "StackTrace : " + ex.StackTrace);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Source : " + ex.Source);
+                    LogOut.WriteLine(LogOut.LogType_Error, "InnerException : " + ex.InnerException);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Status : " + ex.Status);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Response : " + ex.Response);
+                    LogOut.WriteLine(LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
                     // The exception is rethrown rather than turned into false, so callers can tell
                     // a network failure from a bad reply. Other exception types are logged and
                     // reported as false.
@@ -1457,8 +1457,8 @@ namespace EasyDataTransfer
                 }
                 catch (Exception ex)
                 {
-                    LogOut.WriteLine(0, "GetApiToken failed : " + ex.Message);
-                    LogOut.WriteLine(0, "StackTrace : " + ex.StackTrace);
+                    LogOut.WriteLine(LogOut.LogType_Error, "GetApiToken failed : " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "StackTrace : " + ex.StackTrace);
                     result = false;
                 }
                 finally
@@ -1561,7 +1561,7 @@ namespace EasyDataTransfer
                 }
                 catch (Exception ex)
                 {
-                    LogOut.WriteLine(0, "BkBackupCallback() delete failed : " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "BkBackupCallback() delete failed : " + ex.Message);
                 }
             }
 
@@ -1619,13 +1619,13 @@ namespace EasyDataTransfer
                 }
                 catch (WebException ex)
                 {
-                    LogOut.WriteLine(0, "BkBackup/FsReadFileData failed :" + ex.Message);
-                    LogOut.WriteLine(0, "StackTrace : " + ex.StackTrace);
-                    LogOut.WriteLine(0, "Source : " + ex.Source);
-                    LogOut.WriteLine(0, "InnerException : " + ex.InnerException);
-                    LogOut.WriteLine(0, "Status : " + ex.Status);
-                    LogOut.WriteLine(0, "Response : " + ex.Response);
-                    LogOut.WriteLine(0, "TargetSite : " + ex.TargetSite);
+                    LogOut.WriteLine(LogOut.LogType_Error, "BkBackup/FsReadFileData failed :" + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "StackTrace : " + ex.StackTrace);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Source : " + ex.Source);
+                    LogOut.WriteLine(LogOut.LogType_Error, "InnerException : " + ex.InnerException);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Status : " + ex.Status);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Response : " + ex.Response);
+                    LogOut.WriteLine(LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
                     ret = false;
                     switch (ex.Status)
                     {
@@ -1656,7 +1656,7 @@ namespace EasyDataTransfer
                 internalQueue.Enqueue(reqParam.userToken);
                 internalQueue.Enqueue(statusCode);
                 callback(internalQueue);
-                LogOut.WriteLine(2, "Callback is called.");
+                LogOut.WriteLine(LogOut.LogType_Information, "Callback is called.");
             }
 
             LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -1739,13 +1739,13 @@ namespace EasyDataTransfer
                 }
                 catch (WebException ex)
                 {
-                    LogOut.WriteLine(0, "BkBackup/FsReadFileData failed :" + ex.Message);
-                    LogOut.WriteLine(0, "StackTrace : " + ex.StackTrace);
-                    LogOut.WriteLine(0, "Source : " + ex.Source);
-                    LogOut.WriteLine(0, "InnerException : " + ex.InnerException);
-                    LogOut.WriteLine(0, "Status : " + ex.Status);
-                    LogOut.WriteLine(0, "Response : " + ex.Response);
-                    LogOut.WriteLine(0, "TargetSite : " + ex.TargetSite);
+                    LogOut.WriteLine(LogOut.LogType_Error, "BkBackup/FsReadFileData failed :" + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "StackTrace : " + ex.StackTrace);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Source : " + ex.Source);
+                    LogOut.WriteLine(LogOut.LogType_Error, "InnerException : " + ex.InnerException);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Status : " + ex.Status);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Response : " + ex.Response);
+                    LogOut.WriteLine(LogOut.LogType_Error, "TargetSite : " + ex.TargetSite);
                     ret = false;
                     switch (ex.Status)
                     {
@@ -1772,7 +1772,7 @@ namespace EasyDataTransfer
                 internalQueue.Enqueue(statusCode);
 
                 callback(internalQueue);
-                LogOut.WriteLine(2, "Callback is called.");
+                LogOut.WriteLine(LogOut.LogType_Information, "Callback is called.");
             }
 
             LogOut.FUNC_OUT(System.Reflection.MethodBase.GetCurrentMethod().Name);
@@ -1974,7 +1974,7 @@ namespace EasyDataTransfer
                 }
                 cbParam.Enqueue(ri.wa.GetHostName());
                 ri.callback(cbParam);
-                LogOut.WriteLine(2, "Callback is called.");
+                LogOut.WriteLine(LogOut.LogType_Information, "Callback is called.");
             }
             else if (param.Count == 2)
             {
@@ -1996,7 +1996,7 @@ namespace EasyDataTransfer
                     cbParam.Enqueue(statusCode);
                     cbParam.Enqueue(ri.wa.GetHostName());
                     ri.callback(cbParam);
-                    LogOut.WriteLine(2, "Callback is called.");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Callback is called.");
                 }
             }
 
@@ -2062,8 +2062,8 @@ namespace EasyDataTransfer
                 }
                 catch (Exception ex)
                 {
-                    LogOut.WriteLine(0,System.Reflection.MethodBase.GetCurrentMethod().Name + " failed : " + ex.Message);
-                    LogOut.WriteLine(0,"StackTrace : " + ex.StackTrace);
+                    LogOut.WriteLine(LogOut.LogType_Error,System.Reflection.MethodBase.GetCurrentMethod().Name + " failed : " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error,"StackTrace : " + ex.StackTrace);
                     result = false;
                 }
             }

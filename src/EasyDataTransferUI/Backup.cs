@@ -186,7 +186,7 @@ namespace EasyDataTransferUI
             }
             catch (Exception ex)
             {
-                LogOut.WriteLine(0, "Backup.doExport() " + ex.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "Backup.doExport() " + ex.Message);
                 ShowMessage(MessageType.Warning_ExportDialogFailed);
                 LogOut.FUNC_OUT("Backup.doExport()");
                 return;
@@ -322,7 +322,7 @@ namespace EasyDataTransferUI
             }
             catch (Exception ex)
             {
-                LogOut.WriteLine(0, "Backup.doImport() " + ex.Message);
+                LogOut.WriteLine(LogOut.LogType_Error, "Backup.doImport() " + ex.Message);
                 ShowMessage(MessageType.Warning_ImportDialogFailed);
                 LogOut.FUNC_OUT("Backup.doImport()");
                 return;
@@ -917,7 +917,7 @@ namespace EasyDataTransferUI
                 }
                 catch (Exception ex)
                 {
-                    LogOut.WriteLine(0, "Backup.DeletePicture_Click() " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "Backup.DeletePicture_Click() " + ex.Message);
                     ShowMessage(MessageType.Warning_LocalfileDeleteFailed);
                     LogOut.FUNC_OUT("Backup.DeletePicture_Click()");
                     return;

@@ -530,7 +530,7 @@ namespace EasyDataTransferUI
                 else if (ret_diag != DialogResult.OK)
                 {
                     // ギャラリーリスト取得エラー表示→転送ダイアログ非表示
-                    LogOut.WriteLine( 0 , "omakaseCopy_Proc() imageFileListFalied");
+                    LogOut.WriteLine( LogOut.LogType_Error, "omakaseCopy_Proc() imageFileListFalied");
                     // Auto copy suppresses all message boxes; failures are only logged.
                     if (!isAutoCopy)
                     {
@@ -558,7 +558,7 @@ namespace EasyDataTransferUI
                 else if (ret_diag != DialogResult.OK)
                 {
                     // ギャラリーリスト取得エラー表示→転送ダイアログ非表示
-                    LogOut.WriteLine(0, "omakaseCopy_Proc() movieFileListFalied");
+                    LogOut.WriteLine(LogOut.LogType_Error, "omakaseCopy_Proc() movieFileListFalied");
                     if (!isAutoCopy)
                     {
                         this.ShowMessage(MessageType.Warning_FileListFailed);
@@ -651,7 +651,7 @@ namespace EasyDataTransferUI
                     }
                     catch (Exception ex)
                     {
-                        LogOut.WriteLine(0, "BackupMultimedia.omakaseCopy_Proc() " + ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "BackupMultimedia.omakaseCopy_Proc() " + ex.Message);
                         if (!isAutoCopy)
                         {
                             this.ShowMessage(MessageType.Warning_BackupExMakeFolderFailed);
@@ -686,7 +686,7 @@ namespace EasyDataTransferUI
                     }
                     catch (Exception ex)
                     {
-                        LogOut.WriteLine(0, "BackupMultimedia.omakaseCopy_Proc() " + ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "BackupMultimedia.omakaseCopy_Proc() " + ex.Message);
                         if (!isAutoCopy)
                         {
                             this.ShowMessage(MessageType.Warning_BackupExMakeFolderFailed);

@@ -190,7 +190,7 @@ namespace EasyDataTransferUI
             {
                 // 異常終了
                 // 失敗ログ
-                LogOut.WriteLine(0, "DataTransferDialog(List<VObjectFileInfo>, DataTransferKind) localvObjectFileInfoList.Count = " + localvObjectFileInfoList.Count);
+                LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog(List<VObjectFileInfo>, DataTransferKind) localvObjectFileInfoList.Count = " + localvObjectFileInfoList.Count);
                 LogOut.FUNC_EXPOUT("DataTransferDialog(List<VObjectFileInfo>, DataTransferKind)");
                 throw new ArgumentException("localvObjectFileInfoList.Count = " + localvObjectFileInfoList.Count);
             }
@@ -201,7 +201,7 @@ namespace EasyDataTransferUI
             {
                 // 異常終了
                 // 失敗ログ
-                LogOut.WriteLine(0, "DataTransferDialog(List<VObjectFileInfo>, DataTransferKind) (dataTransferKind != DataTransferKind.backup) && (dataTransferKind != DataTransferKind.restore)");
+                LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog(List<VObjectFileInfo>, DataTransferKind) (dataTransferKind != DataTransferKind.backup) && (dataTransferKind != DataTransferKind.restore)");
                 LogOut.FUNC_EXPOUT("DataTransferDialog(List<VObjectFileInfo>, DataTransferKind)");
                 throw new ArgumentException("dataTransferKind = " + dataTransferKind);
             }
@@ -236,7 +236,7 @@ namespace EasyDataTransferUI
             {
                 // 異常終了
                 // 失敗ログ
-                LogOut.WriteLine(0, "DataTransferDialog(List<WFileInfo>, String, DataTransferKind) fileInfoList.Count = " + fileInfoList.Count);
+                LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog(List<WFileInfo>, String, DataTransferKind) fileInfoList.Count = " + fileInfoList.Count);
                 LogOut.FUNC_EXPOUT("DataTransferDialog(List<WFileInfo>, String, DataTransferKind)");
                 throw new ArgumentException("fileInfoList.Count = " + fileInfoList.Count);
             }
@@ -246,7 +246,7 @@ namespace EasyDataTransferUI
             {
                 // 異常終了
                 // 失敗ログ
-                LogOut.WriteLine(0, "DataTransferDialog(List<WFileInfo>, String, DataTransferKind) folderPath = \"\"");
+                LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog(List<WFileInfo>, String, DataTransferKind) folderPath = \"\"");
                 LogOut.FUNC_EXPOUT("DataTransferDialog(List<WFileInfo>, String, DataTransferKind)");
                 throw new ArgumentException("folderPath = \"\"");
             }
@@ -256,8 +256,8 @@ namespace EasyDataTransferUI
             {
                 // 異常終了
                 // 失敗ログ
-                LogOut.WriteLine(0, "DataTransferDialog(List<VObjectFileInfo>, DataTransferKind) (dataTransferKind != DataTransferKind.downloadSD) && (dataTransferKind != DataTransferKind.uploadSD)");
-                LogOut.WriteLine(0, "DataTransferDialog(List<VObjectFileInfo>, DataTransferKind) dataTransferKind = " + dataTransferKind);
+                LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog(List<VObjectFileInfo>, DataTransferKind) (dataTransferKind != DataTransferKind.downloadSD) && (dataTransferKind != DataTransferKind.uploadSD)");
+                LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog(List<VObjectFileInfo>, DataTransferKind) dataTransferKind = " + dataTransferKind);
                 LogOut.FUNC_EXPOUT("DataTransferDialog(List<WFileInfo>, String, DataTransferKind)");
                 throw new ArgumentException("dataTransferKind = " + dataTransferKind);
             }
@@ -426,7 +426,7 @@ namespace EasyDataTransferUI
                 if (categoryNum == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text)))
                 {
                     // 完了ログ
-                    LogOut.WriteLine(2, "Buckup Complete");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Buckup Complete");
 
                     // ボタン活動状態制御
                     btAbort.Enabled = false;
@@ -463,7 +463,7 @@ namespace EasyDataTransferUI
             else
             {
                 // 失敗ログ
-                LogOut.WriteLine(0, "RemoteTerminal.GetvObjectRequest() failed");
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetvObjectRequest() failed");
 
                 // 転送済みファイル数メッセージ更新
                 if (this.DialogResult != DialogResult.None)
@@ -480,7 +480,7 @@ namespace EasyDataTransferUI
                 if ((categoryNum - (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text))) == 0)
                 {
                     // 単一ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_SingleFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_SingleFileTransferFailed");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.No;
@@ -492,13 +492,13 @@ namespace EasyDataTransferUI
                 else
                 {
                     // 複数ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_PluralFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_PluralFileTransferFailed");
 
                     // 確認ダイアログ表示
                     if (ShowMessage(MessageType.Warning_PluralFileTransferFailed, vObjectFileInfo.Path) == DialogResult.No)
                     {
                         // ファイル転送キャンセルログ
-                        LogOut.WriteLine(2, "DialogResult.No");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.Cancel;
@@ -514,7 +514,7 @@ namespace EasyDataTransferUI
                     else
                     {
                         // ファイル転送継続ログ
-                        LogOut.WriteLine(2, "DialogResult.Yes");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
 
                         // 処理を継続する
                     }
@@ -564,7 +564,7 @@ namespace EasyDataTransferUI
                 if (categoryNum == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text)))
                 {
                     // 完了ログ
-                    LogOut.WriteLine(2, "Restore Complete");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Restore Complete");
 
                     // ボタン活動状態制御
                     btAbort.Enabled = false;
@@ -598,7 +598,7 @@ namespace EasyDataTransferUI
             else
             {
                 // 失敗ログ
-                LogOut.WriteLine(0, "RemoteTerminal.SetvObjectRequest() failed");
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SetvObjectRequest() failed");
 
                 // 転送済みファイル数メッセージ更新
                 if (this.DialogResult != DialogResult.None)
@@ -615,7 +615,7 @@ namespace EasyDataTransferUI
                 if ((categoryNum - (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text))) == 0)
                 {
                     // 単一ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_SingleFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_SingleFileTransferFailed");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.No;
@@ -634,7 +634,7 @@ namespace EasyDataTransferUI
                 else
                 {
                     // 複数ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_PluralFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_PluralFileTransferFailed");
 
                     // 確認ダイアログ表示
                     MessageType tmpType = MessageType.Warning_PluralFileTransferFailed;
@@ -645,7 +645,7 @@ namespace EasyDataTransferUI
                     if (ShowMessage(tmpType, localFilePath) == DialogResult.No)
                     {
                         // ファイル転送キャンセルログ
-                        LogOut.WriteLine(2, "DialogResult.No");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.Cancel;
@@ -661,7 +661,7 @@ namespace EasyDataTransferUI
                     else
                     {
                         // ファイル転送継続ログ
-                        LogOut.WriteLine(2, "DialogResult.Yes");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
 
                         // 処理を継続する
                     }
@@ -736,7 +736,7 @@ namespace EasyDataTransferUI
                                 catch (Exception ex)
                                 {
                                     // 失敗ログ
-                                    LogOut.WriteLine(0, "DataTransferDialog.GetSDWFileInfoListRequestComplete() failed :" + ex.Message);
+                                    LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog.GetSDWFileInfoListRequestComplete() failed :" + ex.Message);
                                     // Any exception, including one from creating the local folder,
                                     // is handled as code 2 and closes the dialog with the general
                                     // failure message.
@@ -748,7 +748,7 @@ namespace EasyDataTransferUI
                                 {
                                     //トランザクションID枯渇
                                     // 失敗ログ
-                                    LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                                    LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                                     // ファイル転送戻り値保持
                                     this.DialogResult = DialogResult.No;
@@ -761,7 +761,7 @@ namespace EasyDataTransferUI
                                 {
                                     //Path長すぎ
                                     // 失敗ログ
-                                    LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                                    LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                                     // ファイル転送戻り値保持
                                     this.DialogResult = DialogResult.No;
@@ -878,7 +878,7 @@ namespace EasyDataTransferUI
                                         {
                                             //トランザクションID枯渇
                                             // 失敗ログ
-                                            LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                                            LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                                             // ファイル転送戻り値保持
                                             this.DialogResult = DialogResult.No;
@@ -891,7 +891,7 @@ namespace EasyDataTransferUI
                                         {
                                             //Path長すぎ
                                             // 失敗ログ
-                                            LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                                            LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                                             // ファイル転送戻り値保持
                                             this.DialogResult = DialogResult.No;
@@ -999,7 +999,7 @@ namespace EasyDataTransferUI
                     // Only downloadSD and uploadSD are put in requestInfos by this class. Any
                     // other kind is only logged.
                     default:
-                        LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() (DataTransferKind)((Object[])requestInfos)[0] = " + (DataTransferKind)((object[])requestInfos)[0]);
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() (DataTransferKind)((Object[])requestInfos)[0] = " + (DataTransferKind)((object[])requestInfos)[0]);
                         break;
                 }
             }
@@ -1015,7 +1015,7 @@ namespace EasyDataTransferUI
             else
             {
                 // 失敗ログ
-                LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                 // ファイル転送戻り値保持
                 if (this.DialogResult == DialogResult.None)
@@ -1137,7 +1137,7 @@ namespace EasyDataTransferUI
                         // 退避時にエラーが発生した場合、同ファイルを戻す
 
                         // 失敗ログ
-                        LogOut.WriteLine(0, "DataTransferDialog.LoadSDFileRequestComplete() : " + ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog.LoadSDFileRequestComplete() : " + ex.Message);
 
                         // If the swap failed after the old PC file had been moved aside, it is
                         // moved back so the user keeps the file that was there before. If
@@ -1151,7 +1151,7 @@ namespace EasyDataTransferUI
                         if (ShowMessage(MessageType.Warning_PluralFileTransferFailed, Path.GetFileName(localFileInfo.Path)) == DialogResult.No)
                         {
                             // ファイル転送キャンセルログ
-                            LogOut.WriteLine(2, "DialogResult.No");
+                            LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 
                             // ファイル転送戻り値保持
                             this.DialogResult = DialogResult.Cancel;
@@ -1170,7 +1170,7 @@ namespace EasyDataTransferUI
                         else
                         {
                             // ファイル転送継続ログ
-                            LogOut.WriteLine(2, "DialogResult.Yes");
+                            LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
 
                             // 処理を継続する
                         }
@@ -1189,7 +1189,7 @@ namespace EasyDataTransferUI
                     {
 
                         // 失敗ログ
-                        LogOut.WriteLine(0, "DataTransferDialog.LoadSDFileRequestComplete() : " + ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog.LoadSDFileRequestComplete() : " + ex.Message);
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -1213,7 +1213,7 @@ namespace EasyDataTransferUI
                 if (downloadRequestNum == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text)))
                 {
                     // 完了ログ
-                    LogOut.WriteLine(2, "Download Complete");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Download Complete");
 
                     // ボタン活動状態制御
                     btAbort.Enabled = false;
@@ -1256,7 +1256,7 @@ namespace EasyDataTransferUI
             else
             {
                 // 失敗ログ
-                LogOut.WriteLine(0, "RemoteTerminal.LoadSDFileRequest() failed");
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.LoadSDFileRequest() failed");
 
                 // 転送済みファイル数メッセージ更新
                 if (this.DialogResult != DialogResult.None)
@@ -1273,7 +1273,7 @@ namespace EasyDataTransferUI
                 if ((downloadRequestNum - (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text))) == 0)
                 {
                     // 単一ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_SingleFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_SingleFileTransferFailed");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.No;
@@ -1285,13 +1285,13 @@ namespace EasyDataTransferUI
                 else
                 {
                     // 複数ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_PluralFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_PluralFileTransferFailed");
 
                     // 確認ダイアログ表示
                     if (ShowMessage(MessageType.Warning_PluralFileTransferFailed, Path.GetFileName(localFileInfo.Path)) == DialogResult.No)
                     {
                         // ファイル転送キャンセルログ
-                        LogOut.WriteLine(2, "DialogResult.No");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.Cancel;
@@ -1307,7 +1307,7 @@ namespace EasyDataTransferUI
                     else
                     {
                         // ファイル転送継続ログ
-                        LogOut.WriteLine(2, "DialogResult.Yes");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
                         // After a failure the user agreed to continue, so the next file is
                         // started. Otherwise the download would stop here.
                         StartLoadSDRequest();
@@ -1541,7 +1541,7 @@ namespace EasyDataTransferUI
                 if (res2 == 2)
                 {
                     // 失敗ログ
-                    LogOut.WriteLine(0, "RemoteTerminal.SaveSDFileRequest() failed");
+                    LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.No;
@@ -1558,7 +1558,7 @@ namespace EasyDataTransferUI
                 else if (res2 == 5)
                 {
                     // 失敗ログ
-                    LogOut.WriteLine(0, "RemoteTerminal.SaveSDFileRequest() failed");
+                    LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.No;
@@ -1610,7 +1610,7 @@ namespace EasyDataTransferUI
                 if ((overlapFileUploadRequestNum + nonOverlapFileUploadRequestNum + nonOverlapFolderUploadRequestNum) == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text) + folderUploadCompleteNum))
                 {
                     // 単一ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_SingleDataTransferFailedByReadOnly");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_SingleDataTransferFailedByReadOnly");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.No;
@@ -1622,13 +1622,13 @@ namespace EasyDataTransferUI
                 else
                 {
                     // 複数ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_MultiDataTransferFailedByReadOnly");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_MultiDataTransferFailedByReadOnly");
 
                     // 確認ダイアログ表示
                     if (ShowMessage(MessageType.Warning_MultiDataTransferFailedByReadOnly, ((WFileInfo)((object[])requestInfo)[0]).Path) == DialogResult.No)
                     {
                         // ファイル転送キャンセルログ
-                        LogOut.WriteLine(2, "DialogResult.No");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.Cancel;
@@ -1644,7 +1644,7 @@ namespace EasyDataTransferUI
                     else
                     {
                         // ファイル転送継続ログ
-                        LogOut.WriteLine(2, "DialogResult.Yes");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
                         // The next queued item is started only if the user chose to continue.
                         StartSaveSDRequest();
                     }
@@ -1653,7 +1653,7 @@ namespace EasyDataTransferUI
             else
             {
                 // 失敗ログ
-                LogOut.WriteLine(0, "RemoteTerminal.DeleteFileRequest() failed");
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DeleteFileRequest() failed");
 
                 // 転送済みファイル数メッセージ更新
                 if (this.DialogResult != DialogResult.None)
@@ -1670,7 +1670,7 @@ namespace EasyDataTransferUI
                 if ((overlapFileUploadRequestNum + nonOverlapFileUploadRequestNum + nonOverlapFolderUploadRequestNum) == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text) + folderUploadCompleteNum))
                 {
                     // 単一ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_SingleFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_SingleFileTransferFailed");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.No;
@@ -1682,13 +1682,13 @@ namespace EasyDataTransferUI
                 else
                 {
                     // 複数ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_PluralFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_PluralFileTransferFailed");
 
                     // 確認ダイアログ表示
                     if (ShowMessage(MessageType.Warning_PluralFileTransferFailed, ((WFileInfo)((object[])requestInfo)[0]).Path) == DialogResult.No)
                     {
                         // ファイル転送キャンセルログ
-                        LogOut.WriteLine(2, "DialogResult.No");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.Cancel;
@@ -1704,7 +1704,7 @@ namespace EasyDataTransferUI
                     else
                     {
                         // ファイル転送継続ログ
-                        LogOut.WriteLine(2, "DialogResult.Yes");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
                         StartSaveSDRequest();
                     }
                 }
@@ -1794,7 +1794,7 @@ namespace EasyDataTransferUI
                 if ((overlapFileUploadRequestNum + nonOverlapFileUploadRequestNum + nonOverlapFolderUploadRequestNum) == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text) + folderUploadCompleteNum))
                 {
                     // 完了ログ（ダウンロード/アップロード どちらも"Download Complete"）
-                    LogOut.WriteLine(2, "Download Complete");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Download Complete");
 
                     // ボタン活動状態制御
                     btAbort.Enabled = false;
@@ -1840,7 +1840,7 @@ namespace EasyDataTransferUI
             else
             {
                 // 失敗ログ
-                LogOut.WriteLine(0, "RemoteTerminal.SaveSDFileRequest() failed");
+                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
 
                 // 転送済みファイル数メッセージ更新
                 if (this.DialogResult != DialogResult.None)
@@ -1867,7 +1867,7 @@ namespace EasyDataTransferUI
                 if ((overlapFileUploadRequestNum + nonOverlapFileUploadRequestNum + nonOverlapFolderUploadRequestNum) == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text) + folderUploadCompleteNum))
                 {
                     // 単一ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_SingleFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_SingleFileTransferFailed");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.No;
@@ -1920,7 +1920,7 @@ namespace EasyDataTransferUI
                 else
                 {
                     // 複数ファイル転送失敗ログ
-                    LogOut.WriteLine(2, "Warning_PluralFileTransferFailed");
+                    LogOut.WriteLine(LogOut.LogType_Information, "Warning_PluralFileTransferFailed");
 
                     // 確認ダイアログ表示
                     MessageType tmpType = MessageType.Warning_PluralFileTransferFailed;
@@ -1965,7 +1965,7 @@ namespace EasyDataTransferUI
                     if (ShowMessage(tmpType, failedPath) == DialogResult.No)
                     {
                         // ファイル転送キャンセルログ
-                        LogOut.WriteLine(2, "DialogResult.No");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.Cancel;
@@ -1983,7 +1983,7 @@ namespace EasyDataTransferUI
                         // ファイル転送継続ログ
 
                         // 次のファイルを転送する
-                        LogOut.WriteLine(2, "DialogResult.Yes");
+                        LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
                         StartSaveSDRequest();
                     }
                 }
@@ -2050,7 +2050,7 @@ namespace EasyDataTransferUI
             LogOut.FUNC_IN("DataTransferDialog.btAbort_Click()");
 
             // 中止確認
-            LogOut.WriteLine(2, "Info_AbortConfirm");
+            LogOut.WriteLine(LogOut.LogType_Information, "Info_AbortConfirm");
 
             // 中止フラグ起動
             this.abortFlg = true;
@@ -2191,7 +2191,7 @@ namespace EasyDataTransferUI
                     if (rt.GetvObjectRequest(localvObjectFileInfoList, new RemoteTerminal.GetvObjectRequestComplete_CB(GetvObjectRequestComplete)) == false)
                     {
                         // 失敗ログ
-                        LogOut.WriteLine(0, "RemoteTerminal.GetvObjectRequest() failed");
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetvObjectRequest() failed");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -2215,7 +2215,7 @@ namespace EasyDataTransferUI
                     if (rt.SetvObjectRequest(localvObjectFileInfoList, new RemoteTerminal.SetvObjectRequestComplete_CB(SetvObjectRequestComplete)) == false)
                     {
                         // 失敗ログ
-                        LogOut.WriteLine(0, "RemoteTerminal.SetvObjectRequest() failed");
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SetvObjectRequest() failed");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -2255,7 +2255,7 @@ namespace EasyDataTransferUI
                             catch (Exception ex)
                             {
                                 // 失敗ログ
-                                LogOut.WriteLine(0, "DataTransferDialog.DataTransferDialog_Shown() failed : " + ex.Message);
+                                LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog.DataTransferDialog_Shown() failed : " + ex.Message);
                                 // An exception while creating the folder or sending the request is
                                 // reported like the out-of-resource code.
                                 requestRes = 2;
@@ -2266,7 +2266,7 @@ namespace EasyDataTransferUI
                             {
                                 //トランザクションID枯渇
                                 // 失敗ログ
-                                LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                                 // ファイル転送戻り値保持
                                 this.DialogResult = DialogResult.No;
@@ -2279,7 +2279,7 @@ namespace EasyDataTransferUI
                             {
                                 //Path長すぎ
                                 // 失敗ログ
-                                LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                                 // ファイル転送戻り値保持
                                 this.DialogResult = DialogResult.No;
@@ -2370,7 +2370,7 @@ namespace EasyDataTransferUI
                     {
                         //トランザクションID枯渇
                         // 失敗ログ
-                        LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -2383,7 +2383,7 @@ namespace EasyDataTransferUI
                     {
                         //Path長すぎ
                         // 失敗ログ
-                        LogOut.WriteLine(0, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.GetSDWFileInfoListRequest() failed");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -2405,7 +2405,7 @@ namespace EasyDataTransferUI
                     break;
 
                 default:
-                    LogOut.WriteLine(0, "DataTransferDialog.DataTransferDialog_Shown() failed");
+                    LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog.DataTransferDialog_Shown() failed");
                     break;
             }
 
@@ -2473,7 +2473,7 @@ namespace EasyDataTransferUI
                     if (requestRes_tmp == 2)
                     {
                         // 失敗ログ
-                        LogOut.WriteLine(0, "RemoteTerminal.SaveSDFileRequest() failed");
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -2490,7 +2490,7 @@ namespace EasyDataTransferUI
                     else if (requestRes_tmp == 5)
                     {
                         // 失敗ログ
-                        LogOut.WriteLine(0, "RemoteTerminal.SaveSDFileRequest() failed");
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -2555,7 +2555,7 @@ namespace EasyDataTransferUI
                             // 削除要求に失敗した場合は、停止する
 
                             // 失敗ログ
-                            LogOut.WriteLine(0, "RemoteTerminal.DeleteFileRequest() failed");
+                            LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DeleteFileRequest() failed");
 
                             // ファイル転送戻り値保持
                             this.DialogResult = DialogResult.No;
@@ -2577,7 +2577,7 @@ namespace EasyDataTransferUI
                         if (saveSDFolderRequestArg.Count == 0 && overwriteSDFileRequestArg.Count == 0 && saveSDFileRequestArg.Count == 0)
                         {
                             // それ以上処理するファイルがない状態
-                            LogOut.WriteLine(2, "No Upload Files");
+                            LogOut.WriteLine(LogOut.LogType_Information, "No Upload Files");
 
                             // アップロード進捗状況バー更新
                             progressBar.Value = 100;
@@ -2645,7 +2645,7 @@ namespace EasyDataTransferUI
                     if (requestRes_tmp == 2)
                     {
                         // 失敗ログ
-                        LogOut.WriteLine(0, "RemoteTerminal.SaveSDFileRequest() failed");
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -2662,7 +2662,7 @@ namespace EasyDataTransferUI
                     else if (requestRes_tmp == 5)
                     {
                         // 失敗ログ
-                        LogOut.WriteLine(0, "RemoteTerminal.SaveSDFileRequest() failed");
+                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
 
                         // ファイル転送戻り値保持
                         this.DialogResult = DialogResult.No;
@@ -2843,7 +2843,7 @@ namespace EasyDataTransferUI
                                     {
                                         // ダウンロード完了
                                         // 単一ファイル転送失敗ログ
-                                        LogOut.WriteLine(2, "Warning_SingleFileTransferFailed");
+                                        LogOut.WriteLine(LogOut.LogType_Information, "Warning_SingleFileTransferFailed");
 
                                         // ファイル転送戻り値保持
                                         this.DialogResult = DialogResult.No;
@@ -2857,13 +2857,13 @@ namespace EasyDataTransferUI
                                     else
                                     {
                                         // 複数ファイル転送失敗ログ
-                                        LogOut.WriteLine(2, "Warning_PluralFileTransferFailed");
+                                        LogOut.WriteLine(LogOut.LogType_Information, "Warning_PluralFileTransferFailed");
 
                                         // 確認ダイアログ表示
                                         if (ShowMessage(MessageType.Warning_MultiDataTransferFailedByReadOnly, Path.GetFileName(tmpPath)) == DialogResult.No)
                                         {
                                             // ファイル転送キャンセルログ
-                                            LogOut.WriteLine(2, "DialogResult.No");
+                                            LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 
                                             // ファイル転送戻り値保持
                                             this.DialogResult = DialogResult.No;
@@ -2881,7 +2881,7 @@ namespace EasyDataTransferUI
                                         else
                                         {
                                             // ファイル転送継続ログ
-                                            LogOut.WriteLine(2, "DialogResult.Yes");
+                                            LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
                                             // Skipped files are collected and removed after the
                                             // loop, because removing during the foreach would
                                             // break enumeration.
@@ -2908,7 +2908,7 @@ namespace EasyDataTransferUI
                                         catch (Exception ex)
                                         {
                                             // 失敗ログ
-                                            LogOut.WriteLine(0, "DataTransferDialog.LoadSDRequest() failed : " + ex.Message);
+                                            LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog.LoadSDRequest() failed : " + ex.Message);
 
                                             // ファイル転送戻り値保持
                                             this.DialogResult = DialogResult.No;
@@ -2937,7 +2937,7 @@ namespace EasyDataTransferUI
                                     {
                                         // ファイル転送実行に失敗したら終了
                                         // 失敗ログ
-                                        LogOut.WriteLine(0, "RemoteTerminal.LoadSDFileRequest() failed");
+                                        LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.LoadSDFileRequest() failed");
 
                                         // ファイル転送戻り値保持
                                         this.DialogResult = DialogResult.No;
@@ -3004,7 +3004,7 @@ namespace EasyDataTransferUI
                             {
                                 // ファイル転送実行に失敗したら終了
                                 // 失敗ログ
-                                LogOut.WriteLine(0, "RemoteTerminal.LoadSDFileRequest() failed");
+                                LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.LoadSDFileRequest() failed");
 
                                 // ファイル転送戻り値保持
                                 this.DialogResult = DialogResult.No;
@@ -3088,7 +3088,7 @@ namespace EasyDataTransferUI
                 if (ShowMessage(MessageType.Info_AbortConfirm) == DialogResult.Yes)
                 {
                     // 正常ログ
-                    LogOut.WriteLine(2, "DialogResult.Yes");
+                    LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.Yes");
 
                     // ファイル転送戻り値保持
                     this.DialogResult = DialogResult.Cancel;
@@ -3124,7 +3124,7 @@ namespace EasyDataTransferUI
                 }
                 else
                 {
-                    LogOut.WriteLine(2, "DialogResult.No");
+                    LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
                 }
 
                 // 強制取消フラグ戻し

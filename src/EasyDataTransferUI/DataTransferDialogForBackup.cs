@@ -81,7 +81,7 @@ namespace EasyDataTransferUI {
 			rt = RemoteTerminal.GetInstance();
 			if (imageFileInfoList == null || imageFileInfoList.Count < 1) {
 				if (movieFileInfoList == null || movieFileInfoList.Count < 1) {
-					LogOut.WriteLine(0, "DataTransferDialogForBackup(List<GFileInfo> , String , List<GFileInfo> , String)");
+					LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialogForBackup(List<GFileInfo> , String , List<GFileInfo> , String)");
 					LogOut.FUNC_EXPOUT("DataTransferDialogForBackup(List<WFileInfo>, String, DataTransferKind)");
 					throw new ArgumentException("fileInfoList Error");
 				}
@@ -173,7 +173,7 @@ namespace EasyDataTransferUI {
 			if (res == 1) {
 				if (downloadRequestNum == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text))) {
 					// 転送完了
-					LogOut.WriteLine(2, "Download Complete");
+					LogOut.WriteLine(LogOut.LogType_Information, "Download Complete");
 					this.Text = global::EasyDataTransfer.Properties.Resources.DataTransferComplete_Text;
 					Thread.Sleep(1000);
 					StartBackupExFinishRequest();
@@ -181,7 +181,7 @@ namespace EasyDataTransferUI {
 					StartLoadSDRequest();
 				}
 			} else if (res == 3) {
-				LogOut.WriteLine(0, "RemoteTerminal.DownloadGalleryFileRequest() failed : " + res);
+				LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DownloadGalleryFileRequest() failed : " + res);
 				btAbort.Enabled = false;
 				btClose.Enabled = true;
 				btDetail.Enabled = true;
@@ -195,7 +195,7 @@ namespace EasyDataTransferUI {
 					this.Close();
 				}
 			} else {
-				LogOut.WriteLine(0, "RemoteTerminal.DownloadGalleryFileRequest() failed : " + res);
+				LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DownloadGalleryFileRequest() failed : " + res);
 				// If a result is already set, the dialog is closing or done, so later failures are
 				// ignored to avoid a second message or cancel.
 				if (this.DialogResult != DialogResult.None) {
@@ -243,7 +243,7 @@ namespace EasyDataTransferUI {
 			// not to the start request, so it only ends the session.
 			if (backupID != null) {
 				if (res != 1) {
-					LogOut.WriteLine(0, "RemoteTerminal.BackupExRequest() failed");
+					LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.BackupExRequest() failed");
 				}
 				
 				btAbort.Enabled = false;
@@ -262,7 +262,7 @@ namespace EasyDataTransferUI {
 				backupID = Id;
 				StartLoadSDRequest();
 			} else {
-				LogOut.WriteLine(0, "RemoteTerminal.BackupExStartRequest() failed : " + res);
+				LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.BackupExStartRequest() failed : " + res);
 				btAbort.Enabled = false;
 				btClose.Enabled = true;
 				btDetail.Enabled = false;
@@ -428,12 +428,12 @@ namespace EasyDataTransferUI {
 						} catch (PathTooLongException) {
 							lbFileCancelNum.Text = Convert.ToString(Convert.ToInt32(lbFileCancelNum.Text) + 1);
 							progressBar.Value = (int)((Convert.ToDouble(lbFileCompleteNum.Text) + Convert.ToDouble(lbFileCancelNum.Text)) / downloadRequestNum * 100);
-							LogOut.WriteLine(2, "Warning_PathTooLong");
+							LogOut.WriteLine(LogOut.LogType_Information, "Warning_PathTooLong");
 							errorList.Add(work);
 							continue;
 						} catch (Exception ex) {
-							LogOut.WriteLine(0, "例外が発生しました。（" + ex.GetType() + "）");
-							LogOut.WriteLine(0, ex.Message);
+							LogOut.WriteLine(LogOut.LogType_Error, "例外が発生しました。（" + ex.GetType() + "）");
+							LogOut.WriteLine(LogOut.LogType_Error, ex.Message);
 						}
                         // Files already skipped are moved to the fail list and taken out of the
                         // working list before the current file is sent.
@@ -450,7 +450,7 @@ namespace EasyDataTransferUI {
 					    // sends it again.
 					    workFileInfo.Remove(work);
 					    if (!rt.DownloadGalleryFileRequest(work, remoteFilePath, backupID, new RemoteTerminal.DownloadGalleryFileRequestCompleteDelegate(DownloadGalleryFileRequestComplete))) {
-						    LogOut.WriteLine(0, "RemoteTerminal.LoadSDFileRequest() failed");
+						    LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.LoadSDFileRequest() failed");
 						    DialogResult = DialogResult.No;
 						    this.Text = global::EasyDataTransfer.Properties.Resources.DataTransferFailed_Title;
 						    StartBackupExCancelRequest(BackupCancelReason.None);
@@ -478,7 +478,7 @@ namespace EasyDataTransferUI {
 				    }
 			    }
 			}
-			LogOut.WriteLine(2, "Download Complete");
+			LogOut.WriteLine(LogOut.LogType_Information, "Download Complete");
 			this.Text = global::EasyDataTransfer.Properties.Resources.DataTransferComplete_Text;
 			StartBackupExFinishRequest();
 			LogOut.FUNC_OUT("DataTransferDialogForBackup.LoadSDRequest()");
@@ -508,7 +508,7 @@ namespace EasyDataTransferUI {
 			// The start request carries the total file count; any result other than 1 means it was
 			// not sent, and the dialog closes.
 			if (rt.BackupExStartRequest(downloadRequestNum, new RemoteTerminal.BackupExRequestCompleteDelegate(BackupExRequestComplete), null) != 1) {
-				LogOut.WriteLine(0, "RemoteTerminal.BackupExStartRequest() failed");
+				LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.BackupExStartRequest() failed");
 				DialogResult = DialogResult.No;
 				if (!cbAfterClose.Checked || EasyDataTransfer.Properties.Settings.Default.AutoOmakaseCopy == false) {
 					ShowMessage(MessageType.Warning_DataTransferFailed);
@@ -543,7 +543,7 @@ namespace EasyDataTransferUI {
 			// The reason is sent as its integer value: 0 for none, 1 for the user, 2 for low
 			// battery.
 			if (rt.BackupExCancelRequest(backupID, new RemoteTerminal.BackupExRequestCompleteDelegate(BackupExRequestComplete), reason) != 1) {
-				LogOut.WriteLine(0, "RemoteTerminal.BackupExCancelRequest() failed");
+				LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.BackupExCancelRequest() failed");
 				if (cbAfterClose.Checked) {
 					DialogResult = DialogResult.OK;
 					Close();
@@ -572,7 +572,7 @@ namespace EasyDataTransferUI {
 			btClose.Enabled = true;
 			btDetail.Enabled = true;
 			if (rt.BackupExFinishRequest(backupID, new RemoteTerminal.BackupExRequestCompleteDelegate(BackupExRequestComplete), null) != 1) {
-				LogOut.WriteLine(0, "RemoteTerminal.BackupExFinishRequest() failed");
+				LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.BackupExFinishRequest() failed");
 				if (cbAfterClose.Checked) {
 					DialogResult = DialogResult.OK;
 					Close();
@@ -604,7 +604,7 @@ namespace EasyDataTransferUI {
 					this.Text = global::EasyDataTransfer.Properties.Resources.DataTransferInterrupt_Title;
 					retFlg = true;
 				} else {
-					LogOut.WriteLine(2, "DialogResult.No");
+					LogOut.WriteLine(LogOut.LogType_Information, "DialogResult.No");
 					abortFlg = false;
 					// 「閉じる」が無効なら「中断」は有効に戻す
 					if (!btClose.Enabled) {

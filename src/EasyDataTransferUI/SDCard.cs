@@ -89,7 +89,7 @@ namespace EasyDataTransferUI
 				}
 				catch (Exception ex)
 				{
-                    LogOut.WriteLine(0, "SDCard.doBackupSD() " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "SDCard.doBackupSD() " + ex.Message);
 					this.ShowMessage(UIBaseForm.MessageType.Warning_DataTransferFailed);
 				}
 
@@ -138,7 +138,7 @@ namespace EasyDataTransferUI
 				}
 				catch (Exception ex)
 				{
-                    LogOut.WriteLine(0, "SDCard.doRestoreSD() " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "SDCard.doRestoreSD() " + ex.Message);
 					this.ShowMessage(UIBaseForm.MessageType.Warning_DataTransferFailed);
 				}
 
@@ -535,7 +535,7 @@ namespace EasyDataTransferUI
 					}
 					catch (Exception ex)
 					{
-                        LogOut.WriteLine(0, "SDCard.lvSDCardFiles_QueryContinueDrag() " + ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "SDCard.lvSDCardFiles_QueryContinueDrag() " + ex.Message);
 						// Files of an earlier drag would be handed over with the new ones.
 						e.Action = DragAction.Cancel;
 						this.itemDragDataObject = null;
@@ -551,7 +551,7 @@ namespace EasyDataTransferUI
 					}
 					catch (Exception ex)
 					{
-                        LogOut.WriteLine(0, "SDCard.lvSDCardFiles_QueryContinueDrag() " + ex.Message);
+                        LogOut.WriteLine(LogOut.LogType_Error, "SDCard.lvSDCardFiles_QueryContinueDrag() " + ex.Message);
 					}
 				}
 				try
@@ -560,7 +560,7 @@ namespace EasyDataTransferUI
 				}
 				catch (Exception ex)
 				{
-                    LogOut.WriteLine(0, "SDCard.lvSDCardFiles_QueryContinueDrag() " + ex.Message);
+                    LogOut.WriteLine(LogOut.LogType_Error, "SDCard.lvSDCardFiles_QueryContinueDrag() " + ex.Message);
 					e.Action = DragAction.Cancel;
 					this.itemDragDataObject = null;
 					LogOut.FUNC_OUT("SDCard.lvSDCardFiles_QueryContinueDrag()");

@@ -1257,7 +1257,7 @@ namespace EasyDataTransferUI
 			}
 			catch (Exception ex)
 			{
-				LogOut.WriteLine(0, "SettingsDialog.SettingsDialog_Load() " + ex.Message);
+				LogOut.WriteLine(LogOut.LogType_Error, "SettingsDialog.SettingsDialog_Load() " + ex.Message);
 			}
 
 			// 端末情報の取得

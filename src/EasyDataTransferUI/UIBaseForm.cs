@@ -294,7 +294,7 @@ namespace EasyDataTransferUI
                 default:
                     // The unhandled type is written to the log by name for diagnosis, and no box
                     // appears.
-                    EasyDataTransfer.LogOut.WriteLine(0, "UIBaseForm.ShowMessage(MessageType, String) type = " + type);
+                    EasyDataTransfer.LogOut.WriteLine(EasyDataTransfer.LogOut.LogType_Error, "UIBaseForm.ShowMessage(MessageType, String) type = " + type);
                     break;
             }
 
