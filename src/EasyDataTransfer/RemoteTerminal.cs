@@ -151,9 +151,9 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    // wm reports -2 for a timeout. It becomes ResultDisconn so the UI treats it
+                    // wm reports ConnectionFailed for a timeout. It becomes ResultDisconn so the UI treats it
                     // like a lost connection rather than a refusal.
-                    case -2:    // タイムアウト
+                    case (int)WebapiResultType.ConnectionFailed:    // タイムアウト
 
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() result = " + result);
                         if (null != rc_cb)
@@ -164,7 +164,7 @@ namespace EasyDataTransfer
 
                     // Only an HTTP 200 carries a body here. The server still reports success or
                     // failure in the <result> element, so a 200 can still end in ResultError.
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         Stream responseBody = (Stream)param.Dequeue();
                         XmlDocument xmlResBody = new XmlDocument();
                         // With a null resolver, no external DTDs or entities are fetched while the
@@ -317,7 +317,7 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    case -2:    // タイムアウト
+                    case (int)WebapiResultType.ConnectionFailed:    // タイムアウト
 
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() result = " + result);
                         if (null != rc_cb)
@@ -326,7 +326,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         Stream responseBody = (Stream)param.Dequeue();
                         XmlDocument xmlResBody = new XmlDocument();
                         xmlResBody.XmlResolver = null;
@@ -387,7 +387,7 @@ namespace EasyDataTransfer
 
                     // An HTTP 500 reply to UacRegister is also reported as ResultOK. Only this
                     // handler treats 500 this way.
-                    case 500:
+                    case (int)HttpStatusCode.InternalServerError:
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.UacRegister() result = " + result);
                         if (null != rc_cb)
                         {
@@ -486,7 +486,7 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         // FileInfo.Length throws FileNotFoundException if the file is not there.
                         // The catch below then reports ResultError for this item.
                         FileInfo fileData = new FileInfo(vObjectFileInfo.Path);
@@ -501,7 +501,7 @@ namespace EasyDataTransfer
 
                     // A 403 starts a token request and fails this item. Items that come after it
                     // in the same batch are handled by their own callbacks.
-                    case 403:  //再認証
+                    case (int)HttpStatusCode.Forbidden:  //再認証
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkBackup() result = " + result);
                         // SessionIDの取得要求
                         wm.TokGetToken();
@@ -511,7 +511,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case -2:   //タイムアウトの場合
+                    case (int)WebapiResultType.ConnectionFailed:   //タイムアウトの場合
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkBackup() result = " + result);
                         if (null != rc_cb)
                         {
@@ -521,7 +521,7 @@ namespace EasyDataTransfer
 
                     // A user cancel (-1) deliberately calls no callback. The caller already knows
                     // it cancelled, and an error per item would be noise.
-                    case -1: //ユーザによるキャンセル
+                    case (int)WebapiResultType.RequestCancelled: //ユーザによるキャンセル
                         LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.BkBackup() Cancel");
                         break;
 
@@ -627,7 +627,7 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         Stream responseBody = (Stream)param.Dequeue();
                         XmlDocument xmlResBody = new XmlDocument();
                         xmlResBody.XmlResolver = null;
@@ -665,7 +665,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case -2: //タイムアウトの場合
+                    case (int)WebapiResultType.ConnectionFailed: //タイムアウトの場合
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.BkRestore() result = " + result);
                         if (null != rc_cb)
                         {
@@ -673,7 +673,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case -1: //ユーザによるキャンセル
+                    case (int)WebapiResultType.RequestCancelled: //ユーザによるキャンセル
                         LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.BkRestore() Cancel");
                         break;
                         
@@ -784,7 +784,7 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         FileInfo fileData = new FileInfo(localFileInfo.Path);
                         localFileInfo.FileSize = fileData.Length;
                         localFileInfo.TimeStamp = fileData.LastWriteTime;
@@ -795,7 +795,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case 403:  //再認証
+                    case (int)HttpStatusCode.Forbidden:  //再認証
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsReadFileData() result = " + result);
                         // SessionIDの取得要求
                         wm.TokGetToken();
@@ -805,7 +805,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case -2:   //タイムアウトの場合
+                    case (int)WebapiResultType.ConnectionFailed:   //タイムアウトの場合
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsReadFileData() result = " + result);
                         if (null != rc_cb)
                         {
@@ -813,7 +813,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case -1: //ユーザによるキャンセル
+                    case (int)WebapiResultType.RequestCancelled: //ユーザによるキャンセル
                         LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.FsReadFileData() Cancel");
                         break;
 
@@ -996,7 +996,7 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    case -2:    // タイムアウト
+                    case (int)WebapiResultType.ConnectionFailed:    // タイムアウト
 
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsCreateDirectory() result = " + result);
                         if (null != rc_cb)
@@ -1005,7 +1005,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         Stream responseBody = (Stream)param.Dequeue();
                         XmlDocument xmlResBody = new XmlDocument();
                         xmlResBody.XmlResolver = null;
@@ -1086,7 +1086,7 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         Stream responseBody = (Stream)param.Dequeue();
                         XmlDocument xmlResBody = new XmlDocument();
                         xmlResBody.XmlResolver = null;
@@ -1124,7 +1124,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case -2:    // タイムアウト
+                    case (int)WebapiResultType.ConnectionFailed:    // タイムアウト
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsWriteFileData() result = " + result);
                         if (null != rc_cb)
                         {
@@ -1132,7 +1132,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case -1: //ユーザによるキャンセル
+                    case (int)WebapiResultType.RequestCancelled: //ユーザによるキャンセル
                         LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.FsWriteFileData() Cancel");
                         break;
 
@@ -1267,7 +1267,7 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    case -2:    // タイムアウト
+                    case (int)WebapiResultType.ConnectionFailed:    // タイムアウト
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsDeleteFile() result = " + result);
                         if (null != rc_cb)
                         {
@@ -1275,7 +1275,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         Stream responseBody = (Stream)param.Dequeue();
                         XmlDocument xmlResBody = new XmlDocument();
                         xmlResBody.XmlResolver = null;
@@ -1408,7 +1408,7 @@ namespace EasyDataTransfer
                 {
                     // On every error path the callback gets null for both the list and
                     // requestInfo. Only the success path passes requestInfo back.
-                    case -2:
+                    case (int)WebapiResultType.ConnectionFailed:
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsListFiles() result = " + result);
                         if (null != rc_cb)
                         {
@@ -1416,7 +1416,7 @@ namespace EasyDataTransfer
                         }
                         break;
 
-                    case 200:
+                    case (int)WebapiResultType.OK:
                         Stream responseBody = (Stream)param.Dequeue();
                         XmlDocument xmlResBody = new XmlDocument();
                         xmlResBody.XmlResolver = null;
@@ -1564,11 +1564,11 @@ namespace EasyDataTransfer
             int ret = ResultError;
             xmlResBody = null;
             int result = (int)param.Dequeue();
-            if (result == -2)
+            if (result == (int)WebapiResultType.ConnectionFailed)
             {
                 ret = ResultDisconn;
             }
-            else if (result == 200)
+            else if (result == (int)WebapiResultType.OK)
             {
                 xmlResBody = new XmlDocument();
                 xmlResBody.XmlResolver = null;
@@ -1644,20 +1644,20 @@ namespace EasyDataTransfer
             int res;
             switch (result)
             {
-                case 200:
+                case (int)WebapiResultType.OK:
                     res = ResultOK;
                     break;
-                case -1:    //ユーザによるキャンセル
+                case (int)WebapiResultType.RequestCancelled:    //ユーザによるキャンセル
                     LogOut.WriteLine(LogOut.LogType_Information, "WebapiManager.GlDownloadFile() Cancel");
                     LogOut.FUNC_OUT("RemoteTerminal.DownloadGalleryFileRequestComplete()");
                     return;
-                case -2:    //タイムアウト
+                case (int)WebapiResultType.ConnectionFailed:    //タイムアウト
                     res = ResultDisconn;
                     break;
-                case 409:   //端末側でバックアップが中断された
+                case (int)HttpStatusCode.Conflict:   //端末側でバックアップが中断された
                     res = ResultBackupInterrupted;
                     break;
-                case 403:   //再認証
+                case (int)HttpStatusCode.Forbidden:   //再認証
                     wm.TokGetToken();
                     res = ResultError;
                     break;
@@ -1809,14 +1809,14 @@ namespace EasyDataTransfer
             {
                 callback = (GetBatteryLevelDelegate)param.Dequeue();
                 result = (int)param.Dequeue();
-                if (result == 200)
+                if (result == (int)WebapiResultType.OK)
                 {
                     responseBody = (Stream)param.Dequeue();
                 }
                 string name = (string)param.Dequeue();
                 if (isSameServerName(name) == false)
                 {
-                    result = 0;
+                    result = (int)WebapiResultType.OtherError;
                 }
             }
             catch (Exception e)
@@ -1828,14 +1828,14 @@ namespace EasyDataTransfer
             {
                 int ret = ResultError;
                 int batteryLevel = 0;
-                // 0 (including a stale server), or any status not handled below, ends as
+                // OtherError (including a stale server), or any status not handled below, ends as
                 // ResultError with a level of 0.
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
                 }
-                else if (result == 501)
+                else if (result == (int)HttpStatusCode.NotImplemented)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
                     bool bRet;
@@ -1859,12 +1859,12 @@ namespace EasyDataTransfer
                         return;
                     }
                 }
-                else if (result == 401)
+                else if (result == (int)HttpStatusCode.Unauthorized)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_BatteryLevel_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
-                else if ((result == 200) && (responseBody != null))
+                else if ((result == (int)WebapiResultType.OK) && (responseBody != null))
                 {
                     try
                     {
@@ -1923,7 +1923,7 @@ namespace EasyDataTransfer
                 string name = (string)param.Dequeue();
                 if (isSameServerName(name) == false)
                 {
-                    result = 0;
+                    result = (int)WebapiResultType.OtherError;
                 }
             }
             catch (Exception e)
@@ -1934,11 +1934,11 @@ namespace EasyDataTransfer
             if (callback != null)
             {
                 int ret = ResultError;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                 }
-                else if (result == 200)
+                else if (result == (int)WebapiResultType.OK)
                 {
                     ret = ResultIDPWCleared;
                 }
@@ -1978,14 +1978,14 @@ namespace EasyDataTransfer
             {
                 callback = (GetSignalStrengthDelegate)param.Dequeue();
                 result = (int)param.Dequeue();
-                if (result == 200)
+                if (result == (int)WebapiResultType.OK)
                 {
                     responseBody = (Stream)param.Dequeue();
                 }
                 string name = (string)param.Dequeue();
                 if (isSameServerName(name) == false)
                 {
-                    result = 0;
+                    result = (int)WebapiResultType.OtherError;
                 }
             }
             catch (Exception e)
@@ -1997,12 +1997,12 @@ namespace EasyDataTransfer
             {
                 int ret = ResultError;
                 int signalStrength = 0;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
                 }
-                else if (result == 501)
+                else if (result == (int)HttpStatusCode.NotImplemented)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
                     bool bRet;
@@ -2021,12 +2021,12 @@ namespace EasyDataTransfer
                         return;
                     }
                 }
-                else if (result == 401)
+                else if (result == (int)HttpStatusCode.Unauthorized)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.DevGetPropertyValue_SignalStrength_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
-                else if ((result == 200) && (responseBody != null))
+                else if ((result == (int)WebapiResultType.OK) && (responseBody != null))
                 {
                     try
                     {
@@ -2079,7 +2079,7 @@ namespace EasyDataTransfer
                 string name = (string)param.Dequeue();
                 if (isSameServerName(name) == false)
                 {
-                    result = 0;
+                    result = (int)WebapiResultType.OtherError;
                 }
             }
             catch (Exception e)
@@ -2090,11 +2090,11 @@ namespace EasyDataTransfer
             if (callback != null)
             {
                 int ret = ResultError;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                 }
-                else if (result == 200)
+                else if (result == (int)WebapiResultType.OK)
                 {
                     ret = ResultIDPWCleared;
                 }
@@ -2216,14 +2216,14 @@ namespace EasyDataTransfer
             {
                 callback = (GetNotificationDelegate)param.Dequeue();
                 result = (int)param.Dequeue();
-                if (result == 200)
+                if (result == (int)WebapiResultType.OK)
                 {
                     responseBody = (Stream)param.Dequeue();
                 }
                 string name = (string)param.Dequeue();
                 if (isSameServerName(name) == false)
                 {
-                    result = 0;
+                    result = (int)WebapiResultType.OtherError;
                 }
             }
             catch (Exception e)
@@ -2234,12 +2234,12 @@ namespace EasyDataTransfer
             if (callback != null)
             {
                 int ret = ResultError;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
                 }
-                else if (result == 501)
+                else if (result == (int)HttpStatusCode.NotImplemented)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
                     bool bRet;
@@ -2263,12 +2263,12 @@ namespace EasyDataTransfer
                         return;
                     }
                 }
-                else if (result == 401)
+                else if (result == (int)HttpStatusCode.Unauthorized)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.checkNotifUpdate_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
-                else if ((result == 200) && (responseBody != null))
+                else if ((result == (int)WebapiResultType.OK) && (responseBody != null))
                 {
                     try
                     {
@@ -2350,14 +2350,14 @@ namespace EasyDataTransfer
             {
                 callback = (GetNotificationDelegate)param.Dequeue();
                 result = (int)param.Dequeue();
-                if (result == 200)
+                if (result == (int)WebapiResultType.OK)
                 {
                     responseBody = (Stream)param.Dequeue();
                 }
                 string name = (string)param.Dequeue();
                 if (isSameServerName(name) == false)
                 {
-                    result = 0;
+                    result = (int)WebapiResultType.OtherError;
                 }
             }
             catch (Exception e)
@@ -2368,12 +2368,12 @@ namespace EasyDataTransfer
             if (callback != null)
             {
                 int ret = ResultError;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
                 }
-                else if (result == 501)
+                else if (result == (int)HttpStatusCode.NotImplemented)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
                     bool bRet;
@@ -2392,12 +2392,12 @@ namespace EasyDataTransfer
                         return;
                     }
                 }
-                else if (result == 401)
+                else if (result == (int)HttpStatusCode.Unauthorized)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.getNotifTime_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
-                else if ((result == 200) && (responseBody != null))
+                else if ((result == (int)WebapiResultType.OK) && (responseBody != null))
                 {
                     try
                     {
@@ -2460,14 +2460,14 @@ namespace EasyDataTransfer
             {
                 callback = (GetNotificationDelegate)param.Dequeue();
                 result = (int)param.Dequeue();
-                if (result == 200)
+                if (result == (int)WebapiResultType.OK)
                 {
                     responseBody = (Stream)param.Dequeue();
                 }
                 string name = (string)param.Dequeue();
                 if (isSameServerName(name) == false)
                 {
-                    result = 0;
+                    result = (int)WebapiResultType.OtherError;
                 }
             }
             catch (Exception e)
@@ -2481,12 +2481,12 @@ namespace EasyDataTransfer
                 int[] counts = null;
                 string[] messages = null;
                 DateTime[] times = null;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
                 }
-                else if (result == 501)
+                else if (result == (int)HttpStatusCode.NotImplemented)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
                     bool bRet;
@@ -2505,12 +2505,12 @@ namespace EasyDataTransfer
                         return;
                     }
                 }
-                else if (result == 401)
+                else if (result == (int)HttpStatusCode.Unauthorized)
                 {
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.NfGetNotifications_Complete() result=" + result.ToString());
                     ret = ResultInvalidIDorPass;
                 }
-                else if ((result == 200) && (responseBody != null))
+                else if ((result == (int)WebapiResultType.OK) && (responseBody != null))
                 {
                     try
                     {
@@ -2695,7 +2695,7 @@ namespace EasyDataTransfer
                 string name = (string)param.Dequeue();
                 if (isSameServerName(name) == false)
                 {
-                    result = 0;
+                    result = (int)WebapiResultType.OtherError;
                 }
             }
             catch (Exception e)
@@ -2706,11 +2706,11 @@ namespace EasyDataTransfer
             if (callback != null)
             {
                 int ret = ResultError;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                 }
-                else if (result == 200)
+                else if (result == (int)WebapiResultType.OK)
                 {
                     ret = ResultIDPWCleared;
                 }
@@ -2751,7 +2751,7 @@ namespace EasyDataTransfer
             {
                 callback = (MarketSearchDelegate)param.Dequeue();
                 result = (int)param.Dequeue();
-                if (result == 200)
+                if (result == (int)WebapiResultType.OK)
                 {
                     responseBody = (Stream)param.Dequeue();
                 }
@@ -2764,12 +2764,12 @@ namespace EasyDataTransfer
             if (callback != null)
             {
                 int ret = ResultError;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.MktFindApp_Complete() result=" + result.ToString());
                 }
-                else if ((result == 200) && (responseBody != null))
+                else if ((result == (int)WebapiResultType.OK) && (responseBody != null))
                 {
                     try
                     {
@@ -2830,7 +2830,7 @@ namespace EasyDataTransfer
             {
                 callback = (AppLaunchDelegate)param.Dequeue();
                 result = (int)param.Dequeue();
-                if (result == 200)
+                if (result == (int)WebapiResultType.OK)
                 {
                     responseBody = (Stream)param.Dequeue();
                 }
@@ -2843,12 +2843,12 @@ namespace EasyDataTransfer
             if (callback != null)
             {
                 int ret = ResultError;
-                if (result == -2)
+                if (result == (int)WebapiResultType.ConnectionFailed)
                 {
                     ret = ResultDisconn;
                     LogOut.WriteLine(LogOut.LogType_Warning, "RemoteTerminal.AplLaunchApplication_Complete() result=" + result.ToString());
                 }
-                else if ((result == 200) && (responseBody != null))
+                else if ((result == (int)WebapiResultType.OK) && (responseBody != null))
                 {
                     try
                     {

@@ -620,16 +620,16 @@ namespace EasyDataTransfer
                 {
                     switch (reqParam.type)
                     {
-                        case 0:
+                        case (int)BackupType.Contact:
                             param = "resultType=vcard" + "&apiToken=" + apiToken;
                             break;
-                        case 2:
+                        case (int)BackupType.SMS:
                             param = "resultType=vmessage&dataType=2" + "&apiToken=" + apiToken;
                             break;
-                        case 1:
+                        case (int)BackupType.Email:
                             param = "resultType=vmessage&dataType=1" + "&apiToken=" + apiToken;
                             break;
-                        case 3:
+                        case (int)BackupType.Bookmark:
                             param = "resultType=vbookmark" + "&apiToken=" + apiToken;
                             break;
                         default:
@@ -1541,9 +1541,9 @@ namespace EasyDataTransfer
             type = reqParam.type;
             int statusCode = (int)data.Dequeue();
 
-            // A status of -1 stops the chain. The entries that remain are dropped without any
+            // A status of RequestCancelled stops the chain. The entries that remain are dropped without any
             // callback.
-            if (statusCode == -1)
+            if (statusCode == (int)WebapiResultType.RequestCancelled)
             {
                 forceExit = true;
             }
@@ -1599,13 +1599,13 @@ namespace EasyDataTransfer
 
             // Entries left in the queue are sent one after another. The loop ends as soon as one
             // of them is accepted, because its own completion continues the chain. An entry that
-            // cannot be sent is dequeued and reported to the callback with status 0, or -2 for
+            // cannot be sent is dequeued and reported to the callback with status OtherError, or ConnectionFailed for
             // connection-level failures, so no entry is silently skipped.
             while ((requestData.Count > 0) && (!forceExit))
             {
                 try
                 {
-                    statusCode = 0;
+                    statusCode = (int)WebapiResultType.OtherError;
                     // A negative type marks a file-system read, with -1 used in FsReadFileData.
                     // Zero and above mark a backup kind, so both operations share this callback.
                     if (type >= 0)
@@ -1633,12 +1633,12 @@ namespace EasyDataTransfer
                         case WebExceptionStatus.ConnectFailure:
                         case WebExceptionStatus.ReceiveFailure:
                         case WebExceptionStatus.ConnectionClosed:
-                            // -2 marks a lost or unreachable connection, as opposed to 0, which is
+                            // ConnectionFailed marks a lost or unreachable connection, as opposed to OtherError, which is
                             // used for other failures and for a request that could not start.
-                            statusCode = -2;
+                            statusCode = (int)WebapiResultType.ConnectionFailed;
                             break;
                         default:
-                            statusCode = 0;
+                            statusCode = (int)WebapiResultType.OtherError;
                             break;
                     }
                 }
@@ -1682,8 +1682,8 @@ namespace EasyDataTransfer
             requestData = ri.data;
             reqParam = (RequestParam)requestData.Dequeue();
             int statusCode = (int)data.Dequeue();
-            // As in BkBackupCallback, -1 stops any further entries from being sent.
-            if (statusCode == -1)
+            // As in BkBackupCallback, RequestCancelled stops any further entries from being sent.
+            if (statusCode == (int)WebapiResultType.RequestCancelled)
             {
                 forceExit = true;
             }
@@ -1727,7 +1727,7 @@ namespace EasyDataTransfer
             {
                 try
                 {
-                    statusCode = 0;
+                    statusCode = (int)WebapiResultType.OtherError;
                     if (type >= 0)
                     {
                         ret = BkRestore(requestData, callback);
@@ -1753,10 +1753,10 @@ namespace EasyDataTransfer
                         case WebExceptionStatus.ConnectFailure:
                         case WebExceptionStatus.ReceiveFailure:
                         case WebExceptionStatus.ConnectionClosed:
-                            statusCode = -2;
+                            statusCode = (int)WebapiResultType.ConnectionFailed;
                             break;
                         default:
-                            statusCode = 0;
+                            statusCode = (int)WebapiResultType.OtherError;
                             break;
                     }
                 }
@@ -1870,19 +1870,19 @@ namespace EasyDataTransfer
                 pType = "Content-Type: ";
                 switch (req.type)
                 {
-                    case 0:
+                    case (int)BackupType.Contact:
                         pType += "text/x-vcard" + "\r\n";
                         break;
-                    case 1:
-                    case 2:
+                    case (int)BackupType.Email:
+                    case (int)BackupType.SMS:
                         pType += "text/x-vmessage" + "\r\n";
                         break;
-                    case 3:
+                    case (int)BackupType.Bookmark:
                         pType += "text/x-vbookmark" + "\r\n";
                         break;
-                    // For a type outside 0 to 3, pType stays as a bare "Content-Type: " and
+                    // For a type that is no BackupType, pType stays as a bare "Content-Type: " and
                     // objectType gets no value. BkRestore never sends such types only if callers
-                    // keep to 0 to 3.
+                    // keep to BackupType values.
                     default:
                         break;
                 }
@@ -1901,14 +1901,14 @@ namespace EasyDataTransfer
                 headText += pType + "\r\n";
                 switch (req.type)
                 {
-                    case 0:
+                    case (int)BackupType.Contact:
                         headText += "vcard" + "\r\n";
                         break;
-                    case 1:
-                    case 2:
+                    case (int)BackupType.Email:
+                    case (int)BackupType.SMS:
                         headText += "vmessage" + "\r\n";
                         break;
-                    case 3:
+                    case (int)BackupType.Bookmark:
                         headText += "vbookmark" + "\r\n";
                         break;
                     default:

@@ -146,16 +146,16 @@ namespace EasyDataTransferUI
                 fInfo.FolderFlag = false;
                 switch (item.Index)
                 {
-                    case 0:
+                    case (int)categoryEnum.EMail:
                         fInfo.bt = BackupType.Email;
                         break;
-                    case 1:
+                    case (int)categoryEnum.SMS:
                         fInfo.bt = BackupType.SMS;
                         break;
-                    case 2:
+                    case (int)categoryEnum.Contact:
                         fInfo.bt = BackupType.Contact;
                         break;
-                    case 3:
+                    case (int)categoryEnum.Bookmark:
                         fInfo.bt = BackupType.Bookmark;
                         break;
                     default:
@@ -278,16 +278,16 @@ namespace EasyDataTransferUI
                         vofInfo.TimeStamp = fsInfo.TimeStamp;
                         switch (category)
                         {
-                            case 0:
+                            case (int)categoryEnum.EMail:
                                 vofInfo.bt = BackupType.Email;
                                 break;
-                            case 1:
+                            case (int)categoryEnum.SMS:
                                 vofInfo.bt = BackupType.SMS;
                                 break;
-                            case 2:
+                            case (int)categoryEnum.Contact:
                                 vofInfo.bt = BackupType.Contact;
                                 break;
-                            case 3:
+                            case (int)categoryEnum.Bookmark:
                                 vofInfo.bt = BackupType.Bookmark;
                                 break;
                             default:
@@ -746,16 +746,16 @@ namespace EasyDataTransferUI
                 // Item index i is the category index, following the designer item order.
                 switch (item.Index)
                 {
-                case 0:
+                case (int)categoryEnum.EMail:
                     bc.email = true;
                     break;
-                case 1:
+                case (int)categoryEnum.SMS:
                     bc.sms = true;
                     break;
-                case 2:
+                case (int)categoryEnum.Contact:
                     bc.pbook = true;
                     break;
-                case 3:
+                case (int)categoryEnum.Bookmark:
                     bc.bmark = true;
                     break;
                 }

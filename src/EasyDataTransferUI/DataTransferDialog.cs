@@ -414,7 +414,7 @@ namespace EasyDataTransferUI
                 return;
             }
 
-            if (res == 1)
+            if (res == RemoteTerminal.ResultOK)
             {
                 // 転送済みファイル数メッセージ更新
                 lbFileCompleteNum.Text = Convert.ToString(Convert.ToInt32(lbFileCompleteNum.Text) + 1);
@@ -446,7 +446,7 @@ namespace EasyDataTransferUI
                     }
                 }
             }
-            else if (res == 3)
+            else if (res == RemoteTerminal.ResultDisconn)
             {
                 // ユーザーキャンセル
 
@@ -552,7 +552,7 @@ namespace EasyDataTransferUI
                 return;
             }
 
-            if (res == 1)
+            if (res == RemoteTerminal.ResultOK)
             {
                 // 転送済みファイル数メッセージ更新
                 lbFileCompleteNum.Text = Convert.ToString(Convert.ToInt32(lbFileCompleteNum.Text) + 1);
@@ -584,7 +584,7 @@ namespace EasyDataTransferUI
                     }
                 }
             }
-            else if (res == 3)
+            else if (res == RemoteTerminal.ResultDisconn)
             {
                 // ユーザーキャンセル
 
@@ -624,7 +624,7 @@ namespace EasyDataTransferUI
                     MessageType tmpType = MessageType.Warning_SingleFileTransferFailed;
                     // Code 8 selects the "too large" wording. All other failure codes use the
                     // generic message.
-                    if (res == 8)
+                    if (res == RemoteTerminal.ResultTooLarge)
                     {
                         tmpType = MessageType.Warning_SingleFileTransferTooLarge;
                     }
@@ -638,7 +638,7 @@ namespace EasyDataTransferUI
 
                     // 確認ダイアログ表示
                     MessageType tmpType = MessageType.Warning_PluralFileTransferFailed;
-                    if (res == 8)
+                    if (res == RemoteTerminal.ResultTooLarge)
                     {
                         tmpType = MessageType.Warning_PluralFileTransferTooLarge;
                     }
@@ -693,7 +693,7 @@ namespace EasyDataTransferUI
             }
 
             // ファイル情報一覧取得処理要求が成功の場合
-            if (requestRes == 1)
+            if (requestRes == RemoteTerminal.ResultOK)
             {
                 // requestInfos is an object array whose first element is the transfer kind.
                 // Downloads add the local folder at [1]. Uploads add the local entries at [1] and
@@ -720,7 +720,7 @@ namespace EasyDataTransferUI
                                 string localFolder = localFolderPath + "\\" + Utilities.GetLegalFilename(Path.GetFileName(nremoteFileInfo.Path));
                                 // This starts as success so that only an exception or a returned
                                 // code of 2 or 5 triggers the failure paths below.
-                                int requestRes2 = 1;
+                                int requestRes2 = RemoteTerminal.ResultOK;
                                 try
                                 {
                                     // Existing local folders are reused. Only files inside them
@@ -740,11 +740,11 @@ namespace EasyDataTransferUI
                                     // Any exception, including one from creating the local folder,
                                     // is handled as code 2 and closes the dialog with the general
                                     // failure message.
-                                    requestRes2 = 2;
+                                    requestRes2 = RemoteTerminal.ResultError;
                                 }
 
                                 // ファイル情報一覧取得処理要求戻り値チェック
-                                if (requestRes2 == 2)
+                                if (requestRes2 == RemoteTerminal.ResultError)
                                 {
                                     //トランザクションID枯渇
                                     // 失敗ログ
@@ -757,7 +757,7 @@ namespace EasyDataTransferUI
                                     ShowMessage(MessageType.Warning_DataTransferFailed);
                                     this.Close();
                                 }
-                                else if (requestRes2 == 5)
+                                else if (requestRes2 == RemoteTerminal.ResultErrorPathSizeOver255)
                                 {
                                     //Path長すぎ
                                     // 失敗ログ
@@ -874,7 +874,7 @@ namespace EasyDataTransferUI
                                         int requestRes2 = rt.GetSDWFileInfoListRequest(nobject.Path, new RemoteTerminal.GetSDWFileInfoListRequestComplete_CB(GetSDWFileInfoListRequestComplete), new Object[] { DataTransferKind.uploadSD, tmp_nx_localFileInfoList, nobject.Path });
 
                                         // ファイル情報一覧取得処理要求戻り値チェック
-                                        if (requestRes2 == 2)
+                                        if (requestRes2 == RemoteTerminal.ResultError)
                                         {
                                             //トランザクションID枯渇
                                             // 失敗ログ
@@ -887,7 +887,7 @@ namespace EasyDataTransferUI
                                             ShowMessage(MessageType.Warning_DataTransferFailed);
                                             this.Close();
                                         }
-                                        else if (requestRes2 == 5)
+                                        else if (requestRes2 == RemoteTerminal.ResultErrorPathSizeOver255)
                                         {
                                             //Path長すぎ
                                             // 失敗ログ
@@ -1003,7 +1003,7 @@ namespace EasyDataTransferUI
                         break;
                 }
             }
-            else if (requestRes == 3)
+            else if (requestRes == RemoteTerminal.ResultDisconn)
             {
                     // ユーザーキャンセル
 
@@ -1086,7 +1086,7 @@ namespace EasyDataTransferUI
 
             // Result codes as handled here: 1 is success, 3 is a cancel reported by the transfer,
             // and any other value is treated as a failure of this file.
-            if (res == 1)
+            if (res == RemoteTerminal.ResultOK)
             {
                 // ファイル転送成功
 
@@ -1241,7 +1241,7 @@ namespace EasyDataTransferUI
                 }
 
             }
-            else if (res == 3)
+            else if (res == RemoteTerminal.ResultDisconn)
             {
                 // ユーザーキャンセル
 
@@ -1526,7 +1526,7 @@ namespace EasyDataTransferUI
 
             // requestInfo is the pair built at 2399: the local file to upload, then the remote
             // folder path.
-            if (res == 1)
+            if (res == RemoteTerminal.ResultOK)
             {
                 // The list always holds one file, so the path-too-long branch below takes its
                 // single-entry form.
@@ -1538,7 +1538,7 @@ namespace EasyDataTransferUI
 
 
                 // ファイル転送処理要求の戻り値がアウトオブリソース
-                if (res2 == 2)
+                if (res2 == RemoteTerminal.ResultError)
                 {
                     // 失敗ログ
                     LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
@@ -1555,7 +1555,7 @@ namespace EasyDataTransferUI
 
                 }
                 // ファイル転送処理要求の戻り値がパスが長過ぎる
-                else if (res2 == 5)
+                else if (res2 == RemoteTerminal.ResultErrorPathSizeOver255)
                 {
                     // 失敗ログ
                     LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
@@ -1587,7 +1587,7 @@ namespace EasyDataTransferUI
 
                 }
             }
-            else if (res == 3)
+            else if (res == RemoteTerminal.ResultDisconn)
             {
                 // ユーザーキャンセル
 
@@ -1598,7 +1598,7 @@ namespace EasyDataTransferUI
                 this.Close();
 
             }
-            else if (res == 9)
+            else if (res == RemoteTerminal.ResultFailedByReadOnly)
             {
                 // 転送済みファイル数メッセージ更新
                 lbFileCancelNum.Text = Convert.ToString(Convert.ToInt32(lbFileCancelNum.Text) + 1);
@@ -1743,7 +1743,7 @@ namespace EasyDataTransferUI
                 return;
             }
 
-            if (res == 1)
+            if (res == RemoteTerminal.ResultOK)
             {
                 // ファイル転送成功
 
@@ -1824,7 +1824,7 @@ namespace EasyDataTransferUI
                     StartSaveSDRequest();
                 }
             }
-            else if (res == 3)
+            else if (res == RemoteTerminal.ResultDisconn)
             {
                 // ユーザーキャンセル
 
@@ -1874,7 +1874,7 @@ namespace EasyDataTransferUI
 
                     // ダイアログ終了
                     MessageType tmpType = MessageType.Warning_SingleFileTransferFailed;
-                    if (res == 8)
+                    if (res == RemoteTerminal.ResultTooLarge)
                     {
                         tmpType = MessageType.Warning_SingleFileTransferTooLarge;
                     }
@@ -1924,7 +1924,7 @@ namespace EasyDataTransferUI
 
                     // 確認ダイアログ表示
                     MessageType tmpType = MessageType.Warning_PluralFileTransferFailed;
-                    if (res == 8)
+                    if (res == RemoteTerminal.ResultTooLarge)
                     {
                         tmpType = MessageType.Warning_PluralFileTransferTooLarge;
                     }
@@ -2241,7 +2241,7 @@ namespace EasyDataTransferUI
                             // The layout [kind, local folder] must match what
                             // GetSDWFileInfoListRequestComplete reads from requestInfos.
                             Object[] tmpObjects = { dataTransferKind, localFolder };
-                            int requestRes = 1;
+                            int requestRes = RemoteTerminal.ResultOK;
                             try
                             {
                                 if (!Directory.Exists(localFolder))
@@ -2258,11 +2258,11 @@ namespace EasyDataTransferUI
                                 LogOut.WriteLine(LogOut.LogType_Error, "DataTransferDialog.DataTransferDialog_Shown() failed : " + ex.Message);
                                 // An exception while creating the folder or sending the request is
                                 // reported like the out-of-resource code.
-                                requestRes = 2;
+                                requestRes = RemoteTerminal.ResultError;
                             }
 
                             // ファイル情報一覧取得処理要求戻り値チェック
-                            if (requestRes == 2)
+                            if (requestRes == RemoteTerminal.ResultError)
                             {
                                 //トランザクションID枯渇
                                 // 失敗ログ
@@ -2275,7 +2275,7 @@ namespace EasyDataTransferUI
                                 ShowMessage(MessageType.Warning_DataTransferFailed);
                                 this.Close();
                             }
-                            else if (requestRes == 5)
+                            else if (requestRes == RemoteTerminal.ResultErrorPathSizeOver255)
                             {
                                 //Path長すぎ
                                 // 失敗ログ
@@ -2366,7 +2366,7 @@ namespace EasyDataTransferUI
                                         new Object[] { DataTransferKind.uploadSD, TransferFiles_tmp, folderPath_tmp });
 
                     // ファイル情報一覧取得処理要求戻り値チェック
-                    if (requestRes_tmp == 2)
+                    if (requestRes_tmp == RemoteTerminal.ResultError)
                     {
                         //トランザクションID枯渇
                         // 失敗ログ
@@ -2379,7 +2379,7 @@ namespace EasyDataTransferUI
                         ShowMessage(MessageType.Warning_DataTransferFailed);
                         this.Close();
                     }
-                    else if (requestRes_tmp == 5)
+                    else if (requestRes_tmp == RemoteTerminal.ResultErrorPathSizeOver255)
                     {
                         //Path長すぎ
                         // 失敗ログ
@@ -2470,7 +2470,7 @@ namespace EasyDataTransferUI
                     int requestRes_tmp = rt.SaveSDFileRequest(tmp_localFileInfoList, (string)tmp_saveSDFolderRequestArg.Dequeue(), new RemoteTerminal.SaveSDFileRequestComplete_CB(SaveSDFileRequestComplete));
 
                     // ファイル転送処理要求の戻り値がアウトオブリソース
-                    if (requestRes_tmp == 2)
+                    if (requestRes_tmp == RemoteTerminal.ResultError)
                     {
                         // 失敗ログ
                         LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
@@ -2487,7 +2487,7 @@ namespace EasyDataTransferUI
 
                     }
                     // ファイル転送処理要求の戻り値がパスが長過ぎる
-                    else if (requestRes_tmp == 5)
+                    else if (requestRes_tmp == RemoteTerminal.ResultErrorPathSizeOver255)
                     {
                         // 失敗ログ
                         LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
@@ -2642,7 +2642,7 @@ namespace EasyDataTransferUI
                     int requestRes_tmp = rt.SaveSDFileRequest(tmp_localFileInfoList_1file, sdPath_tmp, new RemoteTerminal.SaveSDFileRequestComplete_CB(SaveSDFileRequestComplete));
 
                     // ファイル転送処理要求の戻り値がアウトオブリソース
-                    if (requestRes_tmp == 2)
+                    if (requestRes_tmp == RemoteTerminal.ResultError)
                     {
                         // 失敗ログ
                         LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");
@@ -2659,7 +2659,7 @@ namespace EasyDataTransferUI
 
                     }
                     // ファイル転送処理要求の戻り値がパスが長過ぎる
-                    else if (requestRes_tmp == 5)
+                    else if (requestRes_tmp == RemoteTerminal.ResultErrorPathSizeOver255)
                     {
                         // 失敗ログ
                         LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.SaveSDFileRequest() failed");

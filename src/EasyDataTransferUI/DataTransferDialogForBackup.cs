@@ -124,7 +124,7 @@ namespace EasyDataTransferUI {
 			}
 			Settings s = Settings.GetInstance();
 			SettingInfo currenSettingInfo = s.GetCurrentTerminalInfo();
-			if (res == 1) {
+			if (res == RemoteTerminal.ResultOK) {
 				if (localFileInfo.Type == GalleryType.Image) {
 					currenSettingInfo.lastBackupImage.timeStamp = localFileInfo.CreateTime;
 					currenSettingInfo.lastBackupImage.filePath = remoteFilePath;
@@ -170,7 +170,7 @@ namespace EasyDataTransferUI {
 
 			// After a success the next file is requested only when some remain, so downloads run
 			// one at a time, each started from the previous one's callback.
-			if (res == 1) {
+			if (res == RemoteTerminal.ResultOK) {
 				if (downloadRequestNum == (Convert.ToInt32(lbFileCompleteNum.Text) + Convert.ToInt32(lbFileCancelNum.Text))) {
 					// 転送完了
 					LogOut.WriteLine(LogOut.LogType_Information, "Download Complete");
@@ -180,7 +180,7 @@ namespace EasyDataTransferUI {
 				} else {
 					StartLoadSDRequest();
 				}
-			} else if (res == 3) {
+			} else if (res == RemoteTerminal.ResultDisconn) {
 				LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.DownloadGalleryFileRequest() failed : " + res);
 				btAbort.Enabled = false;
 				btClose.Enabled = true;
@@ -205,7 +205,7 @@ namespace EasyDataTransferUI {
 				if (!cbAfterClose.Checked || EasyDataTransfer.Properties.Settings.Default.AutoOmakaseCopy == false) {
 					// A result of 10 shows the interrupt message instead of the general failure
 					// message.
-					if (res == 10) {
+					if (res == RemoteTerminal.ResultBackupInterrupted) {
 						this.Text = global::EasyDataTransfer.Properties.Resources.DataTransferInterrupt_Title;
 						ShowMessage(MessageType.Warning_BackupExInterrupt);
 					} else {
@@ -242,7 +242,7 @@ namespace EasyDataTransferUI {
 			// Once backupID is set, any callback here is the reply to a cancel or finish request,
 			// not to the start request, so it only ends the session.
 			if (backupID != null) {
-				if (res != 1) {
+				if (res != RemoteTerminal.ResultOK) {
 					LogOut.WriteLine(LogOut.LogType_Error, "RemoteTerminal.BackupExRequest() failed");
 				}
 				
@@ -258,7 +258,7 @@ namespace EasyDataTransferUI {
 			}
 			// A successful start stores the ID, which every later download, cancel and finish
 			// request depends on.
-			if (res == 1) {
+			if (res == RemoteTerminal.ResultOK) {
 				backupID = Id;
 				StartLoadSDRequest();
 			} else {
@@ -272,7 +272,7 @@ namespace EasyDataTransferUI {
 				}
 				// A start failure with result 3 closes with Abort, the same value used for a
 				// disconnect in the download callback; other failures close with OK.
-				if (res == 3) {
+				if (res == RemoteTerminal.ResultDisconn) {
 					this.DialogResult = DialogResult.Abort;
 				} else {
 					this.DialogResult = DialogResult.OK;

@@ -132,20 +132,20 @@ namespace EasyDataTransferUI
         {
             LogOut.FUNC_IN("SendingDialog.appLaunch_CB() result="+result.ToString());
             DialogResult res;
-            // Codes 1, 2 and 3 come from RemoteTerminal: 1 shows the done image and closes with OK
-            // after the timer, 3 closes with Abort, and 2 or any other value closes with No.
+            // Codes come from RemoteTerminal: ResultOK shows the done image and closes with OK
+            // after the timer, ResultDisconn closes with Abort, and ResultError or any other value closes with No.
             switch (result) {
-            case 1:
+            case RemoteTerminal.ResultOK:
                 changeCompleteImage();
                 // AutoReset is false, so the timer fires once, 3000 ms after success.
                 sendTimer.Enabled = true;
                 sendTimer.Start();
                 break;
-            case 3:
+            case RemoteTerminal.ResultDisconn:
                 res = DialogResult.Abort;
                 invokeClose(res);
                 break;
-            case 2:
+            case RemoteTerminal.ResultError:
             default:
                 res = DialogResult.No;
                 invokeClose(res);
@@ -162,16 +162,16 @@ namespace EasyDataTransferUI
             LogOut.FUNC_IN("SendingDialog.marketSearch_CB() result="+result.ToString());
             DialogResult res;
             switch (result) {
-            case 1:
+            case RemoteTerminal.ResultOK:
                 changeCompleteImage();
                 sendTimer.Enabled = true;
                 sendTimer.Start();
                 break;
-            case 3:
+            case RemoteTerminal.ResultDisconn:
                 res = DialogResult.Abort;
                 invokeClose(res);
                 break;
-            case 2:
+            case RemoteTerminal.ResultError:
             default:
                 res = DialogResult.No;
                 invokeClose(res);
