@@ -59,27 +59,27 @@ namespace EasyDataTransfer
                 DirectoryInfo di = new DirectoryInfo(path);
                 // Folders come before files in the returned list. Only this directory is read, not
                 // subfolders.
-                DirectoryInfo[] directoryA = di.GetDirectories();
-                foreach (DirectoryInfo direction in directoryA) {
+                DirectoryInfo[] directories = di.GetDirectories();
+                foreach (DirectoryInfo directory in directories) {
                     WFileInfo bufDirInfo = new WFileInfo();
-                    bufDirInfo.Path = direction.FullName;
+                    bufDirInfo.Path = directory.FullName;
                     bufDirInfo.FolderFlag = true;
                     bufDirInfo.LocalFlag = true;
                     // Folders carry size 0. Both folders and files use their creation time, not
                     // their last-write time.
                     bufDirInfo.FileSize = 0;
-                    bufDirInfo.TimeStamp = direction.CreationTime;
+                    bufDirInfo.TimeStamp = directory.CreationTime;
                     fileListBuf.Add(bufDirInfo);
                 }
                 //ファイル取得
-                FileInfo[] fileA = di.GetFiles();
-                foreach (FileInfo fileB in fileA) {
+                FileInfo[] files = di.GetFiles();
+                foreach (FileInfo file in files) {
                     WFileInfo bufFile = new WFileInfo();
-                    bufFile.Path = fileB.FullName;
+                    bufFile.Path = file.FullName;
                     bufFile.FolderFlag = false;
                     bufFile.LocalFlag = true;
-                    bufFile.FileSize = fileB.Length;
-                    bufFile.TimeStamp = fileB.CreationTime;
+                    bufFile.FileSize = file.Length;
+                    bufFile.TimeStamp = file.CreationTime;
                     fileListBuf.Add(bufFile);
                 }
             } catch (UnauthorizedAccessException) {        //ディレクトリごとの権限がない場合
@@ -111,18 +111,18 @@ namespace EasyDataTransfer
             return fileListBuf;
         }
 
-        public bool DisplayPotal(string termName)
+        public bool DisplayPortal(string termName)
         {
-            LogOut.FUNC_IN("LocalTerminal.DisplayPotal() termName="+((termName==null)?"(null)":termName));
+            LogOut.FUNC_IN("LocalTerminal.DisplayPortal() termName="+((termName==null)?"(null)":termName));
             try {
                 string homePath = "http://"+termName+"/";
                 Process.Start(homePath);
             } catch (Exception e) {
-                LogOut.WriteLine(LogOut.LogType_Error, "LocalTerminal.DisplayPotal() "+e.Message);
-                LogOut.FUNC_OUT("LocalTerminal.DisplayPotal() false");
+                LogOut.WriteLine(LogOut.LogType_Error, "LocalTerminal.DisplayPortal() "+e.Message);
+                LogOut.FUNC_OUT("LocalTerminal.DisplayPortal() false");
                 return false;
             }
-            LogOut.FUNC_OUT("LocalTerminal.DisplayPotal() true");
+            LogOut.FUNC_OUT("LocalTerminal.DisplayPortal() true");
             return true;
         }
 

@@ -479,8 +479,7 @@ namespace EasyDataTransfer
             // base name before a dot, matches a reserved device name then gets "(n)" added.
             // Existing files of the same name are not checked here.
             LogOut.FUNC_IN("LocalTerminal.GetLegalFilename()");
-            string newString = null;
-            newString = deleteDotSpace(oldString, 0);
+            string newString = deleteDotSpace(oldString, 0);
 
             Hashtable deviceFiles = new Hashtable();
             deviceFiles[0] = "AUX";

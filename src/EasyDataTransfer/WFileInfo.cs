@@ -55,12 +55,11 @@ namespace EasyDataTransfer
         public WFileInfo(XmlElement element)
         {
             LogOut.FUNC_IN("WFileInfo.WFileInfo(XmlElement)");
-            String strObjName = null;
             // The "modified" text is read by fixed positions: year at 0-3, then two-digit month,
             // day, hour, minute and second at offsets 5, 8, 11, 14 and 17, so it must be at least
             // 19 characters, e.g. "2014-03-07 09:05:30". The separator characters are never
             // checked.
-            strObjName = element.GetElementsByTagName("modified")[0].InnerText;
+            String strObjName = element.GetElementsByTagName("modified")[0].InnerText;
             // Any missing tag, short string or non-numeric field ends construction with the
             // exception rethrown to the caller; no partially filled object is returned.
             try

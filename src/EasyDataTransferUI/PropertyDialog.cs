@@ -596,9 +596,9 @@ namespace EasyDataTransferUI
 
 				// Duration is in milliseconds and is truncated to whole seconds. For example,
 				// 3725000 ms becomes 1:02:05. The hour field is not padded and may exceed 24.
-				int hour = (int)(second / 3600);
-				int minute = (int)(second%3600/60);
-				int sec = (int)(second%3600%60);
+				int hour = second / 3600;
+				int minute = second%3600/60;
+				int sec = second%3600%60;
 				String time = hour.ToString() + ":" + minute.ToString("D2") + ":" + sec.ToString("D2");
 
 				lbDuration.Text = time;

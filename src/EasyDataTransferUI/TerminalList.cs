@@ -94,11 +94,10 @@ namespace EasyDataTransferUI{
 			// With no open devices, show the current device, or a greyed placeholder when none is
 			// set.
 			if(existTerminalList.Count == 0){
-				SettingInfo tmpTerinalInfo = new SettingInfo();
-				tmpTerinalInfo = s.GetCurrentTerminalInfo();
-				if (tmpTerinalInfo != null)
+				SettingInfo tmpTerminalInfo = s.GetCurrentTerminalInfo();
+				if (tmpTerminalInfo != null)
 				{
-					lbTerminalList.Items.Add(tmpTerinalInfo.TerminalName);
+					lbTerminalList.Items.Add(tmpTerminalInfo.TerminalName);
 				}
 				else
 				{

@@ -351,7 +351,7 @@ namespace EasyDataTransferUI
         {
             LogOut.FUNC_IN("Widget.btPortal_Click()");
             SettingInfo si = settings.GetCurrentTerminalInfo();
-            if (si == null || !LocalTerminal.GetInstance().DisplayPotal(si.TerminalName))
+            if (si == null || !LocalTerminal.GetInstance().DisplayPortal(si.TerminalName))
             {
                 ShowMessage(MessageType.Warning_OpenPortalFailed);
             }
