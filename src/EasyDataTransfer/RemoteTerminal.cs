@@ -151,8 +151,8 @@ namespace EasyDataTransfer
 
                 switch (result)
                 {
-                    // wm reports ConnectionFailed for a timeout. It becomes ResultDisconn so the UI treats it
-                    // like a lost connection rather than a refusal.
+                    // wm reports ConnectionFailed for a timeout. It becomes ResultDisconn so the UI
+                    // treats it like a lost connection rather than a refusal.
                     case (int)WebapiResultType.ConnectionFailed:    // タイムアウト
 
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.SetUpdateHostName() result = " + result);

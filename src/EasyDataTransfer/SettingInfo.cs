@@ -10,7 +10,7 @@ namespace EasyDataTransfer
         /// <summary>
         /// パスワード 暗号化用奴 適当
         /// </summary>
-        private byte[] entropy = new byte[] { (byte)0, (byte)0, (byte)0, (byte)0 };
+        private byte[] entropy = new byte[] { 0, 0, 0, 0 };
         /// <summary>
         /// PCの端末名
         /// </summary>

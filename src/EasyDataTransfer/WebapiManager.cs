@@ -1541,8 +1541,8 @@ namespace EasyDataTransfer
             type = reqParam.type;
             int statusCode = (int)data.Dequeue();
 
-            // A status of RequestCancelled stops the chain. The entries that remain are dropped without any
-            // callback.
+            // A status of RequestCancelled stops the chain. The entries that remain are dropped
+            // without any callback.
             if (statusCode == (int)WebapiResultType.RequestCancelled)
             {
                 forceExit = true;
@@ -1599,8 +1599,8 @@ namespace EasyDataTransfer
 
             // Entries left in the queue are sent one after another. The loop ends as soon as one
             // of them is accepted, because its own completion continues the chain. An entry that
-            // cannot be sent is dequeued and reported to the callback with status OtherError, or ConnectionFailed for
-            // connection-level failures, so no entry is silently skipped.
+            // cannot be sent is dequeued and reported to the callback with status OtherError, or
+            // ConnectionFailed for connection-level failures, so no entry is silently skipped.
             while ((requestData.Count > 0) && (!forceExit))
             {
                 try
@@ -1633,8 +1633,9 @@ namespace EasyDataTransfer
                         case WebExceptionStatus.ConnectFailure:
                         case WebExceptionStatus.ReceiveFailure:
                         case WebExceptionStatus.ConnectionClosed:
-                            // ConnectionFailed marks a lost or unreachable connection, as opposed to OtherError, which is
-                            // used for other failures and for a request that could not start.
+                            // ConnectionFailed marks a lost or unreachable connection, as opposed
+                            // to OtherError, which is used for other failures and for a request
+                            // that could not start.
                             statusCode = (int)WebapiResultType.ConnectionFailed;
                             break;
                         default:

@@ -130,7 +130,7 @@ namespace EasyDataTransfer{
 		protected override WebRequest GetWebRequest(Uri address)
 		{
 			LogOut.FUNC_IN(MethodBase.GetCurrentMethod().Name);
-			WebRequest wr = (WebRequest)base.GetWebRequest(address);
+			WebRequest wr = base.GetWebRequest(address);
 			// HttpWebRequest.Timeout covers the synchronous calls and GetResponse, not the
 			// Begin/End asynchronous calls. For those, the timer in this class enforces the limit.
 			wr.Timeout = timeout;

@@ -131,9 +131,9 @@ namespace EasyDataTransferUI
         private void appLaunch_CB(int result)
         {
             LogOut.FUNC_IN("SendingDialog.appLaunch_CB() result="+result.ToString());
-            DialogResult res;
             // Codes come from RemoteTerminal: ResultOK shows the done image and closes with OK
-            // after the timer, ResultDisconn closes with Abort, and ResultError or any other value closes with No.
+            // after the timer, ResultDisconn closes with Abort, and ResultError or any other
+            // value closes with No.
             switch (result) {
             case RemoteTerminal.ResultOK:
                 changeCompleteImage();
@@ -142,13 +142,11 @@ namespace EasyDataTransferUI
                 sendTimer.Start();
                 break;
             case RemoteTerminal.ResultDisconn:
-                res = DialogResult.Abort;
-                invokeClose(res);
+                invokeClose(DialogResult.Abort);
                 break;
             case RemoteTerminal.ResultError:
             default:
-                res = DialogResult.No;
-                invokeClose(res);
+                invokeClose(DialogResult.No);
                 break;
             }
             LogOut.FUNC_OUT("SendingDialog.appLaunch_CB()");
@@ -160,7 +158,6 @@ namespace EasyDataTransferUI
         private void marketSearch_CB(int result)
         {
             LogOut.FUNC_IN("SendingDialog.marketSearch_CB() result="+result.ToString());
-            DialogResult res;
             switch (result) {
             case RemoteTerminal.ResultOK:
                 changeCompleteImage();
@@ -168,13 +165,11 @@ namespace EasyDataTransferUI
                 sendTimer.Start();
                 break;
             case RemoteTerminal.ResultDisconn:
-                res = DialogResult.Abort;
-                invokeClose(res);
+                invokeClose(DialogResult.Abort);
                 break;
             case RemoteTerminal.ResultError:
             default:
-                res = DialogResult.No;
-                invokeClose(res);
+                invokeClose(DialogResult.No);
                 break;
             }
             LogOut.FUNC_OUT("SendingDialog.marketSearch_CB()");
