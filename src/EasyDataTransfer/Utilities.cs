@@ -478,7 +478,7 @@ namespace EasyDataTransfer
             // Strips trailing dots and spaces from every segment first. Any segment whose name, or
             // base name before a dot, matches a reserved device name then gets "(n)" added.
             // Existing files of the same name are not checked here.
-            LogOut.FUNC_IN("LocalTerminal.GetLegalFilename()");
+            LogOut.FUNC_IN("Utilities.GetLegalFilename()");
             string newString = deleteDotSpace(oldString, 0);
 
             Hashtable deviceFiles = new Hashtable();
@@ -507,7 +507,7 @@ namespace EasyDataTransfer
             {
                 newString = changeSubDirectory(newString, (string)deviceFiles[count], curLocation);
             }
-            LogOut.FUNC_OUT("LocalTerminal.GetLegalFilename()");
+            LogOut.FUNC_OUT("Utilities.GetLegalFilename()");
             return newString;
         }
 
@@ -515,10 +515,10 @@ namespace EasyDataTransfer
         {
             // Makes the name legal first and then free: if "a.txt" exists the result is
             // "a(1).txt", then "a(2).txt", and so on.
-            LogOut.FUNC_IN("LocalTerminal.GetValidFilename");
+            LogOut.FUNC_IN("Utilities.GetValidFilename");
             string newString = GetLegalFilename(oldString);
             newString = checkNameConflict(newString);
-            LogOut.FUNC_OUT("LocalTerminal.GetValidFilename");
+            LogOut.FUNC_OUT("Utilities.GetValidFilename");
             return newString;
         }
 
@@ -675,7 +675,7 @@ namespace EasyDataTransfer
             // "x\con\y" becomes "x\con(1)\y". In the last segment, "(n)" goes after the name or
             // before its first dot, with n raised until the file is free: "CON.txt" becomes
             // "CON(1).txt".
-            LogOut.FUNC_IN("LocalTerminal.changeSubDirectory()");
+            LogOut.FUNC_IN("Utilities.changeSubDirectory()");
             int index;
             int counter = 1;
             string counterString = "(" + counter + ")";
@@ -712,7 +712,7 @@ namespace EasyDataTransfer
                     } while (System.IO.File.Exists(tempPath));
                     path = tempPath;
                 }
-                LogOut.FUNC_OUT("LocalTerminal.changeSubDirectory()");
+                LogOut.FUNC_OUT("Utilities.changeSubDirectory()");
                 return path;
             }
             else
@@ -729,7 +729,7 @@ namespace EasyDataTransfer
                     path = changeSubDirectory(path, target, index);
                 }
             }
-            LogOut.FUNC_OUT("LocalTerminal.changeSubDirectory()");
+            LogOut.FUNC_OUT("Utilities.changeSubDirectory()");
             return path;
         }
     }

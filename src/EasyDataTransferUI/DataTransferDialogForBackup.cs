@@ -288,7 +288,7 @@ namespace EasyDataTransferUI {
 		/// <param name="sender">イベントを発生させたオブジェクト。</param>
 		/// <param name="e">イベントデータ。</param>
 		protected override void btDetail_Click(object sender, EventArgs e) {
-			LogOut.FUNC_IN("DataTransferDialog.btDetail_Click()");
+			LogOut.FUNC_IN("DataTransferDialogForBackup.btDetail_Click()");
 			Color tempColor = this.btDetail.BackColor;
 			Color tempForeColor = this.btDetail.ForeColor;
 			this.btDetail.BackColor = tempForeColor;
@@ -321,7 +321,7 @@ namespace EasyDataTransferUI {
 				lbListFailerTitle.Visible = true;
 				lvTransferFail.Visible = true;
 			}
-			LogOut.FUNC_OUT("DataTransferDialog.btDetail_Click()");
+			LogOut.FUNC_OUT("DataTransferDialogForBackup.btDetail_Click()");
 		}
 
 		/// <summary>
