@@ -683,7 +683,7 @@ namespace EasyDataTransfer
                         {
                             // HTTP 413 gets its own code, ResultTooLarge, so the UI can say the
                             // file is too big instead of showing a generic error.
-                            if (result == 413) //EntityTooLarge
+                            if (result == (int)HttpStatusCode.RequestEntityTooLarge)
                                 rc_cb(ResultTooLarge, localFilePath);
                             else
                                 rc_cb(ResultError, localFilePath);
@@ -1140,7 +1140,7 @@ namespace EasyDataTransfer
                         LogOut.WriteLine(LogOut.LogType_Error, "WebapiManager.FsWriteFileData() result = " + result);
                         if (null != rc_cb)
                         {
-                            if (result == 413) //EntityTooLarge
+                            if (result == (int)HttpStatusCode.RequestEntityTooLarge)
                                 rc_cb(ResultTooLarge, localFileInfo, remoteFilePath);
                             else
                                 rc_cb(ResultError, localFileInfo, remoteFilePath);
